@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class ChatScreenKeyboard : MUI_ScreenKeyboard
+{
+	public TextMesh[] chatLines;
+
+	public bool inputLineOnly;
+
+	public ChatScreenKeyboard switchToKeyboard;
+
+	[NonSerialized]
+	public static bool showInputOnlyKeyboard;
+
+	public override void Awake()
+	{
+		base.Awake();
+		int i = 0;
+		int length = chatLines.Length;
+		while (i < length)
+		{
+			chatLines[i].text = string.Empty;
+			i++;
+		}
+		if (inputLineOnly)
+		{
+			errorMissingButtons = false;
+		}
+	}
+
+	public override void CloseKeyboard()
+	{
+		// Only non-empty input is filtered and sent; the field is cleared either way.
+		string text = TrimEndLineCharacters(inputText.text);
+		if (text.Length > 0)
+		{
+			text = MultiplayerSession.FilterBadWordChat(text);
+			SendChat(text);
+		}
+		inputText.SetText(string.Empty, 0);
+	}
+
+	public override void OnEnable()
+	{
+		base.OnEnable();
+		if (inputLineOnly)
+		{
+			inputText.SetAllowInputInScreenKeyboard();
+		}
+		// The hardware keyboard is enabled unless this is an input-only keyboard on a device with
+		// a touch keyboard.
+		if (!inputLineOnly || !TouchScreenKeyboard.isSupported)
+		{
+			inputText.SetKeyboardInputActive(true);
+		}
+		FillChatLines();
+	}
+
+	public override void OnSwitchInputOnlyChat()
+	{
+		base.gameObject.SetActive(false);
+		switchToKeyboard.gameObject.SetActive(true);
+		// Records which mode is active so other code can restore it.
+		showInputOnlyKeyboard = switchToKeyboard.inputLineOnly;
+	}
+
+	/// <summary>
+	/// Fills wrappedLines with up to maxLines lines, newest message last, wrapping each message by
+	/// putting it in textLB and letting its TextChanged handler re-wrap it.
+	/// </summary>
+	public static void PrepareWrappedChatLines(TextMesh textLB, int maxLines, List<string> chatLines, List<string> wrappedLines)
+	{
+		wrappedLines.Clear();
+		string text = textLB.text;
+		for (int num = chatLines.Count - 1; num >= 0 && wrappedLines.Count < maxLines; num--)
+		{
+			textLB.text = chatLines[num];
+			textLB.gameObject.SendMessage("TextChanged");
+			// Lines are taken from the end, so when the limit is hit the oldest wrapped lines are
+			// dropped. Continuation lines get a leading space as an indent.
+			string[] array = textLB.text.Split("\n"[0]);
+			for (int num2 = array.Length - 1; num2 >= 0 && wrappedLines.Count < maxLines; num2--)
+			{
+				if (num2 > 0)
+				{
+					wrappedLines.Insert(0, " " + array[num2]);
+				}
+				else
+				{
+					wrappedLines.Insert(0, array[num2]);
+				}
+			}
+		}
+		// Puts back textLB's own text after it was used to measure wrapping.
+		textLB.text = text;
+		textLB.gameObject.SendMessage("TextChanged");
+	}
+
+	public override void FillChatLines()
+	{
+		// chatLines[0] is used as the measuring text, so an empty array must return early.
+		if (chatLines.Length == 0)
+		{
+			return;
+		}
+		List<string> lines = GetChatLines();
+		List<string> list = new List<string>();
+		int i = 0;
+		if (lines != null)
+		{
+			PrepareWrappedChatLines(chatLines[0], chatLines.Length, lines, list);
+			for (; i < list.Count && i < chatLines.Length; i++)
+			{
+				chatLines[i].text = list[i];
+			}
+		}
+		// Clears the display lines left over, including all of them when there is no history.
+		for (; i < chatLines.Length; i++)
+		{
+			chatLines[i].text = string.Empty;
+		}
+	}
+
+	public override void OnReceivedMultiplayerChat()
+	{
+		FillChatLines();
+	}
+
+	public override void SendChat(string chatText)
+	{
+	}
+
+	public override List<string> GetChatLines()
+	{
+		return null;
+	}
+}

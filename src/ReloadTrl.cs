@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class ReloadTrl : MonoBehaviour
+{
+
+	public ReloadTrl(){
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class RigPivot : MonoBehaviour
+{
+	public RigPivot(){
+	}
+}

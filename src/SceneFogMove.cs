@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SceneFogMove : MonoBehaviour
+{
+    public virtual void Update()
+    {
+        transform.position = CameraMovement.t.position;
+        // Follows the camera across the sea but stays at water level.
+        transform.position = new Vector3(transform.position.x, 0, transform.position.z);
+    }
+}
