@@ -579,7 +579,7 @@ public class CameraMovement : MonoBehaviour
 		}
 		if (!(zoom <= maxZoom))
 		{
-			zoom = minZoom;
+			zoom = maxZoom;
 			freeCameraRotator.localScale = new Vector3(zoom, zoom, zoom);
 		}
 		float dragScale = 100f / (float)Screen.height;

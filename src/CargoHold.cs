@@ -8,13 +8,13 @@ public class CargoHold
 {
 
 	/// <summary>
-	/// Grid slots for the 14 button icons: two rows of seven, with posx for column and posy for
-	/// row.
+	/// Grid slots for the 15 button icons: two rows of seven and one in a third row, with posx for
+	/// column and posy for row.
 	/// </summary>
 	[System.NonSerialized]
-	public static int[] posx = new int[]{0,1,2,3,4,5,6, 0,1,2,3,4,5,6};
+	public static int[] posx = new int[]{0,1,2,3,4,5,6, 0,1,2,3,4,5,6, 0};
 	[System.NonSerialized]
-	public static int[] posy = new int[]{0,0,0,0,0,0,0, 1,1,1,1,1,1,1};
+	public static int[] posy = new int[]{0,0,0,0,0,0,0, 1,1,1,1,1,1,1, 2};
 	
 	private int shipGuns = 5;
 	/// <summary>

@@ -130,10 +130,11 @@ public class ChatScreenKeyboard : MUI_ScreenKeyboard
 
 	public override void SendChat(string chatText)
 	{
+		if (MultiplayerSession.instance) MultiplayerSession.instance.SendChat(chatText);
 	}
 
 	public override List<string> GetChatLines()
 	{
-		return null;
+		return MultiplayerSession.instance ? MultiplayerSession.instance.GetChatLines() : null;
 	}
 }

@@ -832,10 +832,7 @@ public class GameIAPShop : MonoBehaviour
 			return;
 
 		// Ship
-		bool isShip = false;
-		System.Delegate itemCallback = item.shopItem.purchaseItemCallback as System.Delegate;
-		if (itemCallback != null && itemCallback.Target == (object)gameCallbacks && itemCallback.Method.Name == "PurchaseShip")
-			isShip = true;
+		bool isShip = item.shopItem.sku.StartsWith(GameIAPShop_Callbacks.prefix_ship);
 
 		// Get description
 		IAPItemDescription tdescription = description;
@@ -1041,7 +1038,7 @@ public class GameIAPShop : MonoBehaviour
 		else if (item.shopItem.type == IAPItemType.FreeWatchRewardVideoAd)
 		{
 			DevConsole.Log("IAP: Get " + sku);
-			GameAdsController.ShowRewardVideoAd(RewardVideoAdWatchedCallback, sku);
+			GameAdsController.ShowRewardVideoAd(new SkuCallback(RewardVideoAdWatchedCallback), sku);
 		}
 		else if (item.shopItem.type == IAPItemType.GoldPrice)
 		{

@@ -97,7 +97,7 @@ public class Mortar : MonoBehaviour
 		if ((float)time <= Time.time)
 		{
 			time = (int)(Time.time + shootDelay);
-			float sqrMagnitude = (CameraMovement.t.position - base.transform.position).sqrMagnitude;
+			float sqrMagnitude = (CameraMovement.CameraRoot.position - base.transform.position).sqrMagnitude;
 			// These statics are set just before Instantiate so the new shell can read them.
 			CannonBall_Mortar.damageMul = damageMul;
 			CannonBall_Mortar.fireParty = ship.party;

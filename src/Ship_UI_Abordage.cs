@@ -269,7 +269,7 @@ public class Ship_UI_Abordage : MonoBehaviour
 
           }
           
-                     name1.gameObject.SendMessage("TextChanged");
+                     name2.gameObject.SendMessage("TextChanged");
         }
         
         /// <summary>

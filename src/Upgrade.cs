@@ -55,6 +55,8 @@ public class Upgrade
             return false;
         return GetVal(i);
     }
+    public virtual bool Has(eUpgrade i) { return Has((int)i); }
+    public virtual bool Has(eUpg i) { return Has((int)i); }
     public virtual void Add(int i)
     {
         SetVal(i, true);

@@ -15,7 +15,7 @@ public class WaterSpecularMove : UnityEngine.MonoBehaviour
     {
         // Follows the camera across the water plane at height zero, so the highlight never drifts
         // away.
-        var p = CameraMovement.t.position;
+        var p = CameraMovement.CameraRoot.position;
         p.y = 0;
         transform.position = p;
     }

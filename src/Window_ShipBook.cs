@@ -371,7 +371,7 @@ public class Window_ShipBook : MonoBehaviour {
 		IAPItemObject item = gameIAPShop.FindSkuItem(sku);
 		if (item == null) return;
 		
-		gameIAPShop.SetPurchaseCallback(PurchaseCallback);
+		gameIAPShop.SetPurchaseCallback(new SkuCallback(PurchaseCallback));
 		gameIAPShop.OnClickBuy(item.sku);
 	}
 

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class CloudSave_Config
+{
+	public static string cloudSaveSceneName = "CloudSave";
+}

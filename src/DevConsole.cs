@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DevConsole
+{
+	public static void Log (string text)
+	{
+		Debug.Log (text);
+	}
+}

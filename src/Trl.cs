@@ -1,0 +1,2 @@
+// Trl is Localization under its older name.
+public class Trl : Localization {}

@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine (UnityEngine): the Android Java bridge. No Java VM here: every call answers default.
+namespace UnityEngine
+{
+	public class AndroidJavaObject
+	{
+		public readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return default(T); }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}
+
+namespace UnityEngine.Internal
+{
+	// src/ only names this namespace in a using.
+	internal static class NamespaceHolder { }
+}

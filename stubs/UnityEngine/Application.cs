@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine (UnityEngine): Application (levels, language, platform, screenshots).
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public static string loadedLevelName { get; internal set; } = "";
+		public static int loadedLevel { get; internal set; } = -1;
+		public static int targetFrameRate = -1;
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static string version { get { return "1.0"; } }
+		public static string persistentDataPath
+		{
+			get { var p = Path.Combine(Path.GetTempPath(), "unity-persistent"); Directory.CreateDirectory(p); return p; }
+		}
+
+		// Unity loads the level once the current frame is over.
+		public static void LoadLevel(string name) { EngineHost.pendingLevel = name; }
+		public static void LoadLevel(int index) { LoadLevel(EngineHost.SceneNames[index]); }
+
+		// From the LANG environment variable (de_DE.UTF-8 -> German); English when unset or unknown.
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				string lang = (Environment.GetEnvironmentVariable("LANG") ?? "").ToLowerInvariant();
+				string code = lang.Length >= 2 ? lang.Substring(0, 2) : "";
+				const string table = "de German,en English,fr French,es Spanish,it Italian,pl Polish,ru Russian,pt Portuguese,nl Dutch,ja Japanese,ko Korean,zh Chinese,tr Turkish,sv Swedish,cs Czech,da Danish,fi Finnish,nb Norwegian,no Norwegian,hu Hungarian,el Greek,uk Ukrainian";
+				foreach (var e in table.Split(','))
+					if (e.StartsWith(code + " ") && code != "") return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), e.Substring(3));
+				return SystemLanguage.English;
+			}
+		}
+
+		// Nothing is drawn, so the shot is a blank (empty) file under the given name.
+		public static void CaptureScreenshot(string filename) { File.WriteAllBytes(filename, new byte[0]); }
+		public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }
+
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+
+		public static void Quit()
+		{
+			foreach (var g in EngineHost.scene.ToArray())
+				foreach (var c in g.components.ToArray())
+					if (c is MonoBehaviour mb && !mb.destroyed) mb.CallLife("OnApplicationQuit");
+			PlayerPrefs.Save();
+			EngineHost.QuitRequested = true;
+			Debug.Log("Application.Quit");
+		}
+	}
+}

@@ -1,0 +1,216 @@
+// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as world boxes, rays, triggers, rigidbodies).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public struct RaycastHit
+	{
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+
+	public struct LayerMask
+	{
+		// Layer names; Unity's built-in ones, the rest named by the host or on first use by name.
+		internal static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
+		int m_Mask;
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public static implicit operator int(LayerMask m) { return m.m_Mask; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { m_Mask = v }; }
+
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] : ""; }
+		public static int NameToLayer(string layerName)
+		{
+			int i = System.Array.IndexOf(names, layerName);
+			if (i >= 0 || string.IsNullOrEmpty(layerName)) return i;
+			for (i = 8; i < 32; i++) if (names[i] == "") { names[i] = layerName; return i; }
+			return -1;
+		}
+		public static int GetMask(params string[] layerNames)
+		{
+			int m = 0;
+			foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+			return m;
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+		// World box around a local box (center, size) of this transform.
+		internal Bounds WorldBox(Vector3 center, Vector3 size)
+		{
+			var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+			var e = size * 0.5f;
+			for (int i = 0; i < 8; i++)
+				b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+			return b;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+		public override Bounds bounds { get { return WorldBox(center, size); } }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public float radius = 0.5f;
+		public override Bounds bounds
+		{
+			get
+			{
+				var s = transform.lossyScale;
+				float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+				return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
+			}
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity = Vector3.zero;
+		public Vector3 angularVelocity = Vector3.zero;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public float mass = 1f;
+		public float drag;
+		public float angularDrag = 0.05f;
+
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			if (isKinematic) return;
+			switch (mode)
+			{
+				case ForceMode.Force: velocity += force * (Time.deltaTime / mass); break;
+				case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
+				case ForceMode.Impulse: velocity += force / mass; break;
+				default: velocity += force; break;
+			}
+		}
+		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
+		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
+		public void MovePosition(Vector3 position) { transform.position = position; }
+		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		public const int DefaultRaycastLayers = ~(1 << 2);
+		public const int AllLayers = -1;
+		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		public static bool Raycast(Vector3 origin, Vector3 direction) { return Cast(origin, direction, 0f, float.PositiveInfinity, DefaultRaycastLayers, out _); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Cast(origin, direction, 0f, distance, DefaultRaycastLayers, out _); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Cast(origin, direction, 0f, distance, layerMask, out _); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Cast(origin, direction, 0f, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Cast(origin, direction, 0f, distance, DefaultRaycastLayers, out hitInfo); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Cast(origin, direction, 0f, distance, layerMask, out hitInfo); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Cast(ray.origin, ray.direction, 0f, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Cast(ray.origin, ray.direction, 0f, distance, DefaultRaycastLayers, out hitInfo); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Cast(ray.origin, ray.direction, 0f, distance, layerMask, out hitInfo); }
+
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) { return Cast(origin, direction, radius, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance) { return Cast(origin, direction, radius, distance, DefaultRaycastLayers, out hitInfo); }
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Cast(origin, direction, radius, distance, layerMask, out hitInfo); }
+		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance) { return Cast(ray.origin, ray.direction, radius, distance, DefaultRaycastLayers, out hitInfo); }
+
+		static List<Collider> Colliders()
+		{
+			var l = new List<Collider>();
+			foreach (var g in EngineHost.scene)
+				if (g.activeInHierarchy)
+					foreach (var c in g.components) if (c is Collider col && col.enabled && !col.destroyed) l.Add(col);
+			return l;
+		}
+
+		// Nearest collider whose world box (grown by the radius) the ray enters within distance.
+		// As in Unity, colliders that already hold the start point are not hit.
+		static bool Cast(Vector3 origin, Vector3 direction, float radius, float distance, int layerMask, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			var ray = new Ray(origin, direction);
+			float best = float.PositiveInfinity;
+			foreach (var c in Colliders())
+			{
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				var b = c.bounds;
+				if (radius > 0f) b.Expand(radius * 2f);
+				if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
+				best = d;
+				var p = ray.GetPoint(d);
+				Vector3 n = Vector3.zero, mn = b.min, mx = b.max;
+				float eps = 1e-3f * Mathf.Max(1f, b.extents.magnitude);
+				for (int i = 0; i < 3; i++) { if (Mathf.Abs(p[i] - mn[i]) < eps) n[i] = -1f; else if (Mathf.Abs(p[i] - mx[i]) < eps) n[i] = 1f; }
+				hit = new RaycastHit { point = p, distance = d, collider = c, normal = n == Vector3.zero ? -ray.direction : n.normalized };
+			}
+			return hit.collider != null;
+		}
+
+		internal static void Reset() { touching.Clear(); }
+
+		// Called once a frame: rigidbodies move, then trigger pairs that start to overlap get OnTriggerEnter.
+		internal static void Step(float dt)
+		{
+			foreach (var g in EngineHost.scene.ToArray())
+			{
+				if (!g.activeInHierarchy) continue;
+				foreach (var c in g.components)
+				{
+					if (!(c is Rigidbody rb) || rb.isKinematic || rb.destroyed) continue;
+					if (rb.useGravity) rb.velocity += gravity * dt;
+					if (rb.drag > 0f) rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
+					rb.transform.position += rb.velocity * dt;
+					if (rb.angularVelocity != Vector3.zero) rb.transform.rotation = Quaternion.Euler(rb.angularVelocity * (Mathf.Rad2Deg * dt)) * rb.transform.rotation;
+				}
+			}
+			var cols = Colliders();
+			var boxes = new Dictionary<Collider, Bounds>();
+			var bodies = new Dictionary<Collider, Rigidbody>();
+			foreach (var c in cols) { boxes[c] = c.bounds; bodies[c] = c.attachedRigidbody; }
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (var a in cols)
+			{
+				if (!a.isTrigger) continue;
+				foreach (var b in cols)
+				{
+					if (a == b || a.gameObject == b.gameObject || (b.isTrigger && b.GetInstanceID() < a.GetInstanceID())) continue;
+					if (bodies[a] != null && ReferenceEquals(bodies[a], bodies[b])) continue; // parts of one body
+					if (boxes[a].Intersects(boxes[b])) now.Add((a, b));
+				}
+			}
+			foreach (var p in now) if (!touching.Contains(p)) Notify(p, "OnTriggerEnter");
+			foreach (var p in touching) if (!now.Contains(p) && p.Item1 && p.Item2) Notify(p, "OnTriggerExit");
+			touching = now;
+		}
+
+		static void Notify((Collider, Collider) p, string message)
+		{
+			Tell(p.Item1, p.Item2, message);
+			if (p.Item1 && p.Item2) Tell(p.Item2, p.Item1, message);
+		}
+		static void Tell(Collider self, Collider other, string message)
+		{
+			if (!self || !other) return;
+			self.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			var rb = self.attachedRigidbody;
+			if (rb != null && rb.gameObject != self.gameObject) rb.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
