@@ -27,6 +27,11 @@ public class Mission_UI : MonoBehaviour
 	public virtual void Awake ()
 	{
 		instance = this;
+	}
+	
+	// Messages that came while no box was in the scene show now.
+	public virtual void Start ()
+	{
 		ShowFirst ();
 	}
 	

@@ -132,7 +132,7 @@ public class Ship : MonoBehaviour
 		if (Time.frameCount > sternFrame + 1)
 			stern = Mathf.MoveTowards(stern, 0, 20 * Time.deltaTime);
 		float target = (Player.IsInBaseOrTown() || IsMultiplayerClient()) ? 0 : TargetSpeed();
-		speed = Mathf.MoveTowards(speed, target, (target > speed ? 0.5f : 1f) * Time.deltaTime);
+		speed = Mathf.MoveTowards(speed, target, (target > speed ? 1f : 1.5f) * Time.deltaTime);
 		// The rudder bites better with speed; sails set only fore or aft turn the ship as well.
 		float grip = Mathf.Clamp01(0.3f + speed / Mathf.Max(1, data.speed.x));
 		turnSpeed = stern / maxStern * data.speed.z * grip;

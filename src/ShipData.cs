@@ -100,10 +100,12 @@ public class ShipData : MonoBehaviour
 		// ship layer 14; Ship_Collision hides their renderers.
 		GameObject col = new GameObject("Collision");
 		col.transform.parent = go.transform;
-		AddZone(col, "Hull", hpType.hull, new Vector3(0, 0.5f, -len * 0.05f), new Vector3(ship.sizeV.x, 3, len * 0.9f));
-		AddZone(col, "Bow", hpType.bow, new Vector3(0, 0.5f, len * 0.45f), new Vector3(ship.sizeV.x * 0.7f, 3, len * 0.1f));
+		// The hull from 1 below the water to its rail, the sails from there to the mast tops.
+		float hh = Mathf.Max(4, len * 0.2f);
+		AddZone(col, "Hull", hpType.hull, new Vector3(0, hh / 2 - 1, -len * 0.05f), new Vector3(ship.sizeV.x, hh, len * 0.9f));
+		AddZone(col, "Bow", hpType.bow, new Vector3(0, hh / 2 - 1, len * 0.45f), new Vector3(ship.sizeV.x * 0.7f, hh, len * 0.1f));
 		if (type != eShipType.cargo)
-			AddZone(col, "Sail", hpType.sail, new Vector3(0, 2 + ship.sizeV.y * 0.45f, 0), new Vector3(ship.sizeV.x * 1.6f, ship.sizeV.y * 0.8f, len * 0.7f));
+			AddZone(col, "Sail", hpType.sail, new Vector3(0, (hh - 1 + ship.sizeV.y) / 2, 0), new Vector3(ship.sizeV.x * 1.6f, ship.sizeV.y - hh + 1, len * 0.7f));
 		return e;
 	}
 
@@ -238,6 +240,6 @@ public class ShipData : MonoBehaviour
 	static int ShopPick(int map, int area, int slot, eShipPurpose p)
 	{
 		List<ShipDataElement> c = Candidates(map, p, p, 0);
-		return c[(c.Count - 1 - (area * 3 + slot * 2) % c.Count)].id;
+		return c[c.Count - 1 - (area + slot) % c.Count].id;
 	}
 }

@@ -1,20 +1,14 @@
 using UnityEngine;
 
-// The story tasks that a deed at sea completes: Player.task is the current one.
+// The story task chain: Player.task is the number of the current task. Later events key on it
+// (towns can be lost from task 30, bases besieged from task 42).
 [System.Serializable]
 public class TaskManager
 {
-	public static int abordageTask = 3; // the task "capture a ship by boarding"
-	public static int abordagesSolved;
-
-	// A ship was captured by boarding: counts it and completes the boarding task if it is current.
+	// A ship was captured by boarding: that completes the current task and the next one begins.
 	public static void SolveAbordage()
 	{
-		abordagesSolved++;
-		if (Player.task == abordageTask)
-		{
-			Player.task++;
-			Debug.Log("Task " + abordageTask + " solved: ship captured");
-		}
+		Player.task++;
+		Debug.Log("Task solved by boarding, next task " + Player.task);
 	}
 }

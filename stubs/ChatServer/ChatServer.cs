@@ -1,5 +1,6 @@
 // Stand-in for the multiplayer chat server that HomeNet's chat talks to: in-process chat rooms, each listening on a host:port of this machine and keeping a bounded history.
 using System.Collections.Generic;
+using System.Net;
 
 namespace HomeNet
 {
@@ -14,11 +15,12 @@ namespace HomeNet
 
 		ChatServer(string address, int maxLines) { this.address = address; this.maxLines = maxLines; }
 
-		// This machine answers to localhost and 127.0.0.1; any other host has no server here.
+		// This machine answers to localhost and its loopback addresses; any other host has no server here.
 		static string Address(string host, int port)
 		{
 			host = (host ?? string.Empty).Trim().ToLowerInvariant();
-			if (host == "localhost" || host == "::1") host = "127.0.0.1";
+			IPAddress ip;
+			if (IPAddress.TryParse(host, out ip) && IPAddress.IsLoopback(ip)) host = "localhost";
 			return host + ":" + port;
 		}
 

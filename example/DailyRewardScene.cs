@@ -1,0 +1,17 @@
+// The example host doing Unity's part: the "DailyReward" scene that DailyReward.OnClickDailyReward loads.
+using UnityEngine;
+using static Scenes;
+
+public static class DailyRewardScene
+{
+	public static void Build()
+	{
+		Cameras(out Camera mui);
+		Common();
+		GameObject a = Root("DailyReward");
+		GameObject r = Child(a, "Reward", false);
+		Add<DailyReward>(r).rewardInfoText = Text(r, "Info");
+		GameObject shop = MenuScene.Shop(a, a).gameObject;
+		shop.SetActive(true);
+	}
+}

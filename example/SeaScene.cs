@@ -1,0 +1,255 @@
+// The example host doing Unity's part: the "sea" scene (a base, a town, at sea or the open world, as Player's state says).
+using UnityEngine;
+using static Scenes;
+
+public static class SeaScene
+{
+	public static void Build()
+	{
+		Camera cam = Cameras(out Camera mui);
+		Mission_UI mission = Common();
+		World(cam);
+		Hud(mui, mission.gameObject.transform.parent.gameObject);
+		Add<ShipControl>(Root("ShipControl"));
+		if (!Player.openWorld) Root("StartPlayer");
+		if (Player.openWorld) OpenWorldArea();
+		else if (Player.area < 100) BaseArea();
+		else if (Player.area < 200) TownArea();
+	}
+
+	// Camera rig, light, sky, sea and wind.
+	static void World(Camera cam)
+	{
+		GameObject c = cam.gameObject;
+		CameraMovement cm = Add<CameraMovement>(c);
+		cm.cubemap = Root("Cubemap").transform;
+		cm.pointsGO = Root("CameraPoints");
+		cm.point = new[] { Child(cm.pointsGO, "Point0").transform, Child(cm.pointsGO, "Point1").transform };
+		cm.freeCameraRotator = Child(cm.pointsGO, "Rotator").transform;
+		cm.freeCameraPos = Child(cm.freeCameraRotator.gameObject, "Pos").transform;
+		cm.freeCameraPos.localPosition = new Vector3(0, 0, -12);
+
+		GameObject sb = Root("SceneBuilder");
+		SceneBuilder b = Add<SceneBuilder>(sb);
+		b.cubemap = cm.cubemap.gameObject;
+		b.sunLight = Child(sb, "Sun", false).transform;
+		b.sunLight.gameObject.AddComponent<Light>();
+		b.ambient = new[]
+		{
+			Preset(new Color(0.45f, 0.47f, 0.5f), new Color(1, 0.97f, 0.9f), new Color(0.35f, 0.6f, 0.9f), new Color(0.1f, 0.35f, 0.45f), 40),
+			Preset(new Color(0.42f, 0.4f, 0.38f), new Color(1, 0.85f, 0.65f), new Color(0.45f, 0.6f, 0.85f), new Color(0.12f, 0.32f, 0.4f), 20),
+			Preset(new Color(0.4f, 0.42f, 0.45f), new Color(1, 0.9f, 0.8f), new Color(0.55f, 0.7f, 0.9f), new Color(0.1f, 0.3f, 0.4f), 15),
+			Preset(new Color(0.12f, 0.13f, 0.2f), new Color(0.35f, 0.4f, 0.6f), new Color(0.05f, 0.07f, 0.15f), new Color(0.02f, 0.06f, 0.1f), 45),
+			Preset(new Color(0.35f, 0.3f, 0.3f), new Color(1, 0.6f, 0.4f), new Color(0.6f, 0.45f, 0.5f), new Color(0.1f, 0.2f, 0.3f), 8),
+		};
+		Fill(b, "-loadingFont");
+		b.Map_UI.SetActive(false);
+
+		GameObject w = Root("Weather");
+		w.AddComponent<AudioSource>();
+		Add<Weather>(w);
+
+		GameObject sea = Root("Sea");
+		for (int x = -1; x <= 1; x++)
+			for (int z = -1; z <= 1; z++)
+			{
+				SeaMove m = Add<SeaMove>(Child(sea, "Water" + x + z));
+				m.myX = m.X = x; m.myZ = m.Z = z;
+				m.transform.position = new Vector3(x, 0, z) * m.size;
+			}
+		Add<SeaBottom>(Child(sea, "Bottom")).transform.position = new Vector3(0, -30, 0);
+		Add<SceneFogMove>(Child(sea, "Fog"));
+		Add<WaterSpecularMove>(Child(sea, "Specular"));
+		Fill(Add<WaveGenerator>(Child(sea, "Waves", false)));
+	}
+
+	static Ambient Preset(Color amb, Color light, Color sky, Color water, float sunV)
+	{
+		Ambient a = new Ambient();
+		a.colorAmbient = amb; a.colorLight = light; a.colorSky = sky; a.colorSkySun = Color.Lerp(sky, light, 0.5f);
+		a.colorHorizon = Color.Lerp(sky, Color.white, 0.3f); a.colorHorizonSun = Color.Lerp(a.colorHorizon, light, 0.5f);
+		a.colorWater = water; a.colorWaterNoSurf = water * 0.8f; a.colorClouds = Color.Lerp(light, Color.white, 0.5f);
+		a.sunAngleV = sunV; a.sunAngleH = 120; a.sunAngleHBase = 200; a.sunAngleHTown = 160; a.sunAngleHOW = 90;
+		return a;
+	}
+
+	// The in-game UI: wheel, time and pause buttons, the HUD panels and the port windows (closed until opened).
+	static void Hud(Camera mui, GameObject ui)
+	{
+		GameObject hud = Child(ui, "Ingame", false);
+		Add<IngameUI>(hud);
+
+		koloSterowe k = Add<koloSterowe>(Child(hud, "Wheel", false));
+		k.pCamera = mui;
+		k.kolo = Child(k.gameObject, "Kolo").transform;
+		k.kolo.gameObject.AddComponent<BoxCollider>();
+		Fill(Add<SteerWheelMaterial>(k.kolo.gameObject), "mat=2");
+		Fill(k, "arrows=2");
+		Button(k.gameObject, "Left", k.gameObject, "KeepLeft");
+		Button(k.gameObject, "Right", k.gameObject, "KeepRight");
+		Add<Wind_Arrow>(Child(hud, "WindArrow"));
+		GameObject time = Button(hud, "TimeButton", null, "ChangeTime");
+		time.GetComponent<MUI_Button>().target = time;
+		Fill(Add<TimeManager>(time));
+		Add<Pause>(Child(hud, "Pause", false));
+
+		Window_PickupCargo pc = Add<Window_PickupCargo>(Child(hud, "PickupCargo", false));
+		pc.gameObject.AddComponent<AudioSource>();
+		Fill(pc);
+		Window_OpenWorldLocations ow = Add<Window_OpenWorldLocations>(Child(hud, "OpenWorldLocations", false));
+		ow.button = Button(ow.gameObject, "SetSail", ow.gameObject, "SetSail");
+		Fill(ow);
+		Add<Window_BaseUnderSiege>(hud);
+		Add<Window_TownLost>(hud);
+		Add<ShowMessaageBox>(Child(hud, "Tutorial", false)).text = "tTutorialSail";
+		Abordage(hud);
+		Ship_UI_Fight f = Add<Ship_UI_Fight>(Child(hud, "Fight", false));
+		f.mainScreen = hud;
+		f.fightButton = Button(f.gameObject, "FightButton", f.gameObject, "StartFight");
+		Fill(f);
+		Button(f.fightScreen, "End", f.gameObject, "EndFightNow");
+
+		Windows(ui, hud);
+	}
+
+	static void Abordage(GameObject hud)
+	{
+		Ship_UI_Abordage a = Add<Ship_UI_Abordage>(Child(hud, "Abordage", false));
+		a.mainScreen = hud;
+		a.abordageScreen = Child(a.gameObject, "Screen", false);
+		GameObject s = a.abordageScreen;
+		a.title = Text(s, "Title");
+		a.name1 = Text(s, "Name1"); a.name2 = Text(s, "Name2");
+		a.weight1 = Text(Child(s, "Weight1Panel", false), "Weight1");
+		a.weight2 = Text(Child(s, "Weight2Panel", false), "Weight2");
+		a.crew1 = Text(s, "Crew1"); a.crew2 = Text(s, "Crew2");
+		a.cannon1 = Text(s, "Cannon1"); a.cannon2 = Text(s, "Cannon2");
+		a.cargo1 = Child(s, "Cargo1", false).transform;
+		a.cargo2 = Child(s, "Cargo2", false).transform;
+		a.cargo2.localPosition = new Vector3(6, 0, 0);
+		a.takeAllButton = Button(s, "TakeAll", a.gameObject, "AbordageTakeAll");
+		a.captureShipButton = Button(s, "Capture", a.gameObject, "AbordageCaptureShip");
+		a.noCaptureShipButton = Child(s, "NoCapture");
+		a.floatingCargoButton = Button(a.gameObject, "Board", a.gameObject, "Abordage");
+		a.arrowDown = Child(s, "ArrowDown"); a.arrowUp = Child(s, "ArrowUp");
+		Button(s, "End", a.gameObject, "EndAbordage");
+		CargoHelper h = Add<CargoHelper>(Child(hud, "CargoHelper", false, false));
+		h.weightText = Text(Child(h.gameObject, "WeightPanel", false), "Weight");
+		Fill(h);
+		Button(h.gameObject, "OK", h.gameObject, "End");
+		a.helper = h;
+		Fill(a);
+	}
+
+	// The port and map windows, each closed until its menu button opens it.
+	static void Windows(GameObject ui, GameObject hud)
+	{
+		GameObject Win(string n) { GameObject w = Child(ui, n, false, false); Add<LockGameInput>(w); return w; }
+
+		Fill(Add<Window_Crew>(Win("Crew")), "-ship");
+		Fill(Add<Window_RepairKit>(Win("RepairKit")), "text=8");
+		Fill(Add<Window_Overview>(Win("Overview")), "prod=6");
+		Fill(Add<Window_Passenger>(Win("Passenger")));
+		Window_ShipPlans sp = Add<Window_ShipPlans>(Win("ShipPlans"));
+		sp.button = Button(sp.gameObject, "Build", sp.gameObject, "BuildShip");
+		Fill(sp);
+		GameObject types = Win("ShipTypes");
+		Fill(Add<Window_ShipTypes>(types));
+		for (eShipType t = eShipType.sloop; t < eShipType.total; t++)
+		{
+			ShipTypeIcon i = Add<ShipTypeIcon>(Child(types, "Icon" + t));
+			i.type = t;
+			Fill(i);
+		}
+		Fill(Add<Window_TreasureMap>(Win("TreasureMap")));
+		Fill(Add<Window_UI_change_SP>(Win("ChangeSP")), "text=5");
+		Fill(Add<Reputation>(Win("Reputation")), "text=7", "progress=7", "parole=5");
+		Fill(Add<Pirates>(Win("Pirates")), "text=7", "flag=7");
+		Add<ChooseParty>(Win("ChooseParty"));
+
+		GameObject bs = Win("BuyShip");
+		Ship_UI_BuyShip b = Add<Ship_UI_BuyShip>(bs);
+		b.buttonOpenWindow = Child(hud, "BuyShipButton");
+		b.buttonClose = Button(bs, "Close", null, null);
+		b.buttonBuy = new GameObject[3];
+		for (int i = 0; i < 3; i++) b.buttonBuy[i] = Button(bs, "Buy" + i, bs, "OnBuyShip", i);
+		Fill(b, "shipSlot=3", "textName=3", "textType=3", "textHull=3", "textSails=3", "textCrew=3", "textCargo=3",
+			"textSpeed=3", "textSpeed2=3", "textDeadAngle=3", "textCannons=3", "textPrice=3");
+		Ship_UI_BuyMap bm = Add<Ship_UI_BuyMap>(Win("BuyMap"));
+		bm.button = new[] { Button(bm.gameObject, "Buy", bm.gameObject, "BuyMap") };
+		Fill(bm);
+
+		Ship_UI_Building bw = Add<Ship_UI_Building>(Win("Building"));
+		bw.button = Button(bw.gameObject, "Button", bw.gameObject, "OnBuild");
+		Fill(bw);
+		Ship_UI_Buildings bl = Add<Ship_UI_Buildings>(Win("Buildings"));
+		bl.buildingWindow = bw;
+		bl.itemPrefab = BuildingItem(bl.gameObject, "Item", 0);
+		bl.itemPrefabNext = BuildingItem(bl.gameObject, "ItemNext", -1.5f);
+		bl.anchorItems = Child(bl.gameObject, "Items", false);
+		Add<MUI_Scroll>(bl.anchorItems);
+
+		GameObject book = Win("ShipBook");
+		Window_ShipBook sb = Add<Window_ShipBook>(book);
+		sb.gameIAPShop = MenuScene.Shop(ui, hud);
+		MenuScene.Description(sb.buyDescription, book, "BuyDescription");
+		sb.hiddenFadeCloseButton = Button(book, "FadeClose", null, null);
+		sb.buttonCivil = Button(book, "Civil", book, "OnSwitchShipsType", (int)eShipPurpose.civil);
+		sb.buttonMilitary = Button(book, "Military", book, "OnSwitchShipsType", (int)eShipPurpose.military);
+		sb.buttonPremium = Button(book, "Premium", book, "OnSwitchShipsType", (int)eShipPurpose.premium);
+		sb.buyPremiumButton = Button(book, "BuyPremium", book, "OnShowBuyDescription");
+		Fill(sb);
+		Button(book, "Prev", book, "OnPrevShip");
+		Button(book, "Next", book, "OnNextShip");
+		Button(book, "Close", book, "OnClose");
+		sb.buyDescription.button.GetComponent<MUI_Button>().target = book;
+		sb.buyDescription.button.GetComponent<MUI_Button>().function = "OnConfirmBuy";
+	}
+
+	static GameObject BuildingItem(GameObject parent, string name, float y)
+	{
+		GameObject item = Child(parent, name, false);
+		item.transform.localPosition = new Vector3(0, y, 0);
+		GameObject b = Button(item, "Button", parent, "OnBuild");
+		Text(b, "Level");
+		Text(b, "Name");
+		Child(b, "Bkg");
+		return item;
+	}
+
+	// A base: the port buildings that BuildingsManager shows for what the player owns there.
+	static void BaseArea()
+	{
+		GameObject a = Root("Base");
+		BuildingsManager m = Add<BuildingsManager>(a);
+		m.building = Objs(a, "Building", 12, false);
+		m.type = new eBuilding[12];
+		for (int i = 0; i < 12; i++) m.type[i] = (eBuilding)i;
+		Add<SetCameraPivot>(Child(a, "CameraPivot", false)).town = false;
+	}
+
+	// A town: the harbour town that TownGenerator builds from house blocks, its centre for the town camera.
+	static void TownArea()
+	{
+		GameObject a = Root("Town");
+		a.transform.position = new Vector3(0, 0, 120);
+		Child(a, "TownCenter", false).transform.localPosition = new Vector3(0, 10, -40);
+		TownGenerator g = Add<TownGenerator>(Child(a, "Generator", false));
+		g.block = Prefabs.House();
+		g.root = Child(g.gameObject, "Root", false);
+		Add<MergeMesh>(g.root);
+		Fill(g, "bank=4", "wall=2", "church=2", "side=2");
+		Add<Flag>(g.flag);
+		Add<SetCameraPivot>(Child(a, "CameraPivot", false));
+	}
+
+	// The open world: its generator with the shore generator, the player's start point and the wrecks.
+	static void OpenWorldArea()
+	{
+		GameObject a = Root("OpenWorld");
+		OpenWorldGenerator g = Add<OpenWorldGenerator>(a);
+		g.shoreGeneratorPrefab = Child(a, "ShoreGenerator", false);
+		g.startPlayer = Child(a, "StartPlayer", false).transform;
+		g.wreckPrefab = new[] { Prefabs.Blank("Wreck0"), Prefabs.Blank("Wreck1") };
+	}
+}

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The engine and the game keep static state: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the game as the example does (its scene builders and step grammar), with a PlayerPrefs file of its own.
+static class TestGame
+{
+	static TestGame()
+	{
+		EngineHost.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs");
+		File.Delete(EngineHost.PlayerPrefsPath);
+	}
+
+	// A new game in that scene, 60 frames run.
+	public static void New(string scene)
+	{
+		EngineHost.Log.Clear();
+		Game.Start(scene, true);
+	}
+
+	// Each step as on the example's command line, then its frames.
+	public static void Steps(params string[] steps)
+	{
+		foreach (string s in steps) Game.Step(s);
+	}
+
+	// The live component of that type, as a step would reach it.
+	public static T Get<T>() where T : MonoBehaviour
+	{
+		return (T)Game.Find(typeof(T).Name);
+	}
+
+	// The texts of every active TextMesh, one a line.
+	public static string Texts()
+	{
+		return string.Join("\n", Object.FindObjectsOfType(typeof(TextMesh)).Cast<TextMesh>()
+			.Where(t => t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)).Select(t => t.text));
+	}
+
+	public static string Log()
+	{
+		return string.Join("\n", EngineHost.Log);
+	}
+}
