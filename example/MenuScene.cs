@@ -24,10 +24,40 @@ public static class MenuScene
 		tip.shopScript = shop;
 		tip.shopScreen = shop.gameObject;
 		Fill(tip);
+		Text(tip.gameObject, "Text", "tShop");
 
 		GameObject settings = Child(menu, "Settings", false, false);
 		Settings(settings, cam);
 		Add<ChooseParty>(Child(menu, "ChooseParty", false, false));
+		Multiplayer(Child(menu, "Multiplayer", false, false));
+	}
+
+	// The multiplayer lobby window (closed until opened): the session, which connects to the chat room, and the
+	// chat keyboard with its input line, key buttons and history lines. The chat server stand-in runs on this machine.
+	public static void Multiplayer(GameObject w)
+	{
+		StartChatServer();
+		Add<MultiplayerSession>(w);
+		GameObject k = Child(w, "ChatKeyboard", false, false);
+		MUI_InputText input = Add<MUI_InputText>(Child(k, "Input"));
+		input.textMesh = Text(input.gameObject, "Text");
+		ChatScreenKeyboard kb = Add<ChatScreenKeyboard>(k);
+		kb.inputText = input;
+		kb.chatLines = Texts(k, "Line", 6);
+		System.Collections.Generic.List<GameObject> keys = new System.Collections.Generic.List<GameObject>();
+		foreach (char c in "abcdefghijklmnopqrstuvwxyz !?") keys.Add(Button(k, "Key" + c, k, "OnKey", c.ToString()));
+		keys.Add(Button(k, "Backspace", k, "OnBackspace"));
+		keys.Add(Button(k, "Enter", k, "OnEnter"));
+		kb.keys = keys.ToArray();
+	}
+
+	// A room at each chat port of the config's MultiplayerServer entry where none listens yet, as the game's server.
+	public static void StartChatServer()
+	{
+		MultiplayerConfig.SetupHomeNetConfig();
+		foreach (int port in HomeNet.NetConfig.chatRoomPorts ?? new int[0])
+			if (HomeNet.ChatClient.Connect(HomeNet.NetConfig.chatHost, port) == null)
+				HomeNet.ChatServer.Start(HomeNet.NetConfig.chatHost, port, 50);
 	}
 
 	// The settings window: the render-size slider with its label, language and platform-dependent buttons.
@@ -51,6 +81,8 @@ public static class MenuScene
 	{
 		GameObject w = Child(parent, "Shop", false, false);
 		Add<LockGameInput>(w);
+		// The shop covers the screen: no banner while it is open.
+		Add<GameAdsBannerOff>(w);
 		GameIAPShop_Callbacks cb = Fill(Add<GameIAPShop_Callbacks>(w));
 		GameIAPShop s = Add<GameIAPShop>(w);
 		s.gameCallbacks = cb;

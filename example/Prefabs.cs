@@ -60,6 +60,8 @@ public static class Prefabs
 			// The floating crate is the cargo class ship (ShipData's prefab 1901), as a live copy.
 			GameObject crate = (GameObject)Object.Instantiate(ShipData.GetPrefab(1901));
 			crate.name = "FloatingCrate";
+			// Nobody's: it flies the white flag from the start, before its Start runs.
+			crate.GetComponent<Ship>().party = eParty.whiteFlag;
 			crate.SetActive(true);
 			Reg("FloatingCrate", crate);
 		}
@@ -152,8 +154,8 @@ public static class Ships
 			Sail(p, RigSegment.main, SailType.square, 0, s.sizeV.y * 0.7f);
 			Sail(p, RigSegment.stern, SailType.gafel, -len * 0.3f, s.sizeV.y * 0.5f);
 			Battery(p, batteryDirection.right, d.GetGuns((int)batteryDirection.right), new Vector3(w / 2, 1.5f, 0), 90, len);
-			if (d.HasUpgrade(eUpgrade.cannonFront)) Battery(p, batteryDirection.front, d.GetGuns((int)batteryDirection.front), new Vector3(0, 1.5f, len / 2), 0, w);
-			if (d.HasUpgrade(eUpgrade.cannonBack)) Battery(p, batteryDirection.back, d.GetGuns((int)batteryDirection.back), new Vector3(0, 1.5f, -len / 2), 180, w);
+			Battery(p, batteryDirection.front, d.GetGuns((int)batteryDirection.front), new Vector3(0, 1.5f, len / 2), 0, w);
+			Battery(p, batteryDirection.back, d.GetGuns((int)batteryDirection.back), new Vector3(0, 1.5f, -len / 2), 180, w);
 			Mortar m = Add<Mortar>(Child(p, "Mortar"));
 			m.pos = Child(m.gameObject, "Pos", false).transform;
 			m.shoot = shoot;
@@ -180,6 +182,7 @@ public static class Ships
 		{
 			GameObject c = Child(b, "Cannon" + i);
 			c.transform.localPosition = new Vector3(guns < 2 ? 0 : (i - (guns - 1) / 2f) * length * 0.7f / (guns - 1), 0, 0);
+			c.transform.localRotation = Quaternion.identity;
 			Cannon k = Add<Cannon>(c);
 			k.pos = Child(c, "Pos", false).transform;
 			k.shoot = shoot; k.shootLow = k.shootLow2 = shootLow; k.shootDistant = shootDistant; k.destroyed = destroyed;

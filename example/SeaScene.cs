@@ -10,7 +10,9 @@ public static class SeaScene
 		Mission_UI mission = Common();
 		World(cam);
 		Hud(mui, mission.gameObject.transform.parent.gameObject);
-		Add<ShipControl>(Root("ShipControl"));
+		GameObject control = Root("ShipControl");
+		Add<ShipControl>(control);
+		Guns(mission.transform.parent.Find("Ingame").gameObject, control);
 		if (!Player.openWorld) Root("StartPlayer");
 		if (Player.openWorld) OpenWorldArea();
 		else if (Player.area < 100) BaseArea();
@@ -50,13 +52,8 @@ public static class SeaScene
 		Add<Weather>(w);
 
 		GameObject sea = Root("Sea");
-		for (int x = -1; x <= 1; x++)
-			for (int z = -1; z <= 1; z++)
-			{
-				SeaMove m = Add<SeaMove>(Child(sea, "Water" + x + z));
-				m.myX = m.X = x; m.myZ = m.Z = z;
-				m.transform.position = new Vector3(x, 0, z) * m.size;
-			}
+		// One water plane: it snaps to the grid cell under the ship.
+		Add<SeaMove>(Child(sea, "Water"));
 		Add<SeaBottom>(Child(sea, "Bottom")).transform.position = new Vector3(0, -30, 0);
 		Add<SceneFogMove>(Child(sea, "Fog"));
 		Add<WaterSpecularMove>(Child(sea, "Specular"));
@@ -79,21 +76,25 @@ public static class SeaScene
 		GameObject hud = Child(ui, "Ingame", false);
 		Add<IngameUI>(hud);
 
+		Add<MUI_Input>(mui.gameObject);
 		koloSterowe k = Add<koloSterowe>(Child(hud, "Wheel", false));
 		k.pCamera = mui;
+		// In the bottom-right corner of the UI camera's view, where drags don't turn the 3D camera.
+		k.transform.position = mui.transform.position + new Vector3(4.4f, -2.2f, 5);
 		k.kolo = Child(k.gameObject, "Kolo").transform;
-		k.kolo.gameObject.AddComponent<BoxCollider>();
+		// A flat wheel facing the UI camera.
+		k.kolo.gameObject.AddComponent<BoxCollider>().size = new Vector3(1, 1, 0.02f);
 		Fill(Add<SteerWheelMaterial>(k.kolo.gameObject), "mat=2");
 		Fill(k, "arrows=2");
-		Button(k.gameObject, "Left", k.gameObject, "KeepLeft");
-		Button(k.gameObject, "Right", k.gameObject, "KeepRight");
+		Button(k.gameObject, "Left", k.gameObject, "KeepLeft").transform.localPosition = new Vector3(-1.5f, 0, 0);
+		Button(k.gameObject, "Right", k.gameObject, "KeepRight").transform.localPosition = new Vector3(1.5f, 0, 0);
 		Add<Wind_Arrow>(Child(hud, "WindArrow"));
 		GameObject time = Button(hud, "TimeButton", null, "ChangeTime");
 		time.GetComponent<MUI_Button>().target = time;
 		Fill(Add<TimeManager>(time));
 		Add<Pause>(Child(hud, "Pause", false));
 
-		Window_PickupCargo pc = Add<Window_PickupCargo>(Child(hud, "PickupCargo", false));
+		Window_PickupCargo pc = Add<Window_PickupCargo>(Child(ui, "PickupCargo", false));
 		pc.gameObject.AddComponent<AudioSource>();
 		Fill(pc);
 		Window_OpenWorldLocations ow = Add<Window_OpenWorldLocations>(Child(hud, "OpenWorldLocations", false));
@@ -102,8 +103,9 @@ public static class SeaScene
 		Add<Window_BaseUnderSiege>(hud);
 		Add<Window_TownLost>(hud);
 		Add<ShowMessaageBox>(Child(hud, "Tutorial", false)).text = "tTutorialSail";
-		Abordage(hud);
-		Ship_UI_Fight f = Add<Ship_UI_Fight>(Child(hud, "Fight", false));
+		// Boarding and the crew fight hide the HUD (their mainScreen) and show their own screens beside it.
+		Abordage(ui, hud);
+		Ship_UI_Fight f = Add<Ship_UI_Fight>(Child(ui, "Fight", false));
 		f.mainScreen = hud;
 		f.fightButton = Button(f.gameObject, "FightButton", f.gameObject, "StartFight");
 		Fill(f);
@@ -112,9 +114,16 @@ public static class SeaScene
 		Windows(ui, hud);
 	}
 
-	static void Abordage(GameObject hud)
+	// The HUD's fire and ammo buttons: they act on the commanded ship through ShipControl.
+	static void Guns(GameObject hud, GameObject control)
 	{
-		Ship_UI_Abordage a = Add<Ship_UI_Abordage>(Child(hud, "Abordage", false));
+		for (batteryDirection d = batteryDirection.right; d <= batteryDirection.back; d++) Button(hud, "Fire_" + d, control, "Fire", d);
+		for (eAmmo a = eAmmo.Ball; a <= eAmmo.Explball; a++) Button(hud, "Ammo_" + a, control, "SetAmmoAll", a);
+	}
+
+	static void Abordage(GameObject ui, GameObject hud)
+	{
+		Ship_UI_Abordage a = Add<Ship_UI_Abordage>(Child(ui, "Abordage", false));
 		a.mainScreen = hud;
 		a.abordageScreen = Child(a.gameObject, "Screen", false);
 		GameObject s = a.abordageScreen;
@@ -133,8 +142,10 @@ public static class SeaScene
 		a.floatingCargoButton = Button(a.gameObject, "Board", a.gameObject, "Abordage");
 		a.arrowDown = Child(s, "ArrowDown"); a.arrowUp = Child(s, "ArrowUp");
 		Button(s, "End", a.gameObject, "EndAbordage");
-		CargoHelper h = Add<CargoHelper>(Child(hud, "CargoHelper", false, false));
+		CargoHelper h = Add<CargoHelper>(Child(ui, "CargoHelper", false, false));
 		h.weightText = Text(Child(h.gameObject, "WeightPanel", false), "Weight");
+		// The helper's amount slider.
+		Add<MUI_data>(Child(h.gameObject, "Slider")).slider = eSlider.helperMoveAmount;
 		Fill(h);
 		Button(h.gameObject, "OK", h.gameObject, "End");
 		a.helper = h;
@@ -163,7 +174,10 @@ public static class SeaScene
 		}
 		Fill(Add<Window_TreasureMap>(Win("TreasureMap")));
 		Fill(Add<Window_UI_change_SP>(Win("ChangeSP")), "text=5");
-		Fill(Add<Reputation>(Win("Reputation")), "text=7", "progress=7", "parole=5");
+		Reputation rep = Add<Reputation>(Win("Reputation"));
+		rep.parole = new GameObject[5];
+		for (int i = 0; i < 5; i++) rep.parole[i] = Button(rep.gameObject, "Parole" + i, rep.gameObject, "Parole", i + 1);
+		Fill(rep, "text=7", "progress=7");
 		Fill(Add<Pirates>(Win("Pirates")), "text=7", "flag=7");
 		Add<ChooseParty>(Win("ChooseParty"));
 
@@ -171,18 +185,27 @@ public static class SeaScene
 		Ship_UI_BuyShip b = Add<Ship_UI_BuyShip>(bs);
 		b.buttonOpenWindow = Child(hud, "BuyShipButton");
 		b.buttonClose = Button(bs, "Close", null, null);
+		b.buttonClose.GetComponent<MUI_Button>().closeWindow = bs;
 		b.buttonBuy = new GameObject[3];
-		for (int i = 0; i < 3; i++) b.buttonBuy[i] = Button(bs, "Buy" + i, bs, "OnBuyShip", i);
-		Fill(b, "shipSlot=3", "textName=3", "textType=3", "textHull=3", "textSails=3", "textCrew=3", "textCargo=3",
+		b.shipSlot = Objs(bs, "Slot", 3);
+		for (int i = 0; i < 3; i++) b.buttonBuy[i] = Button(b.shipSlot[i], "Buy", bs, "OnBuyShip", i);
+		Fill(b, "textName=3", "textType=3", "textHull=3", "textSails=3", "textCrew=3", "textCargo=3",
 			"textSpeed=3", "textSpeed2=3", "textDeadAngle=3", "textCannons=3", "textPrice=3");
+		// Each slot holds its ship's texts and buy button.
+		foreach (var f in typeof(Ship_UI_BuyShip).GetFields())
+			if (f.GetValue(b) is TextMesh[] t)
+				for (int i = 0; i < 3; i++) t[i].transform.parent = b.shipSlot[i].transform;
 		Ship_UI_BuyMap bm = Add<Ship_UI_BuyMap>(Win("BuyMap"));
 		bm.button = new[] { Button(bm.gameObject, "Buy", bm.gameObject, "BuyMap") };
 		Fill(bm);
 
 		Ship_UI_Building bw = Add<Ship_UI_Building>(Win("Building"));
 		bw.button = Button(bw.gameObject, "Button", bw.gameObject, "OnBuild");
-		Fill(bw);
 		Ship_UI_Buildings bl = Add<Ship_UI_Buildings>(Win("Buildings"));
+		bw.hideWindow = bl.gameObject;
+		Fill(bw);
+		// Open in the scene file: its first OnEnable registers the window and closes it.
+		bw.gameObject.SetActive(true);
 		bl.buildingWindow = bw;
 		bl.itemPrefab = BuildingItem(bl.gameObject, "Item", 0);
 		bl.itemPrefabNext = BuildingItem(bl.gameObject, "ItemNext", -1.5f);
@@ -191,9 +214,14 @@ public static class SeaScene
 
 		GameObject book = Win("ShipBook");
 		Window_ShipBook sb = Add<Window_ShipBook>(book);
-		sb.gameIAPShop = MenuScene.Shop(ui, hud);
+		// The port's shop window; the book has its own, which wakes with the book (its premium buy button waits for
+		// that shop's store to initialise).
+		MenuScene.Shop(ui, hud);
+		sb.gameIAPShop = MenuScene.Shop(book, hud);
+		sb.gameIAPShop.gameObject.SetActive(true);
 		MenuScene.Description(sb.buyDescription, book, "BuyDescription");
 		sb.hiddenFadeCloseButton = Button(book, "FadeClose", null, null);
+		sb.hiddenFadeCloseButton.GetComponent<MUI_Button>().closeWindow = book;
 		sb.buttonCivil = Button(book, "Civil", book, "OnSwitchShipsType", (int)eShipPurpose.civil);
 		sb.buttonMilitary = Button(book, "Military", book, "OnSwitchShipsType", (int)eShipPurpose.military);
 		sb.buttonPremium = Button(book, "Premium", book, "OnSwitchShipsType", (int)eShipPurpose.premium);
@@ -231,8 +259,8 @@ public static class SeaScene
 	// A town: the harbour town that TownGenerator builds from house blocks, its centre for the town camera.
 	static void TownArea()
 	{
+		// At the origin: the generator lays the rows out at fixed depths behind the quay (z < 0).
 		GameObject a = Root("Town");
-		a.transform.position = new Vector3(0, 0, 120);
 		Child(a, "TownCenter", false).transform.localPosition = new Vector3(0, 10, -40);
 		TownGenerator g = Add<TownGenerator>(Child(a, "Generator", false));
 		g.block = Prefabs.House();

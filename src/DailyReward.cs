@@ -40,6 +40,8 @@ public class DailyReward : MonoBehaviour
 	public static void InitializeDailyReward()
 	{
 		if (dailyRewardInitialized) return; dailyRewardInitialized = true;
+		firstCheckDateNotShow = false;
+		dailyReward1dayGold = GameConfig.GetConfigValueAsInt("DailyRewardGold");
 		
 		DateTime now = DateTime.Now;
 
@@ -150,12 +152,16 @@ public class DailyReward : MonoBehaviour
 
 	public static int GetDailyRewardValue()
 	{
-		return 0;
+		return dailyReward1dayGold;
 	}
 
+	// The reward's gold, claimed as OnClickDailyReward claims it; 0 when there is none to take.
 	public static int ConsumeDailyReward()
 	{
-		return 0;
+		if (!HaveDailyReward()) return 0;
+		int gold = GetDailyRewardValue();
+		SetDailyRewardCurrent();
+		return gold;
 	}
 	
 	public virtual void Start () {

@@ -1316,7 +1316,7 @@ public class GameIAPShop : MonoBehaviour
 			}
 
 			float val = 0;
-			float.TryParse(allIAPShopItems[i].price, out val);
+			float.TryParse(allIAPShopItems[i].price, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val);
 
 			ids.Add(new Reign.InAppPurchaseID(
 				allIAPShopItems[i].sku,
@@ -1328,7 +1328,7 @@ public class GameIAPShop : MonoBehaviour
 			if (allIAPShopItems[i].salesku.Length > 0)
 			{
 				val = 0;
-				float.TryParse(allIAPShopItems[i].saleprice, out val);
+				float.TryParse(allIAPShopItems[i].saleprice, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out val);
 
 				ids.Add(new Reign.InAppPurchaseID(
 					allIAPShopItems[i].salesku,

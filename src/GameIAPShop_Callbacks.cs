@@ -75,6 +75,10 @@ public class GameIAPShop_Callbacks : MonoBehaviour
 	/// </summary>
 	public virtual void FillShopItems(List<IAPShopItem> items)
 	{
+		// The free gold for a watched video (GameIAPShop.OnClickBuy shows it, RewardVideoAdWatchedCallback pays).
+		items.Add(new IAPShopItem(IAPItemType.FreeWatchRewardVideoAd, true, "sku_pirates_free_gold", "0", iconGold, null, 0));
+		// The free daily reward, paid through DailyReward.ConsumeDailyReward (GameIAPShop.OnClickBuy).
+		items.Add(new IAPShopItem(IAPItemType.FreeDailyReward, false, "sku_pirates_daily_reward", "0", iconGold, null, 0));
 		if (!MultiplayerSession.instance && !MultiplayerGame.instance)
 		{
 			// Only the next map after Player.maxMap is offered, so at most one map item appears;

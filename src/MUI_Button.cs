@@ -12,6 +12,8 @@ public class MUI_Button : MonoBehaviour
 	public object param;
 	public bool hasParam;
 	public bool buttonEnabled = true;
+	// A window's close button hides its window when clicked.
+	public GameObject closeWindow;
 	
 	public virtual void MUI_SetGameObject (GameObject go)
 	{
@@ -42,7 +44,11 @@ public class MUI_Button : MonoBehaviour
 	
 	public virtual void Click ()
 	{
-		if (!buttonEnabled || !target || function.Length == 0)
+		if (!buttonEnabled)
+			return;
+		if (closeWindow)
+			closeWindow.SetActive (false);
+		if (!target || function.Length == 0)
 			return;
 		if (hasParam)
 			target.SendMessage (function, param);

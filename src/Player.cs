@@ -69,6 +69,7 @@ public class Player
 
 	public static void NewGame()
 	{
+		AntiCheat.Initialize();
 		initialized = true;
 		gold = 1000; experience = 0; level = 1; skillPoints = 1;
 		day = 1; hour = 10; area = 0; maxMap = 0; maxBaseArea = 0; task = 0;
@@ -143,6 +144,7 @@ public class Player
 
 	public static bool Load()
 	{
+		AntiCheat.Initialize();
 		if (!ObscuredPrefs.HasKey(saveKey)) return false;
 		string[] f = ObscuredPrefs.GetString(saveKey).Split(';');
 		gold = int.Parse(f[1]); experience = int.Parse(f[2]); level = int.Parse(f[3]); skillPoints = int.Parse(f[4]);
@@ -249,6 +251,8 @@ public class Player
 			foreach (Manifest m in manifest) if (m.IsShip() && m.activeShip) m.area = area;
 			// Coming to the besieged base lifts the siege.
 			if (special.GetBaseUnderSiege() == area) special.ClearBaseUnderSiege();
+			// Between trips: an interstitial when the ad rules allow it.
+			GameAdsController.ShowTripFullScreen();
 		}
 		RaiseChangesCounter();
 	}
@@ -275,6 +279,8 @@ public class Player
 	{
 		Init();
 		Party.SetPlayer(eParty.player);
+		// Only the present home nation is the player's friend.
+		Party.ResetFriends();
 		if (homeParty != eParty.player) Party.SetFriend(eParty.player, homeParty);
 		startPosition = Vector3.zero;
 		startAngle = 0;

@@ -25,7 +25,7 @@ public class PlayerSpecial
 	}
 
 	public virtual bool HasRemovedAds() { return removedAds; }
-	public virtual void SetRemovedAds() { removedAds = true; }
+	public virtual void SetRemovedAds() { removedAds = true; GameAdsController.OnHasRemovedAds(); }
 	public virtual bool HasPremiumTowns() { return premiumTowns; }
 	public virtual void SetPremiumTowns() { premiumTowns = true; }
 	public virtual bool HasPremiumHouses() { return premiumHouses; }

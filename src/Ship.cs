@@ -96,7 +96,11 @@ public class Ship : MonoBehaviour
 		{
 			if ((b.dir == batteryDirection.front && !manifest.upgrade.Has(eUpgrade.cannonFront))
 				|| (b.dir == batteryDirection.back && !manifest.upgrade.Has(eUpgrade.cannonBack)))
+			{
+				// Off at once: Destroy waits for the frame's end and the battery would update unset.
+				b.gameObject.SetActive(false);
 				Destroy(b.gameObject);
+			}
 			else
 				batteries.Add(b);
 		}

@@ -39,7 +39,12 @@ public class ShipControl : MonoBehaviour
 				l.Add(s);
 		ships = l.ToArray();
 		if (!ship || !l.Contains(ship))
+		{
 			ship = l.Count > 0 ? l[0] : null;
+			// The eye starts at the new ship's rail, ready for the spyglass.
+			if (ship)
+				Instance().LunetaLooker(ship.transform.right);
+		}
 	}
 
 	public static Ship GetShip()
@@ -105,10 +110,26 @@ public class ShipControl : MonoBehaviour
 			instance.looker.rotation = Quaternion.LookRotation(dir);
 	}
 
+	// The HUD's fire and ammo buttons send these to this object; the commanded ship acts.
+	public virtual void Fire(batteryDirection d)
+	{
+		Ship s = GetShip();
+		if (s)
+			s.Fire(d);
+	}
+
+	public virtual void SetAmmoAll(eAmmo a)
+	{
+		Ship s = GetShip();
+		if (s)
+			s.SetAmmoAll(a);
+	}
+
+	// The eye is also where the camera's spyglass looks from.
 	Transform Eye(Ship s)
 	{
 		if (!looker)
-			looker = new GameObject("Looker").transform;
+			CameraMovement.zoomFrom = looker = new GameObject("Looker").transform;
 		if (looker.parent != s.transform)
 			looker.parent = s.transform;
 		return looker;

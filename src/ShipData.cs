@@ -100,8 +100,8 @@ public class ShipData : MonoBehaviour
 		// ship layer 14; Ship_Collision hides their renderers.
 		GameObject col = new GameObject("Collision");
 		col.transform.parent = go.transform;
-		// The hull from 1 below the water to its rail, the sails from there to the mast tops.
-		float hh = Mathf.Max(4, len * 0.2f);
+		// The hull from 1 below the water to its rail (above a round shot's flat arc), the sails from there to the mast tops.
+		float hh = Mathf.Max(6, len * 0.2f);
 		AddZone(col, "Hull", hpType.hull, new Vector3(0, hh / 2 - 1, -len * 0.05f), new Vector3(ship.sizeV.x, hh, len * 0.9f));
 		AddZone(col, "Bow", hpType.bow, new Vector3(0, hh / 2 - 1, len * 0.45f), new Vector3(ship.sizeV.x * 0.7f, hh, len * 0.1f));
 		if (type != eShipType.cargo)

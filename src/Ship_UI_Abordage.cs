@@ -69,6 +69,7 @@ public class Ship_UI_Abordage : MonoBehaviour
 	// Copies the first 14 cargo types by count, with no free-space check; Abordage only shows this
 	// button when the whole load fits.
 	for(int i = 0; i < 14; i++)myShip.manifest.hold.Add( (eCargo)i, aShip.manifest.hold.GetCount((eCargo)i));
+	for(int i = 0; i < 14; i++)if(aShip.manifest.hold.GetCount((eCargo)i) > 0)Window_PickupCargo.Show((eCargo)i, aShip.manifest.hold.GetCount((eCargo)i));
 			aShip.manifest.hold.Clear();
 			aShip.manifest.hold.ResetButtons();
 			myShip.manifest.hold.ResetButtons();
@@ -487,6 +488,7 @@ public void MoveCargo ( CargoHold from, CargoHold to, int amount)
 {
 			from.Add( (eCargo)cargoType, -amount );
 			to.Add( (eCargo)cargoType, amount );
+			if(to == myShip.manifest.hold)Window_PickupCargo.Show((eCargo)cargoType, amount);
 			
 			from.ResetButtons();
 			to.ResetButtons();

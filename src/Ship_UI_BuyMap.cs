@@ -35,6 +35,7 @@ int n = Player.maxMap;
 			lastPort = Player.area;
 
 	Player.RaiseChangesCounter ();
+	UpdateButtons ();
 	}
 	 
 	}

@@ -1,0 +1,236 @@
+using System.Linq;
+using CodeStage.AntiCheat.Detectors;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// J19-J22 (in port) and J06 (anti-cheat).
+public class PortTradeTests
+{
+	// A new game, the state set up, saved, and the sea scene started again from the save.
+	static void Reload(string scene = "sea")
+	{
+		Player.Save();
+		Game.Start(scene, false);
+	}
+
+	static void PlanAtFull()
+	{
+		while (Player.GetShipPlans() == null || Player.GetShipPlans()[1] < 100) Player.FoundShipPlans();
+	}
+
+	[Fact]
+	public void ShipPlansBuildACompletePlanAtTheShipyard()
+	{
+		TestGame.New("sea");
+		PlanAtFull();
+		Player.AddManifest(BData.Construct(eBuilding.Shipyard));
+		Player.AddGold(5000);
+		Reload();
+		int id = Player.GetShipPlans()[0], gold = Player.GetGold(), ships = Player.TotalShipsCount();
+		TestGame.Steps("Window_ShipPlans.BuildShip=" + id);
+		Window_ShipPlans w = TestGame.Get<Window_ShipPlans>();
+		// The list names the plan's class and its price; a plan at 100% gets a build button, not its percent.
+		Assert.StartsWith(ShipData.GetClassName(ShipData.Get(id).type) + "\n", w.nameText.text);
+		Assert.DoesNotContain("100%", w.shipsText.text);
+		Assert.Contains(w.scroller.GetComponentsInChildren<MUI_Button>(), b => id.Equals(b.param) && b.function == "BuildShip");
+		int price = int.Parse(w.crewText.text.Split('\n')[0]);
+		Assert.InRange(price, ShipData.Get(id).GetBuildPrice() - 1, ShipData.Get(id).GetBuildPrice());
+		Assert.Equal(gold - price, Player.GetGold());
+		Assert.Equal(ships + 1, Player.TotalShipsCount());
+		Assert.Equal(id, Player.manifest.Last().typeID);
+	}
+
+	[Fact]
+	public void ShipPlansNeedTheGoldAndAShipyard()
+	{
+		// Too little gold: the plan shows its percent and no build button.
+		TestGame.New("sea");
+		PlanAtFull();
+		Player.AddManifest(BData.Construct(eBuilding.Shipyard));
+		Player.AddGold(-Player.GetGold());
+		Reload();
+		TestGame.Steps("Window_ShipPlans.OnEnable");
+		Assert.StartsWith("100%", TestGame.Get<Window_ShipPlans>().shipsText.text);
+		// No shipyard in this base: the list shows no button and a build does nothing.
+		TestGame.New("sea");
+		PlanAtFull();
+		Player.AddGold(50000);
+		Reload();
+		int id = Player.GetShipPlans()[0], gold = Player.GetGold(), ships = Player.TotalShipsCount();
+		TestGame.Steps("Window_ShipPlans.BuildShip=" + id);
+		Assert.StartsWith("100%", TestGame.Get<Window_ShipPlans>().shipsText.text);
+		Assert.Equal(gold, Player.GetGold());
+		Assert.Equal(ships, Player.TotalShipsCount());
+	}
+
+	static Material ShipFlag()
+	{
+		return ShipControl.GetShip().transform.Find("Flag").GetComponent<Renderer>().sharedMaterial;
+	}
+
+	[Fact]
+	public void ChoosePartyMakesSpainTheHomeNation()
+	{
+		TestGame.New("sea");
+		Assert.Equal("flag" + (int)eParty.player, ShipFlag().name);
+		TestGame.Steps("ChooseParty.SetParty=2");
+		Assert.Equal(eParty.spain, Player.GetHomeParty());
+		Assert.Equal("flag" + (int)eParty.spain, ShipFlag().name);
+		// Saved; the next mission makes Spain the player's friend, the other nations stay enemies.
+		Game.Start("sea", false);
+		Assert.Equal(eParty.spain, Player.GetHomeParty());
+		Assert.Equal("flag" + (int)eParty.spain, ShipFlag().name);
+		Assert.False(ShipsManager.IsEnemy(eParty.player, eParty.spain));
+		Assert.True(ShipsManager.IsEnemy(eParty.player, eParty.british));
+		Assert.True(ShipsManager.IsEnemy(eParty.spain, eParty.pirate3));
+		Assert.False(ShipsManager.IsEnemy(eParty.spain, eParty.british));
+		// Another home nation: Spain is an enemy again, both ways.
+		TestGame.Steps("ChooseParty.SetParty=3");
+		Game.Start("sea", false);
+		Assert.False(ShipsManager.IsEnemy(eParty.french, eParty.player));
+		Assert.True(ShipsManager.IsEnemy(eParty.spain, eParty.player));
+		Assert.True(ShipsManager.IsEnemy(eParty.player, eParty.spain));
+	}
+
+	[Fact]
+	public void PartyRadarColoursAndPirateClans()
+	{
+		TestGame.New("sea");
+		Assert.Equal(eRadarColor.green, Party.GetRadarColor(eParty.player));
+		Assert.Equal(eRadarColor.red, Party.GetRadarColor(eParty.french));
+		Assert.Equal(eRadarColor.red, Party.GetRadarColor(eParty.pirate2));
+		Assert.Equal(eRadarColor.white, Party.GetRadarColor(eParty.whiteFlag));
+		Assert.True(Party.IsPlayer(eParty.player));
+		Assert.False(Party.IsPlayer(eParty.british));
+		// Clans die as the player takes their bases: the first one holds the start base.
+		Assert.False(Party.IsPirateAlive(eParty.pirate1));
+		Assert.True(Party.IsPirateAlive(eParty.pirate2));
+		Player.maxBaseArea = 5;
+		Assert.False(Party.IsPirateAlive(eParty.pirate3));
+		Assert.True(Party.IsPirateAlive(eParty.pirate4));
+		for (int i = 0; i < 50; i++) Assert.True(Party.IsPirateAlive(Party.GetRandomPirateParty()));
+		TestGame.Steps("Pirates.PrintOverview");
+		Pirates p = TestGame.Get<Pirates>();
+		Assert.Equal(Trl.Get("tName_pirate3") + " - " + Trl.Get("tDead"), p.text[2].text);
+		Assert.Contains(Map.GetLocationName(8), p.text[3].text);
+	}
+
+	// The text under each shop icon, by the icon's cargo material.
+	static TextMesh ShopText(eCargo c)
+	{
+		return Object.FindObjectsOfType(typeof(Renderer)).Cast<Renderer>()
+			.First(r => r.sharedMaterial && r.sharedMaterial.name == "cargo_" + c && r.transform.Find("Text")).transform.Find("Text").GetComponent<TextMesh>();
+	}
+
+	[Fact]
+	public void TownShopShowsPricesWithTheTownsCheapAndExpensiveGoods()
+	{
+		TestGame.New("sea");
+		Player.area = 101;	// Havana: barrel traps cheap, cotton expensive
+		Reload();
+		Assert.NotNull(GameObject.Find("Town"));
+		CargoHold shop = new CargoHold();
+		shop.StartShop();
+		for (eCargo c = 0; c < eCargo.num; c++)
+			Assert.InRange(shop.GetCount(c), 1, 1000 / Cargo.weight[(int)c] - 1);
+		shop.Show(Vector3.zero, TestGame.Get<Mission_UI>().gameObject, "Buy");
+		shop.ResetShopButtons();
+		Assert.Equal("7 / 1", ShopText(eCargo.barrelTrap).text);
+		Assert.Equal(new Color(0, 0.4f, 0, 1), ShopText(eCargo.barrelTrap).color);
+		Assert.Equal("23 / 13", ShopText(eCargo.cotton).text);
+		Assert.Equal(new Color(0.6f, 0, 0, 1), ShopText(eCargo.cotton).color);
+		Assert.Equal("12 / 7", ShopText(eCargo.wood).text);
+		Assert.Equal(Color.black, ShopText(eCargo.wood).color);
+		Assert.Equal("1 / 1", ShopText(eCargo.ball).text);
+		// Smugglers pay their own price times the multiplier (1 at the start reputation).
+		Assert.Equal(1f, Player.SmugglerPriceMul());
+		Assert.Equal(20, Cargo.SellPriceSmuggler((int)eCargo.cotton));
+		// In a base no good is cheap or expensive.
+		Player.area = 0;
+		shop.ResetShopButtons();
+		Assert.Equal("10 / 6", ShopText(eCargo.barrelTrap).text);
+		Assert.Equal(Color.black, ShopText(eCargo.cotton).color);
+		shop.Hide();
+	}
+
+	[Fact]
+	public void TutorialMessageOnlyForALowLevelPlayer()
+	{
+		TestGame.New("sea");
+		Assert.Contains("MessageBox: " + Trl.Get("tTutorialSail"), TestGame.Log());
+		Player.level = 4;
+		Reload();
+		Assert.DoesNotContain("MessageBox: " + Trl.Get("tTutorialSail"), TestGame.Log());
+	}
+
+	[Fact]
+	public void BaseUnderSiegeAndTownLost()
+	{
+		// From task 42, every 25th day another base of the player is besieged.
+		TestGame.New("sea");
+		Player.task = 42;
+		Player.day = 25;
+		for (int i = 0; i < 10 && Player.special.GetBaseUnderSiege() < 0; i++) Reload();
+		int b = Player.special.GetBaseUnderSiege();
+		Assert.InRange(b, 1, 11);
+		Assert.Contains("MessageBox: " + Trl.GetFormat("tBaseUnderSiege", Map.GetLocation(b).GetName()), TestGame.Log());
+		// Before task 42: no siege.
+		TestGame.New("sea");
+		Player.task = 41;
+		Player.day = 25;
+		Reload();
+		Assert.Equal(-1, Player.special.GetBaseUnderSiege());
+		Assert.DoesNotContain("siege", TestGame.Log());
+		// From task 30, every 10th day a conquered town goes back to its owners.
+		TestGame.New("sea");
+		Player.task = 30;
+		Player.day = 10;
+		Player.ConquerTown(105);
+		Reload();
+		Assert.Contains("MessageBox: " + Trl.GetFormat("tTownLost", Map.GetLocation(105).GetName()), TestGame.Log());
+		Assert.Equal(-1, Player.GetRandomConqueredTown());
+		// Not on another day.
+		TestGame.New("sea");
+		Player.task = 30;
+		Player.day = 11;
+		Player.ConquerTown(105);
+		Reload();
+		Assert.Equal(105, Player.GetRandomConqueredTown());
+	}
+
+	[Fact]
+	public void AntiCheatDetectorsRunOnlyInAMultiplayerGame()
+	{
+		TestGame.New("sea");
+		SpeedHackDetector.ReportDetection();
+		Assert.DoesNotContain("cheating detected", TestGame.Log());
+		// The multiplayer game starts the detectors; a detection marks the local player.
+		GameObject go = new GameObject("MultiplayerGame");
+		MultiplayerGame g = go.AddComponent<MultiplayerGame>();
+		g.players.Add(new MultiplayerPlayer());
+		EngineHost.Run(2);
+		SpeedHackDetector.ReportDetection();
+		Assert.Contains("cheating detected: speed hack", TestGame.Log());
+		Assert.True(g.GetLocalPlayer().isDetectedCheating);
+		// On iOS the check is off: the detection is logged, the player not marked.
+		g.GetLocalPlayer().isDetectedCheating = false;
+		Platform.iOS = true;
+		try
+		{
+			Assert.False(AntiCheat.IsCheckMultiplayerCheating());
+			ObscuredCheatingDetector.ReportDetection();
+		}
+		finally { Platform.iOS = false; }
+		Assert.Contains("cheating detected: altered values", TestGame.Log());
+		Assert.False(g.GetLocalPlayer().isDetectedCheating);
+		Assert.True(AntiCheat.IsCheckMultiplayerCheating());
+		// The end of the game stops them.
+		Object.Destroy(go);
+		EngineHost.Run(2);
+		EngineHost.Log.Clear();
+		SpeedHackDetector.ReportDetection();
+		ObscuredCheatingDetector.ReportDetection();
+		Assert.DoesNotContain("cheating detected", TestGame.Log());
+	}
+}
