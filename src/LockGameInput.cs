@@ -15,6 +15,8 @@ public class LockGameInput : MonoBehaviour
 	
 	public virtual void OnEnable ()
 	{
+		// A window's OnEnable sent again as a message must not lock twice.
+		OnDisable ();
 		lockedCamera = lockCamera;
 		lockedKeys = lockInputKeys;
 		if (lockedCamera)

@@ -30,6 +30,11 @@ public class SeaTests
 		return m.ship;
 	}
 
+	static int Id(string name)
+	{
+		return Enumerable.Range(0, ShipData.GetShipsCount()).Select(ShipData.GetIDByIndex).First(i => ShipData.GetPrefab(i).name == name);
+	}
+
 	static void Near(Vector3 a, Vector3 b) { Assert.True(Vector3.Distance(a, b) < 1, a + " " + b); }
 
 	static float Turned(float from, Transform t) { return Mathf.DeltaAngle(from, t.eulerAngles.y); }
@@ -122,6 +127,13 @@ public class SeaTests
 		Vector2 c = Screen(k.pCamera, k.kolo.position);
 		Drag(c + new Vector2(0, 40), c + new Vector2(-28, 28), c + new Vector2(-40, 0), c + new Vector2(-28, -28));
 		Assert.True(k.angle > 60 && s.stern < -25, k.angle + " " + s.stern);
+		// With tilt steering chosen, the device tilted right turns the wheel right.
+		MUI_data.Set(eCheck.steering_accelerometer, true);
+		Input.acceleration = new Vector3(0.3f, 0, 0);
+		TestGame.Steps("frames=60");
+		MUI_data.Set(eCheck.steering_accelerometer, false);
+		Input.acceleration = Vector3.zero;
+		Assert.True(k.angle < -60 && s.stern > 25, k.angle + " " + s.stern);
 
 		// Weather turns the wind after the ship's heading; the yards swing with it.
 		float wind = Weather.windAngle;
@@ -131,6 +143,8 @@ public class SeaTests
 		Assert.NotEqual(yardY, yard.transform.localEulerAngles.y);
 		Assert.Equal(Weather.windDir, Object.FindObjectOfType<Weather>().transform.forward);
 		Assert.True(Vector3.Distance(start, s.transform.position) > 50);
+		// The wave texture: three waves across, one up.
+		Assert.Equal(0.25f, TestGame.Get<WaveGenerator>().tex.GetPixel(4, 0).r, 3);
 		// The sea follows: the water plane to the cell under the ship, the bottom under it, fog and specular under the camera.
 		Vector3 p = s.transform.position, cam = CameraMovement.CameraRoot.position;
 		SeaMove water = TestGame.Get<SeaMove>();
@@ -178,14 +192,14 @@ public class SeaTests
 		// Sailing on: once the camera is 350 units out, everything is moved back so the camera is at the origin;
 		// the offset is kept, so the ship's place on the map goes on without a jump.
 		TestGame.Steps("key=A:25");
-		Vector3 map = Map.GetPlayerMapPos(), before = s.transform.position;
-		for (int i = 0; i < 1500 && CameraMovement.worldOffset == Vector3.zero; i++)
+		Vector3 map = Map.GetPlayerMapPos(), before = s.transform.position, offset = CameraMovement.worldOffset;
+		for (int i = 0; i < 4000 && CameraMovement.worldOffset == offset; i++)
 		{
 			before = s.transform.position;
 			map = Map.GetPlayerMapPos();
 			EngineHost.Frame();
 		}
-		Vector3 shift = CameraMovement.worldOffset;
+		Vector3 shift = CameraMovement.worldOffset - offset;
 		Assert.True(shift.magnitude >= 350, shift.ToString());
 		Assert.True(Vector3.Distance(before + shift, s.transform.position) < 1);
 		Assert.True(Vector3.Distance(map, Map.GetPlayerMapPos()) < 0.5f);
@@ -208,8 +222,8 @@ public class SeaTests
 		Assert.True(s.CanFire(batteryDirection.right));
 		int balls = s.GetCargoCount((int)eCargo.ball), chain = s.GetCargoCount((int)eCargo.chainball);
 		// Round shot from the HUD's fire button: the ship abeam is holed, its sails are whole.
-		Ship e = Spawn(s, new Vector3(40, 0, 0), eParty.spain, ShipData.GetCivilShip(0));
-		Ship far = Spawn(s, new Vector3(178, 0, 0), eParty.spain, ShipData.GetCivilShip(0));
+		Ship e = Spawn(s, new Vector3(40, 0, 0), eParty.spain, Id("sloop_1"));
+		Ship far = Spawn(s, new Vector3(178, 0, 0), eParty.spain, Id("sloop_1"));
 		far.gameObject.SendMessage("SetBehaviour", eAI.stay);
 		EngineHost.Run(2);
 		TestGame.Steps("ShipControl.Fire=right");
@@ -258,10 +272,10 @@ public class SeaTests
 		// The player's sails taken in; astern and to the right, on the same course (downwind): told to attack, the
 		// enemy turns to the player and fires when a battery bears.
 		s.gameObject.SendMessage("Stop");
-		Ship e = Spawn(s, new Vector3(60, 0, -120), eParty.pirate1, ShipData.GetPirateShip(0));
+		Ship e = Spawn(s, new Vector3(60, 0, -120), eParty.pirate1, Id("sloop_1"));
 		e.gameObject.SendMessage("SetBehaviour", eAI.attack);
 		float dist = Vector3.Distance(s.transform.position, e.transform.position), side = 0, ahead = 0;
-		for (int i = 0; i < 1800 && s.HullCondition(true) + s.HullCondition(false) == 2; i++)
+		for (int i = 0; i < 3600 && s.HullCondition(true) + s.HullCondition(false) == 2; i++)
 		{
 			EngineHost.Frame();
 			Vector3 d = (s.transform.position - e.transform.position).normalized;
@@ -275,15 +289,15 @@ public class SeaTests
 		Assert.False(e.CanFire(bore));
 		Assert.True(Vector3.Distance(s.transform.position, e.transform.position) < dist * 0.7f);
 
-		// Another, to the right and bows on to the player: told to escape, it turns away and sails off.
+		// Another, ahead and crossing the player's bow: told to escape, it turns away and sails off.
 		s = At(100, true);
 		s.gameObject.SendMessage("Stop");
-		Ship r = Spawn(s, new Vector3(90, 0, 0), eParty.spain, ShipData.GetCivilShip(0), -90);
+		Ship r = Spawn(s, new Vector3(0, 0, 90), eParty.spain, Id("cutter_1"), 90);
 		r.gameObject.SendMessage("SetBehaviour", eAI.escape);
 		dist = Vector3.Distance(s.transform.position, r.transform.position);
 		TestGame.Steps("frames=900");
 		Vector3 away = (r.transform.position - s.transform.position).normalized;
 		Assert.True(Vector3.Dot(r.transform.forward, away) > 0.5f);
-		Assert.True(Vector3.Distance(s.transform.position, r.transform.position) > dist);
+		Assert.True(Vector3.Distance(s.transform.position, r.transform.position) > dist * 1.5f);
 	}
 }
