@@ -6,7 +6,7 @@ public static class DailyRewardScene
 {
 	public static void Build()
 	{
-		Cameras(out Camera mui);
+		Cameras(out _);
 		Common();
 		GameObject a = Root("DailyReward");
 		GameObject r = Child(a, "Reward", false);

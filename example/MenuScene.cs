@@ -6,7 +6,7 @@ public static class MenuScene
 {
 	public static void Build()
 	{
-		Camera cam = Cameras(out Camera mui);
+		Camera cam = Cameras(out _);
 		GameObject setup = Root("Setup");
 		Add<ApplicationSetup>(setup);
 		Add<BadWordFilterObject>(setup);

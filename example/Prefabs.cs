@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 public static class Prefabs
 {
 	static bool done;
-	public static int ShipLayer = 14, FireLayer = 16;
+	const int FireLayer = 16;
 
 	public static void Register()
 	{

@@ -6,7 +6,7 @@ public static class TreasureIslandScene
 {
 	public static void Build()
 	{
-		Cameras(out Camera mui);
+		Cameras(out _);
 		Common();
 		GameObject a = Root("TreasureIsland");
 		TreasureIsland t = Add<TreasureIsland>(a);

@@ -30,13 +30,18 @@ public class CannonBall : MonoBehaviour
 	{
 		damage = damages[(int)ammo] * damageMul;
 		party = fireParty;
-		SphereCollider sc = (SphereCollider)GetComponent(typeof(SphereCollider));
+		MakeTrigger(this);
+	}
+
+	// A shot moves itself: a sphere trigger finds what it hits; a rigidbody only carries the trigger.
+	public static void MakeTrigger(Component shot)
+	{
+		SphereCollider sc = (SphereCollider)shot.GetComponent(typeof(SphereCollider));
 		if (!sc)
-			sc = (SphereCollider)gameObject.AddComponent(typeof(SphereCollider));
+			sc = (SphereCollider)shot.gameObject.AddComponent(typeof(SphereCollider));
 		sc.isTrigger = true;
-		// It moves itself; a rigidbody only carries the trigger.
-		if (rigidbody)
-			rigidbody.isKinematic = true;
+		if (shot.rigidbody)
+			shot.rigidbody.isKinematic = true;
 	}
 
 	// The cannon turns the ball after Instantiate, so the flight starts here.

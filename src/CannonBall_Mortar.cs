@@ -24,13 +24,7 @@ public class CannonBall_Mortar : MonoBehaviour
 	{
 		damage *= damageMul;
 		party = fireParty;
-		SphereCollider sc = (SphereCollider)GetComponent(typeof(SphereCollider));
-		if (!sc)
-			sc = (SphereCollider)gameObject.AddComponent(typeof(SphereCollider));
-		sc.isTrigger = true;
-		// It moves itself; a rigidbody only carries the trigger.
-		if (rigidbody)
-			rigidbody.isKinematic = true;
+		CannonBall.MakeTrigger(this);
 	}
 
 	public virtual void Start()

@@ -14,7 +14,6 @@ public class MUI_InputText : MonoBehaviour
 	[System.NonSerialized]
 	public MUI_ScreenKeyboard keyboard;
 	bool keyboardInput;
-	bool allowScreenKeyboard;
 	
 	public virtual void SetText (string t, int cursorPos)
 	{
@@ -35,21 +34,14 @@ public class MUI_InputText : MonoBehaviour
 			SetText (text.Remove (cursor - 1, 1), cursor - 1);
 	}
 	
-	// Lets a tap on the line open the device's own keyboard where there is one.
+	// Would let a tap on the line open the device's own keyboard; no tap reaches an input line here.
 	public virtual void SetAllowInputInScreenKeyboard ()
 	{
-		allowScreenKeyboard = true;
 	}
 	
 	public virtual void SetKeyboardInputActive (bool on)
 	{
 		keyboardInput = on;
-	}
-	
-	public virtual void OnClick ()
-	{
-		if (allowScreenKeyboard && TouchScreenKeyboard.isSupported)
-			keyboardInput = true;
 	}
 	
 	public virtual void Update ()

@@ -17,18 +17,12 @@ public class MUI_data : MonoBehaviour
 	// resolution, graphics, SettingsLOD, fx, sfxVolume, windSound, helperMoveAmount
 	static float[] sliderDefaults = { 1, 1, 0.5f, 1, 1, 1, 0 };
 	
-	// On a settings control: the slider or check that it moves.
+	// On a settings control: the slider that it moves.
 	public eSlider slider;
-	public eCheck check;
 	
 	public virtual void OnSliderChanged (float value)
 	{
 		SetFloat (slider, value);
-	}
-	
-	public virtual void OnCheckChanged (bool on)
-	{
-		Set (check, on);
 	}
 	
 	public static bool Get (eCheck check)

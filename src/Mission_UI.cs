@@ -60,11 +60,6 @@ public class Mission_UI : MonoBehaviour
 			instance.ShowFirst ();
 	}
 	
-	public static bool IsMessageBoxVisible ()
-	{
-		return messages.Count > 0;
-	}
-	
 	void ShowFirst ()
 	{
 		bool any = messages.Count > 0;

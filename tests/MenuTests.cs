@@ -94,13 +94,12 @@ public class MenuTests
 	// Goes on in the menu with the install day (the first check) a day back.
 	static void DayAfterInstall()
 	{
-		TestGame.New(Scenes.Menu);
-		Assert.False(TestGame.Get<DailyReward>().gameObject.activeInHierarchy);
-		Assert.False(DailyReward.HaveDailyReward());
-		ObscuredPrefs.SetString("DailyReward_FirstTime", DateTime.Now.AddDays(-1).ToString("s"));
-		Player.Save();
-		EngineHost.Log.Clear();
-		Game.Start(Scenes.Menu, false);
+		TestGame.Resume(Scenes.Menu, () =>
+		{
+			Assert.False(TestGame.Get<DailyReward>().gameObject.activeInHierarchy);
+			Assert.False(DailyReward.HaveDailyReward());
+			ObscuredPrefs.SetString("DailyReward_FirstTime", DateTime.Now.AddDays(-1).ToString("s"));
+		});
 	}
 
 	[Fact]

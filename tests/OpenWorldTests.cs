@@ -35,8 +35,6 @@ public class OpenWorldTests
 		return m;
 	}
 
-	static string Texts() { return TestGame.Texts(); }
-
 	[Fact]
 	public void BoardingMovesGoodsCannonsAndCrewThenCapturesTheShip()
 	{
@@ -47,7 +45,7 @@ public class OpenWorldTests
 		Ship_UI_Abordage a = TestGame.Get<Ship_UI_Abordage>();
 		Assert.True(a.floatingCargoButton.activeInHierarchy);
 		TestGame.Steps("Ship_UI_Abordage.Abordage");
-		string t = Texts();
+		string t = TestGame.Texts();
 		Assert.Contains("Boarding", t);
 		Assert.Contains("Your ship: " + me.myName, t);
 		Assert.Contains("Other ship: " + e.myName, t);
@@ -59,7 +57,7 @@ public class OpenWorldTests
 		eCargo g = Enumerable.Range(5, 10).Select(i => (eCargo)i).First(c => e.hold.GetCount(c) > 0);
 		int n = e.hold.GetCount(g), mine = me.hold.GetCount(g);
 		TestGame.Steps("Ship_UI_Abordage.GetCargo=" + (int)g, "MUI_data.OnSliderChanged=1");
-		Assert.Contains(n + "x", Texts());
+		Assert.Contains(n + "x", TestGame.Texts());
 		TestGame.Steps("CargoHelper.End");
 		Assert.Equal(0, e.hold.GetCount(g));
 		Assert.Equal(mine + n, me.hold.GetCount(g));
@@ -80,7 +78,7 @@ public class OpenWorldTests
 		Assert.Equal(crew - (min - min / 2), me.crew);
 		Assert.Equal(eParty.player, e.ship.party);
 		Assert.Contains(e, Player.manifest);
-		Assert.Contains("Your ship: " + e.myName, Texts());
+		Assert.Contains("Your ship: " + e.myName, TestGame.Texts());
 		TestGame.Steps("Ship_UI_Abordage.EndAbordage");
 		Assert.False(a.abordageScreen.activeSelf);
 		Assert.True(a.mainScreen.activeSelf);
@@ -104,7 +102,7 @@ public class OpenWorldTests
 		Ship_UI_Abordage a = TestGame.Get<Ship_UI_Abordage>();
 		Assert.True(a.floatingCargoButton.activeInHierarchy);
 		TestGame.Steps("Ship_UI_Abordage.Abordage");
-		string t = Texts();
+		string t = TestGame.Texts();
 		Assert.Contains("Pick up cargo", t);
 		Assert.Contains("Floating cargo", t);
 		Assert.True(a.takeAllButton.activeSelf);
@@ -119,7 +117,7 @@ public class OpenWorldTests
 		Window_PickupCargo p = TestGame.Get<Window_PickupCargo>();
 		Assert.True(p.icon.gameObject.activeInHierarchy);
 		Assert.StartsWith(Cargo.GetIcon(last).name, p.icon.material.name);
-		Assert.Contains("x" + lastCount, Texts());
+		Assert.Contains("x" + lastCount, TestGame.Texts());
 		// Ending the boarding clears the empty crate away; the notice goes after its time.
 		TestGame.Steps("Ship_UI_Abordage.EndAbordage", "frames=30");
 		Assert.False(crate);
@@ -140,7 +138,7 @@ public class OpenWorldTests
 		f = TestGame.Get<Ship_UI_Fight>();
 		Assert.True(f.fightButton.activeInHierarchy);
 		TestGame.Steps("Ship_UI_Fight.StartFight");
-		string t = Texts();
+		string t = TestGame.Texts();
 		Assert.Contains("Your ship\n" + ShipData.GetTypeName(me.typeID), t);
 		Assert.Contains("Enemy ship\n" + ShipData.GetTypeName(e.typeID), t);
 		Assert.Matches(@"^(We fire|Enemy fires) \d+$", f.state.text);
@@ -208,7 +206,7 @@ public class OpenWorldTests
 		me.transform.position = g.town.transform.position + new Vector3(0, 0, -7 / OpenWorldGenerator.mapMulUI);
 		TestGame.Steps("frames=150");
 		Assert.True(w.button.activeInHierarchy);
-		Assert.Contains("Port Royal", Texts());
+		Assert.Contains("Port Royal", TestGame.Texts());
 		int hour = Player.hour;
 		TestGame.Steps("Window_OpenWorldLocations.SetSail");
 		Assert.Equal("sea", Application.loadedLevelName);
@@ -225,14 +223,14 @@ public class OpenWorldTests
 		At(100, true, () => TreasureMap(1, 100));
 		// Treasure Isle 1 lies 11.4 miles east and 14.9 north of Port Royal.
 		TestGame.Steps("Window_TreasureMap.OnShowOnMap");
-		Assert.Contains("The treasure lies 19 miles north-east of Port Royal.", Texts());
+		Assert.Contains("The treasure lies 19 miles north-east of Port Royal.", TestGame.Texts());
 		// Sailed up to the isle, away from the ports: the button lands there.
 		OpenWorldGenerator g = TestGame.Get<OpenWorldGenerator>();
 		Ship me = ShipControl.GetShip();
 		me.Stop();
 		me.transform.position = g.treasureIsland.transform.position + new Vector3(0, 0, -40);
 		TestGame.Steps("frames=150");
-		Assert.Contains("Land on the treasure island", Texts());
+		Assert.Contains("Land on the treasure island", TestGame.Texts());
 		TestGame.Steps("Window_OpenWorldLocations.SetSail");
 		Assert.Equal("TreasureIsland", Application.loadedLevelName);
 		Assert.Equal(1, Map.enteredTreasureIslandId);
@@ -256,8 +254,8 @@ public class OpenWorldTests
 		Assert.Equal(gold, Player.GetGold());
 		TestGame.Steps("TreasureIsland.ShowUI=true", "TreasureIsland.Dig=" + end.x + ",0," + end.z);
 		Assert.Equal(gold + 500, Player.GetGold());
-		Assert.Contains("You found the treasure!\n500 coins", Texts());
-		Assert.Contains("You found the next treasure map!", Texts());
+		Assert.Contains("You found the treasure!\n500 coins", TestGame.Texts());
+		Assert.Contains("You found the next treasure map!", TestGame.Texts());
 		Assert.Equal(2, Player.GetTreasureMap());
 		Assert.True(Player.HaveTreasureMap());
 		Assert.NotEqual(1, Player.currTreasureIslandId);

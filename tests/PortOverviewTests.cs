@@ -6,24 +6,12 @@ using Object = UnityEngine.Object;
 // J14-J18: the overview, reputation, passenger, skill point and ship book windows of the sea scene in a base.
 public class PortOverviewTests
 {
-	// A new game in base 0, changed by setup, saved and gone on from as the example does without --new.
-	static void Base(System.Action setup)
-	{
-		TestGame.New("sea");
-		setup();
-		Player.Save();
-		EngineHost.Log.Clear();
-		Game.Start("sea", false);
-	}
-
-	static int Ships() { return Player.manifest.Count(m => m.IsShip()); }
-
 	static string[] Lines(TextMesh t) { return t.text.Split('\n'); }
 
 	[Fact]
 	public void OverviewsPrintBasesClansAndShipsPerClass()
 	{
-		Base(() =>
+		TestGame.Resume("sea", () =>
 		{
 			Player.maxBaseArea = 3;
 			Manifest mill = new Manifest();
@@ -79,7 +67,7 @@ public class PortOverviewTests
 	[Fact]
 	public void ReputationShowsRanksAndParoleClearsANationForItsGold()
 	{
-		Base(() =>
+		TestGame.Resume("sea", () =>
 		{
 			Player.AddGold(1000);
 			Player.AddReputation(eParty.british, -0.4f);
@@ -164,7 +152,7 @@ public class PortOverviewTests
 	[Fact]
 	public void SkillPointsTurnIntoKitsOrGoldAtFallingRates()
 	{
-		Base(() => { Player.AddSkillPoints(2); Player.hour = 10; });
+		TestGame.Resume("sea", () => { Player.AddSkillPoints(2); Player.hour = 10; });
 		int kits = Player.special.GetRepairKitCount(), rk = 4 + (Player.area + Player.day) % 3;
 		TestGame.Steps("Window_UI_change_SP.ChangeForRK", "Window_UI_change_SP.ChangeForRK", "Window_UI_change_SP.ChangeForGold");
 		Assert.Equal(kits + rk + rk - 1, Player.special.GetRepairKitCount());
@@ -218,7 +206,7 @@ public class PortOverviewTests
 		b.buyDescription.button.SendMessage("Click");
 		EngineHost.Run(Game.Frames);
 		Assert.Contains("IAP: Reign.Buy sku_pirates_ship_281", TestGame.Log());
-		Assert.Equal(1, Ships());
+		Assert.Single(Player.manifest, m => m.IsShip());
 		Assert.Equal(1000, Player.GetGold());
 		Assert.False(b.gameIAPShop.IsRequestingPurchase());
 

@@ -8,11 +8,7 @@ public class PortTests
 	// A saved game in that port with that gold, gone on from as the example does without --new.
 	static void Port(int area, int gold)
 	{
-		TestGame.New("sea");
-		Player.area = area;
-		Player.AddGold(gold - Player.GetGold());
-		Player.Save();
-		Game.Start("sea", false);
+		TestGame.Resume("sea", () => { Player.area = area; Player.AddGold(gold - Player.GetGold()); });
 	}
 
 	static int Ships() { return Player.manifest.Count(m => m.IsShip()); }

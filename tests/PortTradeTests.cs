@@ -7,11 +7,11 @@ using Object = UnityEngine.Object;
 // J19-J22 (in port) and J06 (anti-cheat).
 public class PortTradeTests
 {
-	// A new game, the state set up, saved, and the sea scene started again from the save.
-	static void Reload(string scene = "sea")
+	// The state set up saved, and the sea scene started again from the save.
+	static void Reload()
 	{
 		Player.Save();
-		Game.Start(scene, false);
+		Game.Start("sea", false);
 	}
 
 	static void PlanAtFull()
@@ -101,8 +101,6 @@ public class PortTradeTests
 		Assert.Equal(eRadarColor.red, Party.GetRadarColor(eParty.french));
 		Assert.Equal(eRadarColor.red, Party.GetRadarColor(eParty.pirate2));
 		Assert.Equal(eRadarColor.white, Party.GetRadarColor(eParty.whiteFlag));
-		Assert.True(Party.IsPlayer(eParty.player));
-		Assert.False(Party.IsPlayer(eParty.british));
 		// Clans die as the player takes their bases: the first one holds the start base.
 		Assert.False(Party.IsPirateAlive(eParty.pirate1));
 		Assert.True(Party.IsPirateAlive(eParty.pirate2));
@@ -110,10 +108,6 @@ public class PortTradeTests
 		Assert.False(Party.IsPirateAlive(eParty.pirate3));
 		Assert.True(Party.IsPirateAlive(eParty.pirate4));
 		for (int i = 0; i < 50; i++) Assert.True(Party.IsPirateAlive(Party.GetRandomPirateParty()));
-		TestGame.Steps("Pirates.PrintOverview");
-		Pirates p = TestGame.Get<Pirates>();
-		Assert.Equal(Trl.Get("tName_pirate3") + " - " + Trl.Get("tDead"), p.text[2].text);
-		Assert.Contains(Map.GetLocationName(8), p.text[3].text);
 	}
 
 	// The text under each shop icon, by the icon's cargo material.

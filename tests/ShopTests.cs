@@ -7,16 +7,6 @@ using Xunit;
 // J04 the in-app shop (GameIAPShop, _Callbacks, _Tooltip) and J05 the ads (GameAdsController, GameAdsBannerOff).
 public class ShopTests
 {
-	// A new game in that scene, changed by setup, saved and gone on from as the example does without --new.
-	static void Start(string scene, Action setup)
-	{
-		TestGame.New(scene);
-		setup();
-		Player.Save();
-		EngineHost.Log.Clear();
-		Game.Start(scene, false);
-	}
-
 	// The shop's statics live as long as the app: a test that needs a new app run clears them.
 	static void NewAppRun(Type t, string flag)
 	{
@@ -28,7 +18,7 @@ public class ShopTests
 	[Fact]
 	public void ShopInPortListsItemsWithStorePricesSellsForGoldAndTheStoreAnswersUnpaid()
 	{
-		Start("sea", () => { Player.maxMap = 2; Player.AddReputation(eParty.spain, -1); });
+		TestGame.Resume("sea", () => { Player.maxMap = 2; Player.AddReputation(eParty.spain, -1); });
 		Assert.True(Player.IsInBaseOrTown());
 		// The store is opened on a German phone (a new install): its prices are still read right.
 		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
@@ -88,7 +78,7 @@ public class ShopTests
 		// Each case a new app run that opens the shop, with the last sale and purchase that many days ago.
 		bool Sale(int lastSale, int lastPurchase)
 		{
-			Start("sea", () =>
+			TestGame.Resume("sea", () =>
 			{
 				PlayerPrefs.SetString("IAP_LastSaleDate", DateTime.Now.AddDays(-lastSale).ToString("s"));
 				if (lastPurchase >= 0) PlayerPrefs.SetString("IAP_LastPurchaseDate", DateTime.Now.AddDays(-lastPurchase).ToString("s"));
@@ -128,9 +118,9 @@ public class ShopTests
 		}
 		// The install day has no daily reward: a video just watched leaves nothing free.
 		NewAppRun(typeof(DailyReward), "haveDailyReward");
-		Start("shipyard", () => GameIAPShop.SetAdvertisementRewardLastWatchTime(DateTime.Now.ToString("s")));
+		TestGame.Resume("shipyard", () => GameIAPShop.SetAdvertisementRewardLastWatchTime(DateTime.Now.ToString("s")));
 		Assert.False(Blinks(400));
-		Start("shipyard", () => GameIAPShop.SetAdvertisementRewardLastWatchTime(DateTime.Now.AddMinutes(-31).ToString("s")));
+		TestGame.Resume("shipyard", () => GameIAPShop.SetAdvertisementRewardLastWatchTime(DateTime.Now.AddMinutes(-31).ToString("s")));
 		Assert.True(Blinks(400));
 	}
 
@@ -140,7 +130,7 @@ public class ShopTests
 	[Fact]
 	public void BannerHidesWhileTheShopIsOpenAndAWatchedVideoPaysItsGold()
 	{
-		Start("shipyard", SecondDay);
+		TestGame.Resume("shipyard", SecondDay);
 		TestGame.Steps("frames=150");
 		Assert.True(GameAdsController.AdsAreActive());
 		Assert.Contains("Ads: -> adReignBanner1.Visible = true", TestGame.Log());
@@ -165,7 +155,7 @@ public class ShopTests
 	// before, after that many frames of fast time, it docks there. Whether an interstitial came between the trips.
 	static bool TripAd(int adsDay, int frames, Action before = null)
 	{
-		Start("sea", () =>
+		TestGame.Resume("sea", () =>
 		{
 			Player.openWorld = true;
 			if (adsDay > 0) SecondDay();

@@ -24,6 +24,16 @@ static class TestGame
 		Game.Start(scene, true);
 	}
 
+	// A new game in that scene, changed by setup, saved and gone on from as the example does without --new.
+	public static void Resume(string scene, Action setup)
+	{
+		New(scene);
+		setup();
+		Player.Save();
+		EngineHost.Log.Clear();
+		Game.Start(scene, false);
+	}
+
 	// Each step as on the example's command line, then its frames.
 	public static void Steps(params string[] steps)
 	{

@@ -64,13 +64,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (lockToDevice != DeviceLockLevel.None && v.Substring(0, sep) != deviceId) return defaultValue;
 			return v.Substring(sep + 1);
 		}
-
-		public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			int v;
-			return int.TryParse(GetString(key, null), out v) ? v : defaultValue;
-		}
 	}
 }

@@ -83,12 +83,10 @@ namespace HomeNet
 
 		public bool Connected { get { return server != null && server.IsListening; } }
 
-		// Posts a line and returns the room's history, newest last.
-		public List<string> Post(string playerName, string text)
+		// Posts a line to the room.
+		public void Post(string playerName, string text)
 		{
-			if (!Connected) return null;
-			server.Post(playerName, text);
-			return server.GetHistory();
+			if (Connected) server.Post(playerName, text);
 		}
 
 		// Fills lines with the history when it changed since the last call; false when nothing is new.

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		public readonly string className;
-
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		public AndroidJavaObject(string className, params object[] args) { }
 
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }

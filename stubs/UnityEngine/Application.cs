@@ -9,14 +9,9 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
 		public static int targetFrameRate = -1;
-		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string version { get { return "1.0"; } }
-		public static string persistentDataPath
-		{
-			get { var p = Path.Combine(Path.GetTempPath(), "unity-persistent"); Directory.CreateDirectory(p); return p; }
-		}
 
 		// Unity loads the level once the current frame is over.
 		public static void LoadLevel(string name) { EngineHost.pendingLevel = name; }
@@ -39,8 +34,6 @@ namespace UnityEngine
 		// Nothing is drawn, so the shot is a blank (empty) file under the given name.
 		public static void CaptureScreenshot(string filename) { File.WriteAllBytes(filename, new byte[0]); }
 		public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }
-
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		public static void Quit()
 		{

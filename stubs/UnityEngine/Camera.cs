@@ -6,8 +6,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public bool orthographic;
-		public float orthographicSize = 5f;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
@@ -24,11 +22,6 @@ namespace UnityEngine
 			float ny = (position.y - rect.y * TargetHeight) / h * 2f - 1f;
 			Transform t = transform;
 			Quaternion rot = t.rotation;
-			if (orthographic)
-			{
-				Vector3 local = new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, nearClipPlane);
-				return new Ray(t.position + rot * local, rot * Vector3.forward);
-			}
 			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			Vector3 dir = new Vector3(nx * tan * aspect, ny * tan, 1f);
 			return new Ray(t.position + rot * (dir * nearClipPlane), rot * dir);

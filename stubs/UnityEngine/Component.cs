@@ -15,7 +15,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go?.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.CompareTag(t); }
 
 		// Called when the owner's activity may have changed (MonoBehaviour runs its life cycle here).
 		internal virtual void Refresh(bool objectActive) { }
@@ -23,16 +22,10 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component GetComponentInParent(Type t) { return go.GetComponentInParent(t); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		public Renderer renderer { get { return go.renderer; } }
@@ -46,12 +39,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName) { go.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value) { go.SendMessageUpwards(methodName, value); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -62,7 +49,6 @@ namespace UnityEngine
 			get { return enabledState; }
 			set { if (enabledState == value) return; enabledState = value; if (go != null) Refresh(go.activeInHierarchy); }
 		}
-		public bool isActiveAndEnabled { get { return enabledState && go != null && go.activeInHierarchy; } }
 	}
 
 	// Finds script methods by name (any access, base classes too) and delivers messages as Unity does.
@@ -135,21 +121,5 @@ namespace UnityEngine
 			if (!Deliver(g, name, value, hasValue)) Missing(g, name, o);
 		}
 
-		internal static void Broadcast(GameObject g, string name, object value, bool hasValue, SendMessageOptions o)
-		{
-			bool any = false;
-			var list = new List<GameObject>();
-			Tree(g, list);
-			foreach (var x in list) any |= Deliver(x, name, value, hasValue);
-			if (!any) Missing(g, name, o);
-		}
-		static void Tree(GameObject g, List<GameObject> l) { l.Add(g); foreach (var c in g.transform.children) Tree(c.go, l); }
-
-		internal static void Upwards(GameObject g, string name, object value, bool hasValue, SendMessageOptions o)
-		{
-			bool any = false;
-			for (var t = g.transform; t != null; t = t.parentT) any |= Deliver(t.go, name, value, hasValue);
-			if (!any) Missing(g, name, o);
-		}
 	}
 }

@@ -19,15 +19,12 @@ namespace UnityEngine
 		public static bool AssetMode;
 		// Set by Application.Quit.
 		public static bool QuitRequested;
-		// Layer names by number (Unity's built-in ones preset); LayerMask.NameToLayer gives unnamed names the next free user layer.
-		public static string[] LayerNames { get { return LayerMask.names; } }
 
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<GameObject> assetObjects = new List<GameObject>();
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<MonoBehaviour.Pending> invokes = new List<MonoBehaviour.Pending>();
 		internal static string pendingLevel;
 
 		// A GameObject becomes a prefab (see MakePrefab); Resources.Load(path) returns the asset.
@@ -52,7 +49,7 @@ namespace UnityEngine
 				scene.Remove(g);
 				if (!assetObjects.Contains(g)) assetObjects.Add(g);
 				foreach (var c in g.components)
-					if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.CancelInvoke(); mb.awoken = mb.live = mb.started = false; }
+					if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); mb.awoken = mb.live = mb.started = false; }
 			}
 			go.activeSelfState = true;
 			return go;
@@ -72,7 +69,6 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (var mb in Behaviours()) if (mb.live && mb.started && !mb.destroyed) mb.CallLife("LateUpdate");
 			Physics.Step(Time.deltaTime);
-			RunInvokes();
 			RunCoroutines(true);
 
 			var due = destroyQueue.FindAll(p => p.Value <= Time.time);
@@ -109,25 +105,13 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		static void RunInvokes()
-		{
-			foreach (var p in invokes.ToArray())
-			{
-				if (p.cancelled || p.time > Time.time) continue;
-				if (p.target.destroyed) { p.cancelled = true; continue; }
-				if (p.rate > 0f) p.time += p.rate; else p.cancelled = true;
-				if (!Messages.Call(p.target, p.method, null, false)) Debug.LogError("Trying to Invoke method: " + p.target.GetType().Name + "." + p.method + " couldn't be called.");
-			}
-			invokes.RemoveAll(p => p.cancelled);
-		}
-
 		// Destroys every scene object now (with OnDisable/OnDestroy), resets time, queues and the log.
 		// Keeps the scene builder, the scene names and the registered assets.
 		public static void Reset()
 		{
 			foreach (var g in scene.ToArray()) if (g.transform.parentT == null) DestroyNow(g);
 			scene.Clear();
-			destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
+			destroyQueue.Clear(); coroutines.Clear();
 			pendingLevel = null;
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
@@ -143,7 +127,6 @@ namespace UnityEngine
 			foreach (var g in scene.ToArray()) if (g.transform.parentT == null && !g.dontDestroy) DestroyNow(g);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = SceneNames.IndexOf(name);
-			Time.levelLoadTime = Time.time;
 			if (SceneBuilder == null) Debug.LogError("Level '" + name + "' couldn't be loaded: no scene builder.");
 			else SceneBuilder(name);
 			foreach (var mb in Behaviours()) if (mb.live && !mb.destroyed) mb.CallLife("OnLevelWasLoaded", Application.loadedLevel, true);

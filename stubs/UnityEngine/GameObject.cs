@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
-		public bool CompareTag(string t) { return tagName == t; }
 
 		// ---- activation
 		public bool activeSelf { get { return activeSelfState; } }
@@ -76,18 +75,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type)
-		{
-			var l = new List<Component>();
-			foreach (var c in components) if (Match(c, type)) l.Add(c);
-			return l.ToArray();
-		}
-		public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 
 		public Component GetComponentInChildren(Type type)
 		{
@@ -103,7 +90,6 @@ namespace UnityEngine
 			return l.ToArray();
 		}
 		public T[] GetComponentsInChildren<T>() { return Cast<T>(GetComponentsInChildren(typeof(T), false)); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
 		static void Collect(GameObject g, Type type, bool inactive, List<Component> l)
 		{
 			if (!inactive && !(g.isAsset ? g.activeChain : g.activeInHierarchy)) return;
@@ -132,13 +118,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Messages.Send(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(this, methodName, value, true, options); }
-		public void BroadcastMessage(string methodName) { Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Messages.Broadcast(this, methodName, null, false, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Messages.Broadcast(this, methodName, parameter, true, options); }
-		public void SendMessageUpwards(string methodName) { Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Messages.Upwards(this, methodName, value, true, options); }
 
 		// ---- finding (active scene objects)
 		public static GameObject Find(string name)
@@ -155,14 +134,6 @@ namespace UnityEngine
 				if (i < 0 && (!rooted || t.parentT == null)) return g;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var l = new List<GameObject>();
-			foreach (var g in EngineHost.scene) if (g.activeInHierarchy && g.tagName == tag) l.Add(g);
-			return l.ToArray();
 		}
 	}
 }

@@ -5,45 +5,37 @@ namespace UnityEngine
 {
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static Touch[] s_Touches = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 		// Host: the characters typed this frame (cleared when the frame ends).
 		public static string inputString { get; set; } = "";
 
-		// Host: press or release a key; GetKeyDown/GetKeyUp answer true until the frame ends.
+		// Host: press or release a key; GetKeyDown answers true until the frame ends.
 		public static void SetKey(KeyCode key, bool isDown)
 		{
 			if (isDown && held.Add(key)) down.Add(key);
-			else if (!isDown && held.Remove(key)) up.Add(key);
+			else if (!isDown) held.Remove(key);
 		}
 		public static void SetMouseButton(int button, bool isDown) { SetKey(KeyCode.Mouse0 + button, isDown); }
 		public static void SetTouches(params Touch[] touches) { s_Touches = touches ?? new Touch[0]; }
 
 		// Called by EngineHost.Frame() after LateUpdate.
-		public static void OnFrameEnd() { down.Clear(); up.Clear(); inputString = ""; }
+		public static void OnFrameEnd() { down.Clear(); inputString = ""; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
@@ -55,7 +47,6 @@ namespace UnityEngine
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
 		public static bool fullScreen { get; set; } = true;
-		public static float dpi { get; set; } = 160f;
 		public static int sleepTimeout { get; set; } = -2;
 
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }

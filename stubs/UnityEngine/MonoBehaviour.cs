@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): MonoBehaviour life cycle, coroutines, Invoke.
+// Stand-in for the Unity engine (UnityEngine): MonoBehaviour life cycle and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,8 +17,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string methodName;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float until;
@@ -89,24 +87,10 @@ namespace UnityEngine
 			if (live) { live = false; CallLife("OnDisable"); }
 			if (awoken) CallLife("OnDestroy");
 			StopAllCoroutines();
-			CancelInvoke();
 		}
 
 		// ---- coroutines
-		public Coroutine StartCoroutine(IEnumerator routine) { return Start(routine, null); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Start(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var mi = Messages.Pick(GetType(), methodName, value, value != null, out var args);
-			if (mi == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			object r;
-			try { r = mi.Invoke(this, args); }
-			catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); return null; }
-			return r is IEnumerator e ? Start(e, methodName) : null;
-		}
-
-		Coroutine Start(IEnumerator routine, string methodName)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (go == null || !go.activeInHierarchy)
@@ -114,7 +98,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = this, methodName = methodName, routine = routine };
+			var c = new Coroutine { owner = this };
 			c.stack.Push(routine);
 			coroutines.Add(c);
 			EngineHost.coroutines.Add(c);
@@ -122,28 +106,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(string methodName) { foreach (var c in coroutines) if (c.methodName == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.routine == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
 
-		// ---- Invoke
-		internal sealed class Pending { internal MonoBehaviour target; internal string method; internal float time, rate; internal bool cancelled; }
-
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineHost.invokes.Add(new Pending { target = this, method = methodName, time = Time.time + time, rate = repeatRate });
-		}
-		public void CancelInvoke()
-		{
-			foreach (var p in EngineHost.invokes) if (p.target == (object)this) p.cancelled = true;
-		}
-		public void CancelInvoke(string methodName)
-		{
-			foreach (var p in EngineHost.invokes) if (p.target == (object)this && p.method == methodName) p.cancelled = true;
-		}
-		public bool IsInvoking() { return EngineHost.invokes.Exists(p => p.target == (object)this && !p.cancelled); }
-		public bool IsInvoking(string methodName) { return EngineHost.invokes.Exists(p => p.target == (object)this && p.method == methodName && !p.cancelled); }
 	}
 }

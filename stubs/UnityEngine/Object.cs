@@ -148,7 +148,6 @@ namespace UnityEngine
 			EngineHost.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
 		}
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -160,6 +159,5 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) { return EngineHost.Collect(type, false); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])EngineHost.Collect(typeof(T), false); }
 	}
 }

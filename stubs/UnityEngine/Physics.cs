@@ -3,16 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct LayerMask
@@ -25,7 +20,6 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask m) { return m.m_Mask; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { m_Mask = v }; }
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] : ""; }
 		public static int NameToLayer(string layerName)
 		{
 			int i = System.Array.IndexOf(names, layerName);
@@ -84,52 +78,21 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero;
-		public Vector3 angularVelocity = Vector3.zero;
-		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (isKinematic) return;
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force * (Time.deltaTime / mass); break;
-				case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
-			}
-		}
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 	}
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return Cast(origin, direction, 0f, float.PositiveInfinity, DefaultRaycastLayers, out _); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return Cast(origin, direction, 0f, distance, DefaultRaycastLayers, out _); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return Cast(origin, direction, 0f, distance, layerMask, out _); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Cast(origin, direction, 0f, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Cast(origin, direction, 0f, distance, DefaultRaycastLayers, out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Cast(origin, direction, 0f, distance, layerMask, out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Cast(ray.origin, ray.direction, 0f, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Cast(ray.origin, ray.direction, 0f, distance, DefaultRaycastLayers, out hitInfo); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Cast(ray.origin, ray.direction, 0f, distance, layerMask, out hitInfo); }
 
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo) { return Cast(origin, direction, radius, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo); }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance) { return Cast(origin, direction, radius, distance, DefaultRaycastLayers, out hitInfo); }
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Cast(origin, direction, radius, distance, layerMask, out hitInfo); }
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance) { return Cast(ray.origin, ray.direction, radius, distance, DefaultRaycastLayers, out hitInfo); }
 
 		static List<Collider> Colliders()
 		{
@@ -155,10 +118,7 @@ namespace UnityEngine
 				if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
 				best = d;
 				var p = ray.GetPoint(d);
-				Vector3 n = Vector3.zero, mn = b.min, mx = b.max;
-				float eps = 1e-3f * Mathf.Max(1f, b.extents.magnitude);
-				for (int i = 0; i < 3; i++) { if (Mathf.Abs(p[i] - mn[i]) < eps) n[i] = -1f; else if (Mathf.Abs(p[i] - mx[i]) < eps) n[i] = 1f; }
-				hit = new RaycastHit { point = p, distance = d, collider = c, normal = n == Vector3.zero ? -ray.direction : n.normalized };
+				hit = new RaycastHit { point = p, distance = d, collider = c };
 			}
 			return hit.collider != null;
 		}
@@ -174,10 +134,8 @@ namespace UnityEngine
 				foreach (var c in g.components)
 				{
 					if (!(c is Rigidbody rb) || rb.isKinematic || rb.destroyed) continue;
-					if (rb.useGravity) rb.velocity += gravity * dt;
-					if (rb.drag > 0f) rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
+					rb.velocity += gravity * dt;
 					rb.transform.position += rb.velocity * dt;
-					if (rb.angularVelocity != Vector3.zero) rb.transform.rotation = Quaternion.Euler(rb.angularVelocity * (Mathf.Rad2Deg * dt)) * rb.transform.rotation;
 				}
 			}
 			var cols = Colliders();

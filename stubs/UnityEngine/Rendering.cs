@@ -21,8 +21,6 @@ namespace UnityEngine
 			set { shared = value; }
 		}
 
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-
 		// World box: a text mesh measures its text (lines x longest line); anything else is its scale around its position.
 		public Bounds bounds
 		{
@@ -60,7 +58,6 @@ namespace UnityEngine
 		public static void SetGlobalVector(string propertyName, Vector4 value) { globals[propertyName] = value; }
 		public static float GetGlobalFloat(string propertyName) { object v; return globals.TryGetValue(propertyName, out v) && v is float f ? f : 0f; }
 		public static Color GetGlobalColor(string propertyName) { object v; return globals.TryGetValue(propertyName, out v) && v is Color c ? c : new Color(0f, 0f, 0f, 0f); }
-		public static Vector4 GetGlobalVector(string propertyName) { object v; return globals.TryGetValue(propertyName, out v) && v is Vector4 c ? c : Vector4.zero; }
 	}
 
 	public class Material : Object
@@ -80,20 +77,14 @@ namespace UnityEngine
 		T Get<T>(string key, T def) { object v; return props.TryGetValue(key, out v) ? (T)v : def; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
-		public bool HasProperty(string propertyName) { return props.ContainsKey(propertyName) || props.ContainsKey(propertyName + ":offset"); }
 		public void SetColor(string propertyName, Color value) { props[propertyName] = value; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { props[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetInt(string propertyName, int value) { props[propertyName] = (float)value; }
 		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
-		public void SetVector(string propertyName, Vector4 value) { props[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture value) { props[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { props[propertyName + ":offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + ":offset", Vector2.zero); }
 	}
@@ -160,7 +151,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	public static class RenderSettings

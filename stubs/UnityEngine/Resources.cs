@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		internal byte[] data = new byte[0];
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, TextAsset> texts = new Dictionary<string, TextAsset>(StringComparer.OrdinalIgnoreCase);
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (EngineHost.assets.TryGetValue(path, out var a) && a && systemTypeInstance.IsInstanceOfType(a)) return a;
@@ -41,7 +39,5 @@ namespace UnityEngine
 		}
 
 		public static Object[] FindObjectsOfTypeAll(Type type) { return EngineHost.Collect(type, true); }
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return (T[])EngineHost.Collect(typeof(T), true); }
-		public static void UnloadUnusedAssets() { texts.Clear(); }
 	}
 }

@@ -11,7 +11,5 @@ namespace UnityEngine
 		public int fontSize;
 		public float characterSize = 1f;
 		public float lineSpacing = 1f;
-		public TextAnchor anchor = TextAnchor.UpperLeft;
-		public TextAlignment alignment = TextAlignment.Left;
 	}
 }
