@@ -11,10 +11,14 @@ using Object = UnityEngine.Object;
 // Runs the game as the example does (its scene builders and step grammar), with a PlayerPrefs file of its own.
 static class TestGame
 {
-	static TestGame()
+	// Before any test touches the game.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void Init()
 	{
 		EngineHost.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + ".prefs");
 		File.Delete(EngineHost.PlayerPrefsPath);
+		// The tests read English texts: the machine's language is set by the tests that want another.
+		Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
 	}
 
 	// A new game in that scene, 60 frames run.
