@@ -8,7 +8,7 @@ public static class SeaScene
 	{
 		Camera cam = Cameras(out Camera mui);
 		Mission_UI mission = Common();
-		World(cam);
+		World(cam, mission.map);
 		Hud(mui, mission.gameObject.transform.parent.gameObject);
 		GameObject control = Root("ShipControl");
 		Add<ShipControl>(control);
@@ -20,7 +20,7 @@ public static class SeaScene
 	}
 
 	// Camera rig, light, sky, sea and wind.
-	static void World(Camera cam)
+	static void World(Camera cam, GameObject map)
 	{
 		GameObject c = cam.gameObject;
 		CameraMovement cm = Add<CameraMovement>(c);
@@ -44,8 +44,11 @@ public static class SeaScene
 			Preset(new Color(0.12f, 0.13f, 0.2f), new Color(0.35f, 0.4f, 0.6f), new Color(0.05f, 0.07f, 0.15f), new Color(0.02f, 0.06f, 0.1f), 45),
 			Preset(new Color(0.35f, 0.3f, 0.3f), new Color(1, 0.6f, 0.4f), new Color(0.6f, 0.45f, 0.5f), new Color(0.1f, 0.2f, 0.3f), 8),
 		};
+		// The sea map window: in port its sail button puts to sea.
+		b.Map_UI = map;
+		Fill(Add<Map>(map));
+		Button(map, "SetSail", map, "SetSail");
 		Fill(b, "-loadingFont");
-		b.Map_UI.SetActive(false);
 
 		GameObject w = Root("Weather");
 		w.AddComponent<AudioSource>();

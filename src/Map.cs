@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -32,6 +33,16 @@ public class Map : MonoBehaviour
 		Vector3 p = centerLocation.Pos() * viewScale;
 		view.localPosition = new Vector3(-p.x, -p.y, view.localPosition.z);
 		centerLocation = null;
+	}
+
+	// The map window's sail button: in port the fleet puts to sea, into the open world around the port.
+	public virtual IEnumerator SetSail()
+	{
+		if (!Player.IsInBaseOrTown()) yield break;
+		Player.StartTrip();
+		MUI_Fade.Out(1);
+		yield return new WaitForSeconds(0.99f);
+		Application.LoadLevel("sea");
 	}
 
 	static void Load()

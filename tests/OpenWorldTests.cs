@@ -6,18 +6,18 @@ using Object = UnityEngine.Object;
 // J28-J32: boarding, crew fight, the open world, the harbour town and the treasure island.
 public class OpenWorldTests
 {
-	// A saved game in that place (set up as a trip would leave it), then the example goes on from it.
+	// A saved game in that port, then the example goes on from it; for the open world the map window puts to sea.
 	static void At(int area, bool openWorld, System.Action setup = null)
 	{
 		PlayerPrefs.DeleteAll();
 		Random.seed = 7;
 		Player.NewGame();
 		Player.area = area;
-		Player.openWorld = openWorld;
 		if (setup != null) setup();
 		Player.Save();
 		EngineHost.Log.Clear();
 		Game.Start("sea", false);
+		if (openWorld) TestGame.Steps("Map.SetSail");
 	}
 
 	// Another ship of the player's type lying still beside the player's, both with their sails down.

@@ -91,16 +91,11 @@ public class PortOverviewTests
 		Assert.False(r.parole[0].activeSelf);
 	}
 
-	// The ship has sailed to that port in the open world (the scene's origin is the area's place on the map)
-	// and docks there through the docking window.
+	// Puts to sea through the map window, sails to that port and docks there through the docking window.
 	static void DockAt(int area)
 	{
-		Player.area = area;
-		Player.openWorld = true;
-		Player.Save();
-		Game.Start("sea", false);
-		ShipControl.GetShip().transform.position = CameraMovement.worldOffset;
-		TestGame.Steps("frames=150");
+		TestGame.Steps("Map.SetSail");
+		TestGame.SailTo(area);
 		Window_OpenWorldLocations w = TestGame.Get<Window_OpenWorldLocations>();
 		Assert.True(w.button.activeSelf);
 		Assert.Equal(Map.GetLocation(area).GetName(), w.text.text);

@@ -6,17 +6,19 @@ using Object = UnityEngine.Object;
 // At sea: the scene builder, sailing, the camera, firing and the enemy ships (J23-J27).
 public class SeaTests
 {
-	// A saved game at that hour and place; the example goes on from it into the sea scene.
+	// A saved game in that port at that hour; the example goes on from it into the sea scene, and for the open
+	// world the map window puts to sea.
 	static Ship At(int area, bool openWorld, int hour = 10, System.Action setup = null)
 	{
 		Player.NewGame();
 		setup?.Invoke();
 		Player.area = area;
-		Player.openWorld = openWorld;
 		Player.hour = hour;
 		Player.Save();
 		EngineHost.Log.Clear();
 		Game.Start("sea", false);
+		// (The sea scene loads half way through the step's frames: 30 more give it the port's 60.)
+		if (openWorld) TestGame.Steps("Map.SetSail", "frames=30");
 		return ShipControl.GetShip();
 	}
 

@@ -151,20 +151,16 @@ public class ShopTests
 		Assert.Contains("Ads: -> adReignBanner1.Visible = true", TestGame.Log());
 	}
 
-	// A new app run on that day of the ads (their first start that many days ago), in the open world off base 0;
-	// before, after that many frames of fast time, it docks there. Whether an interstitial came between the trips.
+	// A new app run in base 0 on that day of the ads (their first start that many days ago); before, it puts to
+	// sea and after that many frames of fast time docks back there. Whether an interstitial came between the trips.
 	static bool TripAd(int adsDay, int frames, Action before = null)
 	{
-		TestGame.Resume("sea", () =>
-		{
-			Player.openWorld = true;
-			if (adsDay > 0) SecondDay();
-		});
+		TestGame.Resume("sea", () => { if (adsDay > 0) SecondDay(); });
 		before?.Invoke();
-		TestGame.Steps("TimeManager.ChangeTime", "frames=" + frames);
-		ShipControl.GetShip().transform.position = CameraMovement.worldOffset;
+		TestGame.Steps("Map.SetSail", "TimeManager.ChangeTime", "frames=" + frames);
+		TestGame.SailTo(0);
 		EngineHost.Log.Clear();
-		TestGame.Steps("frames=60", "Window_OpenWorldLocations.SetSail");
+		TestGame.Steps("Window_OpenWorldLocations.SetSail");
 		Assert.False(Player.openWorld);
 		return TestGame.Log().Contains("Ads: ShowFullScreen");
 	}

@@ -44,6 +44,17 @@ static class TestGame
 		foreach (string s in steps) Game.Step(s);
 	}
 
+	// In the open world: the ship sails up to that port's place on the map (the scene's origin is the port that
+	// the trip began from) and lies there, and the docking window's checks run.
+	public static void SailTo(int area)
+	{
+		Vector3 d = (Map.GetLocationPos(area) - Map.GetLocationPos(Player.area)) / OpenWorldGenerator.mapMulUI;
+		Ship s = ShipControl.GetShip();
+		s.Stop();
+		s.transform.position = CameraMovement.worldOffset + new Vector3(d.x, 0, d.y);
+		Steps("frames=150");
+	}
+
 	// The live component of that type, as a step would reach it.
 	public static T Get<T>() where T : MonoBehaviour
 	{
