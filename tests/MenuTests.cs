@@ -144,11 +144,8 @@ public class MenuTests
 			Assert.False(TestGame.Get<PlatformCondition>().gameObject.activeSelf);
 
 			// At sea in the open world: fast (4.5), paused, normal; P pauses and goes back to normal.
-			Player.NewGame();
-			Player.area = 100;
-			Player.openWorld = true;
-			Player.Save();
-			Game.Start("sea", false);
+			TestGame.New("sea");
+			TestGame.Steps("Map.SetSail");
 			Assert.Equal(1f, Time.timeScale);
 			TestGame.Steps("TimeManager.ChangeTime");
 			Assert.Equal(4.5f, Time.timeScale);
