@@ -129,7 +129,6 @@ public static class Ships
 
 	public static void Dress()
 	{
-		ShipData.Load();
 		if (!shoot)
 		{
 			shoot = Prefabs.Blank("Shoot"); shootLow = Prefabs.Blank("ShootLow");

@@ -192,9 +192,6 @@ public static class Scenes
 		m.messageBox = Child(ui, "MessageBox", true, false);
 		m.messageText = Text(m.messageBox, "Text");
 		Button(m.messageBox, "OK", m.gameObject, "OnMessageBoxOK");
-		m.questionButtons = Child(m.messageBox, "Question", false);
-		Button(m.questionButtons, "Yes", m.gameObject, "OnMessageBoxOK");
-		Button(m.questionButtons, "No", m.gameObject, "OnMessageBoxNo");
 		m.map = Child(ui, "Map", true, false);
 		m.multiplayerFinishMissionWindow = Child(ui, "MultiplayerFinish", true, false);
 		return m;

@@ -12,7 +12,6 @@ public class GameConfig
 	public class LocalizationInfo
 	{
 		public string languageCode;
-		public string languageName;
 	}
 	
 	public static string languagePlayerProfileKey = "Language";
@@ -91,17 +90,15 @@ public class GameConfig
 	}
 	
 	/// <summary>
-	/// The languages offered, from the config's "Language=CODE;Name" entries.
+	/// The languages offered, from the config's "Language=CODE" entries.
 	/// </summary>
 	public static LocalizationInfo[] GetLocalizationsInfo ()
 	{
 		string[] v = GetConfigValues ("Language");
 		LocalizationInfo[] r = new LocalizationInfo[v.Length];
 		for (int i = 0; i < v.Length; i++) {
-			string[] p = v [i].Split (';');
 			r [i] = new LocalizationInfo ();
-			r [i].languageCode = p [0];
-			r [i].languageName = p.Length > 1 ? p [1] : p [0];
+			r [i].languageCode = v [i];
 		}
 		return r;
 	}

@@ -18,7 +18,6 @@ public class Map : MonoBehaviour
 	static List<Location> treasureIslands;
 	static int hidden;
 	static Location centerLocation;
-	public static int enteredTreasureIslandId;
 
 	public static int hiddenTownsCount { get { Load(); return hidden; } }
 
@@ -199,10 +198,10 @@ public class Map : MonoBehaviour
 		return l ? Vector3.Distance(GetPlayerMapPos(), l.Pos()) : float.MaxValue;
 	}
 
-	// Keeps the id of the treasure island the player lands on, as the current one changes there.
+	// Nothing to keep here: the island scene reads Player.currTreasureIslandId, and digging there
+	// hands it to the open world (OpenWorldGenerator.SetPrevTreasureIslandId).
 	public static void RememberRandomTreasureIslandBeforeEnterIsland()
 	{
-		enteredTreasureIslandId = Player.currTreasureIslandId;
 	}
 
 	// The map window centers this location the next time it opens.

@@ -11,18 +11,10 @@ public class Mission_UI : MonoBehaviour
 	public static Mission_UI instance;
 	public GameObject messageBox;
 	public TextMesh messageText;
-	// Shown instead of the OK button for a yes/no question.
-	public GameObject questionButtons;
 	public GameObject map;
 	public GameObject multiplayerFinishMissionWindow;
 	
-	class Message
-	{
-		public string text;
-		public bool question;
-		public GameObject target;
-	}
-	static List<Message> messages = new List<Message> ();
+	static List<string> messages = new List<string> ();
 	
 	public virtual void Awake ()
 	{
@@ -43,19 +35,11 @@ public class Mission_UI : MonoBehaviour
 		MessageBoxNoTranslate (Trl.Get (text), question, target, false, false);
 	}
 	
-	/// <summary>
-	/// showFirst puts the message before the waiting ones; replaceShown drops the one on screen.
-	/// </summary>
+	// The game asks only for plain messages (no question, no target, in turn).
 	public static void MessageBoxNoTranslate (string text, bool question, GameObject target, bool showFirst, bool replaceShown)
 	{
 		Debug.Log ("MessageBox: " + text);
-		Message m = new Message ();
-		m.text = text;
-		m.question = question;
-		m.target = target;
-		if (replaceShown && messages.Count > 0)
-			messages.RemoveAt (0);
-		messages.Insert (showFirst || replaceShown ? 0 : messages.Count, m);
+		messages.Add (text);
 		if (instance)
 			instance.ShowFirst ();
 	}
@@ -68,30 +52,15 @@ public class Mission_UI : MonoBehaviour
 		if (!any)
 			return;
 		if (messageText)
-			messageText.text = messages [0].text;
-		if (questionButtons)
-			questionButtons.SetActive (messages [0].question);
+			messageText.text = messages [0];
 	}
 	
-	// The box's buttons: OK / Yes and No. The target of a question gets OnMessageBoxResult(yes).
+	// The box's OK button.
 	public virtual void OnMessageBoxOK ()
-	{
-		CloseMessageBox (true);
-	}
-	
-	public virtual void OnMessageBoxNo ()
-	{
-		CloseMessageBox (false);
-	}
-	
-	void CloseMessageBox (bool yes)
 	{
 		if (messages.Count == 0)
 			return;
-		Message m = messages [0];
 		messages.RemoveAt (0);
-		if (m.question && m.target)
-			m.target.SendMessage ("OnMessageBoxResult", yes, SendMessageOptions.DontRequireReceiver);
 		ShowFirst ();
 	}
 	

@@ -30,12 +30,6 @@ public class MultiplayerGame : MonoBehaviour
 	/// </summary>
 	public uint holdRand = 1;
 
-	public int usedRepairKits;
-
-	public int usedRepairWoodCraft;
-
-	public int usedRepairSailCraft;
-
 	public virtual void Awake()
 	{
 		instance = this;
@@ -161,21 +155,19 @@ public class MultiplayerGame : MonoBehaviour
 			local.isDetectedCheating = true;
 	}
 
+	// The repair reports: the ship's new use count, which the limits check.
 	public virtual void OnUsedRepairKit(Ship ship)
 	{
-		usedRepairKits++;
-		Debug.Log("Multiplayer: " + ship.name + " used a repair kit (" + usedRepairKits + ")");
+		Debug.Log("Multiplayer: " + ship.name + " used a repair kit (" + ship.usedRepairKits + ")");
 	}
 
 	public virtual void OnUsedRepairWoodCraft(Ship ship)
 	{
-		usedRepairWoodCraft++;
-		Debug.Log("Multiplayer: " + ship.name + " repaired the hull (" + usedRepairWoodCraft + ")");
+		Debug.Log("Multiplayer: " + ship.name + " repaired the hull (" + ship.usedWoodCraft + ")");
 	}
 
 	public virtual void OnUsedRepairSailCraft(Ship ship)
 	{
-		usedRepairSailCraft++;
-		Debug.Log("Multiplayer: " + ship.name + " repaired the sails (" + usedRepairSailCraft + ")");
+		Debug.Log("Multiplayer: " + ship.name + " repaired the sails (" + ship.usedSailCraft + ")");
 	}
 }

@@ -28,7 +28,7 @@ public class Player
 	// Experience for a captured ship, paid when it joins the fleet.
 	public static int captureExp;
 	// The nation whose flag the player flies; eParty.player (own flag) until one is chosen.
-	public static eParty homeParty = eParty.player;
+	static eParty homeParty = eParty.player;
 
 	public static int currTreasureIslandId;
 	public static int currTreasureIslandTownId;
@@ -54,7 +54,6 @@ public class Player
 	static float startAngle;
 	static Ship bookShip;
 	static bool initialized;
-	public static int changesCounter;
 	const string saveKey = "Player";
 
 	// ---------------------------------------------------------------- start, save, load
@@ -95,7 +94,6 @@ public class Player
 
 	public static void RaiseChangesCounter()
 	{
-		changesCounter++;
 		Save();
 	}
 
@@ -194,7 +192,7 @@ public class Player
 	}
 
 	// Crew is paid 1 gold per sailor each week (every 7th day), as far as the gold goes.
-	public static void PassTime(int hours)
+	static void PassTime(int hours)
 	{
 		hour += hours;
 		while (hour >= 24)

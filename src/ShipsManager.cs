@@ -29,7 +29,7 @@ public class ShipsManager
 
 	// Ships at war: never the same party, an allied one or a white flag; pirates and the player's
 	// side fight everybody, the nations only them; multiplayer sides fight each other.
-	public static bool IsEnemy(eParty a, eParty b)
+	static bool IsEnemy(eParty a, eParty b)
 	{
 		if (a == b || a == eParty.whiteFlag || b == eParty.whiteFlag || Party.GetFriend(a) == b)
 			return false;

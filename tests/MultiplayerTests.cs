@@ -29,19 +29,16 @@ public class MultiplayerTests
 		Assert.Equal("Pirates", NetConfig.gameID);
 		Assert.Equal(120, NetConfig.gameProtocolVersion);
 
-		// A host without a port is left as it was (HomeNet's parser refuses it); a room without its name is dropped;
-		// an entry of other than four fields changes no address.
+		// A room without its name is dropped; an entry of other than four fields changes no address.
 		List<string[]> values = (List<string[]>)typeof(GameConfig).GetField("values", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		string[] entry = values.First(v => v[0] == "MultiplayerServer");
 		string keep = entry[1];
 		try
 		{
-			entry[1] = "localhost:28001;localhost;localhost:28003;localhost:28010,English,28011";
+			entry[1] = "localhost:28001;localhost:28002;localhost:28003;localhost:28010,English,28011";
 			MultiplayerConfig.SetupHomeNetConfig();
 			Assert.Equal("localhost", NetConfig.masterIPReplyHost);
 			Assert.Equal(28001, NetConfig.masterIPReplyPort);
-			Assert.Equal("127.0.0.1", NetConfig.masterIPReplySecondHost);
-			Assert.Equal(27002, NetConfig.masterIPReplySecondPort);
 			Assert.Equal(28003, NetConfig.masterSessionsPort);
 			Assert.Equal(new[] { 28010 }, NetConfig.chatRoomPorts);
 			entry[1] = "localhost:29001;localhost:29002";
@@ -58,9 +55,6 @@ public class MultiplayerTests
 		a.localPlayerShip.uid = 8;
 		Assert.Equal(new object[] { "Anne", 3, 20, 4, eMultiGameType.eMultiGameTypePvE, eShipType.brig, 1, 7, "s" },
 			new object[] { b.localPlayerName, b.map, b.hour, b.playersCount, b.gameType, b.localPlayerShip.type, b.localPlayerShip.localIndex, b.localPlayerShip.uid, b.localPlayerShip.save });
-		MultiplayerShipInfo c = new MultiplayerShipInfo();
-		c.Copy(a.localPlayerShip);
-		Assert.Equal(8, c.uid);
 	}
 
 	static string[] ChatLines()

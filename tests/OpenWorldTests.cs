@@ -233,7 +233,6 @@ public class OpenWorldTests
 		Assert.Contains("Land on the treasure island", TestGame.Texts());
 		TestGame.Steps("Window_OpenWorldLocations.SetSail");
 		Assert.Equal("TreasureIsland", Application.loadedLevelName);
-		Assert.Equal(1, Map.enteredTreasureIslandId);
 
 		// Map number 1: a 16 by 16 island, four clues from the start (three shown), the treasure at the end.
 		TreasureIsland t = TestGame.Get<TreasureIsland>();

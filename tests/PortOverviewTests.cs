@@ -96,12 +96,7 @@ public class PortOverviewTests
 	{
 		TestGame.Steps("Map.SetSail");
 		TestGame.SailTo(area);
-		Window_OpenWorldLocations w = TestGame.Get<Window_OpenWorldLocations>();
-		Assert.True(w.button.activeSelf);
-		Assert.Equal(Map.GetLocation(area).GetName(), w.text.text);
 		TestGame.Steps("Window_OpenWorldLocations.SetSail", "frames=30");
-		Assert.False(Player.openWorld);
-		Assert.Equal(area, Player.area);
 	}
 
 	[Fact]

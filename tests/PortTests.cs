@@ -154,7 +154,7 @@ public class PortTests
 		ship.usedWoodCraft = 0;
 		TestGame.Steps("Window_RepairKit.RepairHull");
 		Assert.True(ship.HullCondition(true) > hull);
-		Assert.Equal(1, MultiplayerGame.instance.usedRepairWoodCraft);
+		Assert.Contains("repaired the hull (1)", TestGame.Log());
 		Object.Destroy(mp);
 		TestGame.Steps("frames=1");
 	}

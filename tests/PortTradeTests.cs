@@ -77,20 +77,18 @@ public class PortTradeTests
 		TestGame.Steps("ChooseParty.SetParty=2");
 		Assert.Equal(eParty.spain, Player.GetHomeParty());
 		Assert.Equal("flag" + (int)eParty.spain, ShipFlag().name);
-		// Saved; the next mission makes Spain the player's friend, the other nations stay enemies.
+		// Saved; the next mission makes Spain the player's friend, both ways.
 		Game.Start("sea", false);
 		Assert.Equal(eParty.spain, Player.GetHomeParty());
 		Assert.Equal("flag" + (int)eParty.spain, ShipFlag().name);
-		Assert.False(ShipsManager.IsEnemy(eParty.player, eParty.spain));
-		Assert.True(ShipsManager.IsEnemy(eParty.player, eParty.british));
-		Assert.True(ShipsManager.IsEnemy(eParty.spain, eParty.pirate3));
-		Assert.False(ShipsManager.IsEnemy(eParty.spain, eParty.british));
-		// Another home nation: Spain is an enemy again, both ways.
+		Assert.Equal(eParty.spain, Party.GetFriend(eParty.player));
+		Assert.Equal(eParty.player, Party.GetFriend(eParty.spain));
+		Assert.Equal(eParty.british, Party.GetFriend(eParty.british));
+		// Another home nation: Spain is on its own again.
 		TestGame.Steps("ChooseParty.SetParty=3");
 		Game.Start("sea", false);
-		Assert.False(ShipsManager.IsEnemy(eParty.french, eParty.player));
-		Assert.True(ShipsManager.IsEnemy(eParty.spain, eParty.player));
-		Assert.True(ShipsManager.IsEnemy(eParty.player, eParty.spain));
+		Assert.Equal(eParty.player, Party.GetFriend(eParty.french));
+		Assert.Equal(eParty.spain, Party.GetFriend(eParty.spain));
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public static class AdinCube
 		public enum Size { Size320_50 }
 		public enum Position { Bottom }
 
-		public static bool visible;
+		static bool visible;
 
 		public static void Show(Size size, Position position)
 		{

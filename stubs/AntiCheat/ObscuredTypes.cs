@@ -17,8 +17,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public int value { get { int h = hiddenValue; int k = currentCryptoKey; return h ^ k; } }
 		public static implicit operator ObscuredInt(int v) { return new ObscuredInt(v); }
 		public static implicit operator int(ObscuredInt o) { return o.value; }
-		public static ObscuredInt operator ++(ObscuredInt a) { return a.value + 1; }
-		public static ObscuredInt operator --(ObscuredInt a) { return a.value - 1; }
 		public override bool Equals(object o) { return o is ObscuredInt x ? x.value.Equals(value) : o is int y && y.Equals(value); }
 		public override int GetHashCode() { return value.GetHashCode(); }
 		public override string ToString() { return value.ToString(); }

@@ -17,7 +17,6 @@ namespace Boo.Lang.Runtime
 		// The '+' of a converted script when one operand is a string: concatenation of the operands' text.
 		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
 		public static string op_Addition(string lhs, object rhs) { return lhs + rhs; }
-		public static string op_Addition(object lhs, string rhs) { return lhs + rhs; }
 	}
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the Android Java bridge. No Java VM here: every call answers default.
+// Stand-in for the Unity engine (UnityEngine): the Android Java bridge (no Java VM here: every call answers default), and the empty UnityEngine.Internal namespace.
 namespace UnityEngine
 {
 	public class AndroidJavaObject

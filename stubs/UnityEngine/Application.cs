@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Application (levels, language, platform, screenshots).
+// Stand-in for the Unity engine (UnityEngine): Application (levels, language, screenshots).
 using System;
 using System.IO;
 
@@ -7,15 +7,10 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 		public static int targetFrameRate = -1;
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string version { get { return "1.0"; } }
 
 		// Unity loads the level once the current frame is over.
 		public static void LoadLevel(string name) { EngineHost.pendingLevel = name; }
-		public static void LoadLevel(int index) { LoadLevel(EngineHost.SceneNames[index]); }
 
 		// From the LANG environment variable (de_DE.UTF-8 -> German); English when unset or unknown.
 		public static SystemLanguage systemLanguage
@@ -33,16 +28,5 @@ namespace UnityEngine
 
 		// Nothing is drawn, so the shot is a blank (empty) file under the given name.
 		public static void CaptureScreenshot(string filename) { File.WriteAllBytes(filename, new byte[0]); }
-		public static void CaptureScreenshot(string filename, int superSize) { CaptureScreenshot(filename); }
-
-		public static void Quit()
-		{
-			foreach (var g in EngineHost.scene.ToArray())
-				foreach (var c in g.components.ToArray())
-					if (c is MonoBehaviour mb && !mb.destroyed) mb.CallLife("OnApplicationQuit");
-			PlayerPrefs.Save();
-			EngineHost.QuitRequested = true;
-			Debug.Log("Application.Quit");
-		}
 	}
 }

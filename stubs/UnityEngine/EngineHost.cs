@@ -10,15 +10,11 @@ namespace UnityEngine
 		public static float FrameStep = 1f / 30f;
 		// Builds the named scene (called by Application.LoadLevel after the old scene is gone).
 		public static Action<string> SceneBuilder;
-		// Scene names in build order, for Application.LoadLevel(int) and Application.loadedLevel.
-		public static List<string> SceneNames = new List<string>();
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static string PlayerPrefsPath = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS") ?? "playerprefs.txt";
 		public static List<string> Log = new List<string>();
 		// While true, new GameObjects are assets (prefabs): outside the scene, no life cycle; Instantiate makes live copies.
 		public static bool AssetMode;
-		// Set by Application.Quit.
-		public static bool QuitRequested;
 
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<GameObject> assetObjects = new List<GameObject>();
@@ -106,7 +102,7 @@ namespace UnityEngine
 		}
 
 		// Destroys every scene object now (with OnDisable/OnDestroy), resets time, queues and the log.
-		// Keeps the scene builder, the scene names and the registered assets.
+		// Keeps the scene builder and the registered assets.
 		public static void Reset()
 		{
 			foreach (var g in scene.ToArray()) if (g.transform.parentT == null) DestroyNow(g);
@@ -114,11 +110,9 @@ namespace UnityEngine
 			destroyQueue.Clear(); coroutines.Clear();
 			pendingLevel = null;
 			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 			Time.Reset();
 			Physics.Reset();
 			Log.Clear();
-			QuitRequested = false;
 		}
 
 		// Loads a scene now: destroys what isn't DontDestroyOnLoad, builds the scene, sends OnLevelWasLoaded.
@@ -126,10 +120,9 @@ namespace UnityEngine
 		{
 			foreach (var g in scene.ToArray()) if (g.transform.parentT == null && !g.dontDestroy) DestroyNow(g);
 			Application.loadedLevelName = name;
-			Application.loadedLevel = SceneNames.IndexOf(name);
 			if (SceneBuilder == null) Debug.LogError("Level '" + name + "' couldn't be loaded: no scene builder.");
 			else SceneBuilder(name);
-			foreach (var mb in Behaviours()) if (mb.live && !mb.destroyed) mb.CallLife("OnLevelWasLoaded", Application.loadedLevel, true);
+			foreach (var mb in Behaviours()) if (mb.live && !mb.destroyed) mb.CallLife("OnLevelWasLoaded", -1, true); // no build index here: level is -1
 		}
 
 		internal static void DestroyNow(Object o)
@@ -177,13 +170,6 @@ namespace UnityEngine
 			var arr = (Object[])Array.CreateInstance(type, l.Count);
 			l.CopyTo(arr);
 			return arr;
-		}
-
-		internal static Type FindType(string name)
-		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (var t in asm.GetTypes()) if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
-			throw new ArgumentException("Can't add component because class '" + name + "' doesn't exist!");
 		}
 	}
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
 		// ---- Instantiate: deep copy of a GameObject hierarchy; references into the original point into the copy
 		public static Object Instantiate(Object original) { return Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, null); }
 
 		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{

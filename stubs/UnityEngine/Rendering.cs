@@ -81,9 +81,7 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color value) { props[propertyName] = value; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetFloat(string propertyName, float value) { props[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetInt(string propertyName, int value) { props[propertyName] = (float)value; }
-		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 		public void SetTexture(string propertyName, Texture value) { props[propertyName] = value; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { props[propertyName + ":offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + ":offset", Vector2.zero); }
