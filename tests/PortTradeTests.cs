@@ -19,14 +19,21 @@ public class PortTradeTests
 		while (Player.GetShipPlans() == null || Player.GetShipPlans()[1] < 100) Player.FoundShipPlans();
 	}
 
+	// The base's shipyard, built through the buildings window (the warehouse first).
+	static void BuildShipyard()
+	{
+		foreach (eBuilding b in new[] { eBuilding.Warehouse, eBuilding.Shipyard })
+			TestGame.Steps("Ship_UI_Buildings.OnBuild=" + (int)b, "Ship_UI_Building.OnBuild");
+	}
+
 	[Fact]
 	public void ShipPlansBuildACompletePlanAtTheShipyard()
 	{
 		TestGame.New("sea");
 		PlanAtFull();
-		Player.AddManifest(BData.Construct(eBuilding.Shipyard));
 		Player.AddGold(5000);
 		Reload();
+		BuildShipyard();
 		int id = Player.GetShipPlans()[0], gold = Player.GetGold(), ships = Player.TotalShipsCount();
 		TestGame.Steps("Window_ShipPlans.BuildShip=" + id);
 		Window_ShipPlans w = TestGame.Get<Window_ShipPlans>();
@@ -47,9 +54,9 @@ public class PortTradeTests
 		// Too little gold: the plan shows its percent and no build button.
 		TestGame.New("sea");
 		PlanAtFull();
-		Player.AddManifest(BData.Construct(eBuilding.Shipyard));
-		Player.AddGold(-Player.GetGold());
 		Reload();
+		BuildShipyard();
+		Player.AddGold(-Player.GetGold());
 		TestGame.Steps("Window_ShipPlans.OnEnable");
 		Assert.StartsWith("100%", TestGame.Get<Window_ShipPlans>().shipsText.text);
 		// No shipyard in this base: the list shows no button and a build does nothing.
