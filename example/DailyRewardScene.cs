@@ -11,6 +11,9 @@ public static class DailyRewardScene
 		GameObject a = Root("DailyReward");
 		GameObject r = Child(a, "Reward", false);
 		Add<DailyReward>(r).rewardInfoText = Text(r, "Info");
+		GameObject paid = Child(a, "Paid", false);
+		Add<DailyReward_Screen>(paid).rewardText = Text(paid, "Text");
+		Button(paid, "Continue", paid, "OnClickContinue");
 		GameObject shop = MenuScene.Shop(a, a).gameObject;
 		shop.SetActive(true);
 	}

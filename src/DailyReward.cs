@@ -196,6 +196,10 @@ public class DailyReward : MonoBehaviour
 		// The claim is saved before the reward scene loads, so leaving mid-load does not allow a
 		// second claim.
 		SetDailyRewardCurrent();
+		// The day's reward waits, saved with the claim, until the reward scene pays it.
+		Load();
+		rewardGold += GetDailyRewardValue();
+		Save();
 		LoadingLevel.LoadLevel("DailyReward", false);
 	}
 	

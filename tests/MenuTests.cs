@@ -107,12 +107,16 @@ public class MenuTests
 	{
 		DayAfterInstall();
 		Assert.Contains("Your daily reward is ready!", TestGame.Texts());
+		int reward = GameConfig.GetConfigValueAsInt("DailyRewardGold"), before = Player.GetGold();
 		TestGame.Steps("DailyReward.OnClickDailyReward");
 		Assert.Equal("DailyReward", Application.loadedLevelName);
 		Assert.True(ObscuredPrefs.HasKey("DailyReward_Prev"));
-		Assert.Contains("Next reward in ", TestGame.Texts());
-		TestGame.Steps("DailyReward.OnClickDailyReward");
+		Assert.Contains("Daily reward: " + reward + " gold", TestGame.Texts());
+		Assert.Equal(before + reward, Player.GetGold());
+		TestGame.Steps("DailyReward_Screen.OnClickContinue", "DailyReward.OnClickDailyReward");
+		Assert.Equal(Scenes.Menu, Application.loadedLevelName);
 		Assert.Single(EngineHost.Log, l => l.Contains("LoadingLevel.LoadLevel DailyReward"));
+		Assert.Equal(before + reward, Player.GetGold());
 
 		// The shop's free item pays the configured gold once; claimed, it is shown unavailable.
 		DayAfterInstall();
