@@ -32,12 +32,14 @@ public static class MenuScene
 		Multiplayer(Child(menu, "Multiplayer", false, false));
 	}
 
-	// The multiplayer lobby window (closed until opened): the session, which connects to the chat room, and the
-	// chat keyboard with its input line, key buttons and history lines. The chat server stand-in runs on this machine.
+	// The multiplayer lobby window (closed until opened): the session, which connects to the chat room, its start
+	// button, and the chat keyboard with its input line, key buttons and history lines. The chat server stand-in runs
+	// on this machine.
 	public static void Multiplayer(GameObject w)
 	{
 		StartChatServer();
 		Add<MultiplayerSession>(w);
+		Button(w, "Start", w, "StartGame");
 		GameObject k = Child(w, "ChatKeyboard", false, false);
 		MUI_InputText input = Add<MUI_InputText>(Child(k, "Input"));
 		input.textMesh = Text(input.gameObject, "Text");

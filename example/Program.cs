@@ -73,12 +73,14 @@ public static class Game
 	public static void Send(string component, string method, string arg)
 	{
 		MonoBehaviour c = Find(component);
-		if (!c) throw new ArgumentException("no live component " + component);
-		MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+		// Else a stand-in's static method, as the device or the engine calls it (a detector's report, a level load).
+		Type type = c ? c.GetType() : typeof(EngineHost).Assembly.GetTypes().FirstOrDefault(t => t.Name == component);
+		if (type == null) throw new ArgumentException("no live component " + component);
+		MethodInfo m = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
 			.Where(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault();
 		if (m == null) throw new ArgumentException(component + " has no " + method + (arg == null ? "()" : "(arg)"));
 		object v = arg == null ? null : Convert(arg, m.GetParameters()[0].ParameterType);
-		if (!c.gameObject.activeInHierarchy)
+		if (c && !c.gameObject.activeInHierarchy)
 		{
 			Console.WriteLine("(opens " + Path(c.transform) + ")");
 			for (Transform t = c.transform; t; t = t.parent) t.gameObject.SetActive(true);

@@ -50,6 +50,15 @@ public class MultiplayerGame : MonoBehaviour
 		instance = null;
 	}
 
+	/// <summary>
+	/// The match ends when the menu loads again.
+	/// </summary>
+	public virtual void OnLevelWasLoaded(int level)
+	{
+		if (Application.loadedLevelName == LoadingLevel.levelMainMenu)
+			Destroy(gameObject);
+	}
+
 	public virtual MultiplayerGameConfig GetGameConfig()
 	{
 		return gameConfig;

@@ -84,6 +84,27 @@ public class MultiplayerSession : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The start button: a match kept across the load of the sea scene, with this session's config and
+	/// the local player (the first net player), ready, whose sailing ship is its selected ship.
+	/// </summary>
+	public virtual void StartGame()
+	{
+		GameObject go = new GameObject("MultiplayerGame");
+		DontDestroyOnLoad(go);
+		MultiplayerGame game = go.AddComponent<MultiplayerGame>();
+		game.gameConfig.Copy(gameConfig);
+		MultiplayerPlayer local = new MultiplayerPlayer();
+		local.name = gameConfig.localPlayerName;
+		local.isReady = true;
+		local.initHoldRand = (uint)UnityEngine.Random.Range(1, int.MaxValue);
+		MultiplayerShipInfo ship = new MultiplayerShipInfo();
+		ship.save = Array.Find(Player.manifest, m => m.IsShip() && m.activeShip).GetSaveString();
+		local.selectedShips.Add(ship);
+		game.players.Add(local);
+		Application.LoadLevel("sea");
+	}
+
+	/// <summary>
 	/// The chat history, newest line last.
 	/// </summary>
 	public virtual List<string> GetChatLines()

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using CodeStage.AntiCheat.Detectors;
 using HomeNet;
+using UnityEngine;
 using Xunit;
 
-// J33 connection settings, J34 chat.
+// J33 connection settings, J34 chat, J06 anti-cheat in a match.
 public class MultiplayerTests
 {
 	// The multiplayer window of the menu, opened: its session sets up NetConfig and joins the chat room.
@@ -87,5 +89,44 @@ public class MultiplayerTests
 			Assert.Equal(new[] { "Anne: one", "Anne: two", "Anne: three", "Anne: four", "Bob: five", " six" }, ChatLines());
 		}
 		finally { room.Stop(); }
+	}
+
+	[Fact]
+	public void AMatchFromTheLobbysStartRunsTheDetectorsUntilTheMenuLoadsAgain()
+	{
+		OpenMultiplayer();
+		SpeedHackDetector.ReportDetection();
+		Assert.DoesNotContain("cheating detected", TestGame.Log());
+		// The start button: the sea scene in a match at the config's hour, the player's sailing ship spawned.
+		MultiplayerSession.instance.gameConfig.hour = 20;
+		TestGame.Steps("MultiplayerSession.StartGame");
+		MultiplayerGame g = MultiplayerGame.instance;
+		Assert.Equal("sea", Application.loadedLevelName);
+		Assert.Equal(4, TestGame.Get<SceneBuilder>().ambientType);
+		Assert.Equal(new object[] { eParty.netPlayer1, Player.manifest[0].typeID, Player.manifest[0].myName },
+			new object[] { ShipControl.GetShip().party, ShipControl.GetShip().manifest.typeID, ShipControl.GetShip().manifest.myName });
+		// A detection marks the local player.
+		TestGame.Steps("SpeedHackDetector.ReportDetection");
+		Assert.Contains("cheating detected: speed hack", TestGame.Log());
+		Assert.True(g.GetLocalPlayer().isDetectedCheating);
+		// On iOS the check is off: the detection is logged, the player not marked.
+		g.GetLocalPlayer().isDetectedCheating = false;
+		Platform.iOS = true;
+		try
+		{
+			Assert.False(AntiCheat.IsCheckMultiplayerCheating());
+			ObscuredCheatingDetector.ReportDetection();
+		}
+		finally { Platform.iOS = false; }
+		Assert.Contains("cheating detected: altered values", TestGame.Log());
+		Assert.False(g.GetLocalPlayer().isDetectedCheating);
+		Assert.True(AntiCheat.IsCheckMultiplayerCheating());
+		// The menu loaded again ends the match, which stops them.
+		TestGame.Steps("Application.LoadLevel=shipyard");
+		Assert.False(MultiplayerGame.instance);
+		EngineHost.Log.Clear();
+		SpeedHackDetector.ReportDetection();
+		ObscuredCheatingDetector.ReportDetection();
+		Assert.DoesNotContain("cheating detected", TestGame.Log());
 	}
 }

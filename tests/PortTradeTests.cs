@@ -1,10 +1,9 @@
 using System.Linq;
-using CodeStage.AntiCheat.Detectors;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J19-J22 (in port) and J06 (anti-cheat).
+// J19-J22 (in port).
 public class PortTradeTests
 {
 	// The state set up saved, and the sea scene started again from the save.
@@ -196,40 +195,5 @@ public class PortTradeTests
 		Player.ConquerTown(105);
 		Reload();
 		Assert.Equal(105, Player.GetRandomConqueredTown());
-	}
-
-	[Fact]
-	public void AntiCheatDetectorsRunOnlyInAMultiplayerGame()
-	{
-		TestGame.New("sea");
-		SpeedHackDetector.ReportDetection();
-		Assert.DoesNotContain("cheating detected", TestGame.Log());
-		// The multiplayer game starts the detectors; a detection marks the local player.
-		GameObject go = new GameObject("MultiplayerGame");
-		MultiplayerGame g = go.AddComponent<MultiplayerGame>();
-		g.players.Add(new MultiplayerPlayer());
-		EngineHost.Run(2);
-		SpeedHackDetector.ReportDetection();
-		Assert.Contains("cheating detected: speed hack", TestGame.Log());
-		Assert.True(g.GetLocalPlayer().isDetectedCheating);
-		// On iOS the check is off: the detection is logged, the player not marked.
-		g.GetLocalPlayer().isDetectedCheating = false;
-		Platform.iOS = true;
-		try
-		{
-			Assert.False(AntiCheat.IsCheckMultiplayerCheating());
-			ObscuredCheatingDetector.ReportDetection();
-		}
-		finally { Platform.iOS = false; }
-		Assert.Contains("cheating detected: altered values", TestGame.Log());
-		Assert.False(g.GetLocalPlayer().isDetectedCheating);
-		Assert.True(AntiCheat.IsCheckMultiplayerCheating());
-		// The end of the game stops them.
-		Object.Destroy(go);
-		EngineHost.Run(2);
-		EngineHost.Log.Clear();
-		SpeedHackDetector.ReportDetection();
-		ObscuredCheatingDetector.ReportDetection();
-		Assert.DoesNotContain("cheating detected", TestGame.Log());
 	}
 }
