@@ -44,6 +44,7 @@ public static class MenuScene
 		ChatScreenKeyboard kb = Add<ChatScreenKeyboard>(k);
 		kb.inputText = input;
 		kb.chatLines = Texts(k, "Line", 6);
+		foreach (TextMesh l in kb.chatLines) LineBreak(l);
 		System.Collections.Generic.List<GameObject> keys = new System.Collections.Generic.List<GameObject>();
 		foreach (char c in "abcdefghijklmnopqrstuvwxyz !?") keys.Add(Button(k, "Key" + c, k, "OnKey", c.ToString()));
 		keys.Add(Button(k, "Backspace", k, "OnBackspace"));
@@ -128,7 +129,7 @@ public static class MenuScene
 		d.group = Child(w, name, false);
 		d.bkg = Child(d.group, "Bkg");
 		d.name = Text(d.group, "Name");
-		d.descr = Text(d.group, "Descr");
+		d.descr = LineBreak(Text(d.group, "Descr"));
 		d.button = Button(d.group, "Button", w, "OnClickBuy", null, "tIAPBuy");
 		d.buttonDisabled = Child(d.group, "ButtonDisabled");
 		Text(d.buttonDisabled, "Text", "tIAPBuy");

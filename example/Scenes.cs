@@ -153,6 +153,13 @@ public static class Scenes
 		return go.AddComponent(t);
 	}
 
+	// A text that its window breaks into lines (TextChanged, BreakNow): 26 wide, 40 characters of the default font.
+	public static TextMesh LineBreak(TextMesh t)
+	{
+		Add<TextLineBreak>(t.gameObject).width = 26;
+		return t;
+	}
+
 	public static TextMesh[] Texts(GameObject parent, string name, int n)
 	{
 		TextMesh[] a = new TextMesh[n];

@@ -131,7 +131,7 @@ public static class SeaScene
 		a.abordageScreen = Child(a.gameObject, "Screen", false);
 		GameObject s = a.abordageScreen;
 		a.title = Text(s, "Title");
-		a.name1 = Text(s, "Name1"); a.name2 = Text(s, "Name2");
+		a.name1 = LineBreak(Text(s, "Name1")); a.name2 = LineBreak(Text(s, "Name2"));
 		a.weight1 = Text(Child(s, "Weight1Panel", false), "Weight1");
 		a.weight2 = Text(Child(s, "Weight2Panel", false), "Weight2");
 		a.crew1 = Text(s, "Crew1"); a.crew2 = Text(s, "Crew2");
@@ -163,7 +163,7 @@ public static class SeaScene
 		Fill(Add<Window_Crew>(Win("Crew")), "-ship");
 		Fill(Add<Window_RepairKit>(Win("RepairKit")), "text=8");
 		Fill(Add<Window_Overview>(Win("Overview")), "prod=6");
-		Fill(Add<Window_Passenger>(Win("Passenger")));
+		LineBreak(Fill(Add<Window_Passenger>(Win("Passenger"))).text);
 		Window_ShipPlans sp = Add<Window_ShipPlans>(Win("ShipPlans"));
 		sp.button = Button(sp.gameObject, "Build", sp.gameObject, "BuildShip");
 		Fill(sp);
@@ -181,6 +181,7 @@ public static class SeaScene
 		rep.parole = new GameObject[5];
 		for (int i = 0; i < 5; i++) rep.parole[i] = Button(rep.gameObject, "Parole" + i, rep.gameObject, "Parole", i + 1);
 		Fill(rep, "text=7", "progress=7");
+		foreach (TextMesh t in rep.text) LineBreak(t);
 		Fill(Add<Pirates>(Win("Pirates")), "text=7", "flag=7");
 		Add<ChooseParty>(Win("ChooseParty"));
 

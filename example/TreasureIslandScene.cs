@@ -20,7 +20,7 @@ public static class TreasureIslandScene
 		t.windowNotFound = Child(a, "NotFound", true, false);
 		Button(t.windowNotFound, "OK", a, "ShowUI", true);
 		t.windowFound = Child(a, "Found", true, false);
-		t.foundText = Text(t.windowFound, "Text");
+		t.foundText = LineBreak(Text(t.windowFound, "Text"));
 		Button(t.windowFound, "OK", a, "CloseIsland");
 		t.ui = new[] { Button(a, "Close", a, "CloseIsland"), Child(a, "Compass") };
 	}

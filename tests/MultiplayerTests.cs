@@ -79,12 +79,12 @@ public class MultiplayerTests
 			TestGame.Steps("ChatScreenKeyboard.OnEnter");
 			Assert.Single(room.GetHistory());
 
-			// Other players' lines arrive; a two-line message goes on indented; the oldest lines leave the 6 shown.
+			// Other players' lines arrive; a message wider than a line goes on indented; the oldest lines leave the 6 shown.
 			ChatClient other = ChatClient.Connect(NetConfig.chatHost, NetConfig.chatRoomPorts[0]);
 			foreach (string s in new[] { "one", "two", "three", "four" }) other.Post("Anne", s);
-			other.Post("Bob", "five\nsix");
+			other.Post("Bob", "five six seven eight nine ten eleven twelve");
 			TestGame.Steps("frames=2");
-			Assert.Equal(new[] { "Anne: one", "Anne: two", "Anne: three", "Anne: four", "Bob: five", " six" }, ChatLines());
+			Assert.Equal(new[] { "Anne: one", "Anne: two", "Anne: three", "Anne: four", "Bob: five six seven eight nine ten", " eleven twelve" }, ChatLines());
 		}
 		finally { room.Stop(); }
 	}

@@ -107,7 +107,8 @@ public class PortOverviewTests
 		Passenger p = Player.passenger;
 		Assert.True(p.Has());
 		Assert.True(p.area >= 100 && p.price > 0);
-		string offer = TestGame.Get<Window_Passenger>().text.text;
+		// Broken into lines at its spaces.
+		string offer = TestGame.Get<Window_Passenger>().text.text.Replace("\n", " ");
 		Assert.Contains("The fare is " + p.price + " coins to be taken to " + Map.GetLocationName(p.area) + ".", offer);
 
 		int dest = p.area, fare = p.price;
