@@ -21,6 +21,12 @@ public class Mission_UI : MonoBehaviour
 		instance = this;
 	}
 	
+	// A scene's unanswered messages leave with it.
+	public virtual void OnDestroy ()
+	{
+		messages.Clear ();
+	}
+	
 	// Messages that came while no box was in the scene show now.
 	public virtual void Start ()
 	{

@@ -158,6 +158,9 @@ public class PortTradeTests
 	{
 		TestGame.New("sea");
 		Assert.Contains("MessageBox: " + Trl.Get("tTutorialSail"), TestGame.Log());
+		// Put to sea and docked again: the boxes left unanswered went with their scenes, one OK closes the one waiting.
+		TestGame.Steps("Map.SetSail", "Window_OpenWorldLocations.SetSail", "frames=60", "Mission_UI.OnMessageBoxOK");
+		Assert.False(TestGame.Get<Mission_UI>().messageBox.activeSelf);
 		Player.level = 4;
 		Reload();
 		Assert.DoesNotContain("MessageBox: " + Trl.Get("tTutorialSail"), TestGame.Log());
