@@ -1,7 +1,9 @@
 using UnityEngine;
 
-// A flag that shows its party's flag material; party player shows the home party's. Set
-// updateFlags (e.g. after choosing the home party) and every flag redraws that frame.
+// A flag that shows its party's flag material: a ship's flag its ship's party (the white flag once
+// struck), a town's flag its location's party; party player shows the home party's. It redraws when
+// that party changes, and every flag redraws the frame updateFlags is set (e.g. after choosing the
+// home party).
 [System.Serializable]
 public class Flag : MonoBehaviour
 {
@@ -11,8 +13,12 @@ public class Flag : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (drawn && !updateFlags) return;
+		Ship s = GetComponentInParent<Ship>();
+		Location l = s ? null : Map.GetLocation(Player.area);
+		eParty p = s ? s.party : l ? l.party : party;
+		if (drawn && !updateFlags && p == party) return;
 		drawn = true;
+		party = p;
 		GetComponent<Renderer>().material = Party.GetFlagMaterial(party == eParty.player ? Player.GetHomeParty() : party);
 	}
 

@@ -146,12 +146,12 @@ public class Ship : MonoBehaviour
 		transform.position += transform.forward * speed * Time.deltaTime;
 	}
 
-	// Wind from astern gives the full speed, a beam wind the side speed, and it falls to nothing
-	// at the dead angle.
+	// Wind from astern gives the full speed, a beam wind the side speed, close-hauled at the dead
+	// angle half of it, and inside the dead angle nothing.
 	float TargetSpeed()
 	{
 		float w = Vector3.Dot(Weather.windDir, transform.forward);
-		float f = w >= 0 ? Mathf.Lerp(data.speed.y, data.speed.x, w) : data.speed.y * Mathf.Clamp01((w + deadAngleCos) / deadAngleCos);
+		float f = w >= 0 ? Mathf.Lerp(data.speed.y, data.speed.x, w) : w > -deadAngleCos ? data.speed.y * (1 + 0.5f * w / deadAngleCos) : 0;
 		f *= GetSailArea() * (0.6f + 0.4f * Mathf.Min(HullCondition(true), HullCondition(false)));
 		if (mode == eShipMode.guns)
 			f *= 0.75f;
@@ -268,7 +268,8 @@ public class Ship : MonoBehaviour
 		return manifest.GetTotalGunsCount();
 	}
 
-	// ---- hits; the side comes from the hit position the projectile left in CannonBall_Fort.hitPos
+	// ---- hits; the projectile leaves where it hit and where it flew in CannonBall_Fort.hitPos and hitDir:
+	// the sail group comes from the place, the hull side from where the shot came from
 
 	public virtual void Hit(float damage, hpType type, eParty byParty)
 	{
@@ -283,7 +284,7 @@ public class Ship : MonoBehaviour
 			UpdateRig();
 			return;
 		}
-		int s = local.x > 0 ? 1 : 0;
+		int s = transform.InverseTransformDirection(CannonBall_Fort.hitDir).x < 0 ? 1 : 0;
 		// A shot along the deck from the bow does half as much again.
 		if (type == hpType.bow)
 			damage *= 1.5f;

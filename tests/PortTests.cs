@@ -94,7 +94,7 @@ public class PortTests
 		hold.Add(eCargo.sailCloth, 1);
 		hold.Add(eCargo.cannon, 1);
 		// A shot into the left hull and one into the back sails; a cannon lost.
-		CannonBall_Fort.hitPos = ship.transform.TransformPoint(new Vector3(-2, 0, 0));
+		CannonBall_Fort.hitDir = ship.transform.right;
 		ship.Hit(10, hpType.hull, eParty.pirate1);
 		CannonBall_Fort.hitPos = ship.transform.TransformPoint(new Vector3(0, 5, -5));
 		ship.Hit(10, hpType.sail, eParty.pirate1);
@@ -137,7 +137,7 @@ public class PortTests
 		Player.upgrade.Add((int)eUpg.repairHull);
 		Ship ship = ShipControl.GetShip();
 		ship.manifest.hold.Add(eCargo.wood, 1);
-		CannonBall_Fort.hitPos = ship.transform.TransformPoint(new Vector3(2, 0, 0));
+		CannonBall_Fort.hitDir = -ship.transform.right;
 		ship.Hit(10, hpType.hull, eParty.pirate1);
 		float hull = ship.HullCondition(true);
 		int kits = Player.special.GetRepairKitCount();

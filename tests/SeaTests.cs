@@ -223,13 +223,16 @@ public class SeaTests
 		TestGame.Steps("frames=250");
 		Assert.True(s.CanFire(batteryDirection.right));
 		int balls = s.GetCargoCount((int)eCargo.ball), chain = s.GetCargoCount((int)eCargo.chainball);
-		// Round shot from the HUD's fire button: the ship abeam is holed, its sails are whole.
-		Ship e = Spawn(s, new Vector3(40, 0, 0), eParty.spain, Id("sloop_1"));
+		// Round shot from the HUD's fire button: the ship abeam is holed, its sails are whole. (At 40.35 a ball is first
+		// seen in its hull past the centre line.)
+		Ship e = Spawn(s, new Vector3(40.35f, 0, 0), eParty.spain, Id("sloop_1"));
 		Ship far = Spawn(s, new Vector3(178, 0, 0), eParty.spain, Id("sloop_1"));
 		far.gameObject.SendMessage("SetBehaviour", eAI.stay);
 		EngineHost.Run(2);
+		Assert.Equal("flag" + (int)eParty.spain, e.transform.Find("Flag").renderer.sharedMaterial.name);
 		TestGame.Steps("ShipControl.Fire=right");
-		Assert.True(e.HullCondition(false) + e.HullCondition(true) < 2 && e.SailConditionFront() == 1 && e.SailConditionBack() == 1);
+		// The side facing the shot (its left) is holed.
+		Assert.True(e.HullCondition(false) < 1 && e.HullCondition(true) == 1 && e.SailConditionFront() == 1 && e.SailConditionBack() == 1);
 		int guns = s.GetComponentsInChildren<CannonBattery>().First(b => b.dir == batteryDirection.right).GetCannonsCount();
 		Assert.Equal(balls - guns, s.GetCargoCount((int)eCargo.ball));
 		// The mortar fired with it: its shell comes down on the farther ship.
@@ -301,5 +304,27 @@ public class SeaTests
 		Vector3 away = (r.transform.position - s.transform.position).normalized;
 		Assert.True(Vector3.Dot(r.transform.forward, away) > 0.5f);
 		Assert.True(Vector3.Distance(s.transform.position, r.transform.position) > dist * 1.5f);
+	}
+
+	[Fact]
+	public void ShipsOnATurnedCourseKeepItAndMakeWayCloseHauled()
+	{
+		// Dead ahead on a course turned from the world's axes, wind astern, told to escape: its side probes pass
+		// its own bow, so it sails straight on.
+		Ship s = At(100, true);
+		s.gameObject.SendMessage("Stop");
+		s.transform.rotation = Quaternion.Euler(0, 45, 0);
+		Weather.SetWindDirection(-s.transform.forward);
+		Ship r = Spawn(s, new Vector3(0, 0, 150), eParty.spain, Id("sloop_1"));
+		r.gameObject.SendMessage("SetBehaviour", eAI.escape);
+		float off = 0;
+		for (int i = 0; i < 300; i++) { EngineHost.Frame(); off = Mathf.Max(off, Mathf.Abs(Turned(45, r.transform))); }
+		Assert.True(off < 3, "turned " + off);
+
+		// The player's ship close-hauled where ShipAI turns back from the dead angle still makes way.
+		s.gameObject.SendMessage("FullSail");
+		float a = System.MathF.Acos(-0.9f * s.deadAngleCos) * Mathf.Rad2Deg;
+		for (int i = 0; i < 300; i++) { Weather.SetWindDirection(-(Quaternion.Euler(0, a, 0) * s.transform.forward)); EngineHost.Frame(); }
+		Assert.True(s.GetSpeed() > 3, "speed " + s.GetSpeed());
 	}
 }

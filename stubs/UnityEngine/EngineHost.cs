@@ -64,6 +64,8 @@ namespace UnityEngine
 			foreach (var mb in Behaviours()) if (mb.live && mb.started && !mb.destroyed) mb.CallLife("Update");
 			RunCoroutines(false);
 			foreach (var mb in Behaviours()) if (mb.live && mb.started && !mb.destroyed) mb.CallLife("LateUpdate");
+			// As in Unity, what this frame made has its Start before it takes part in physics.
+			StartPending();
 			Physics.Step(Time.deltaTime);
 			RunCoroutines(true);
 

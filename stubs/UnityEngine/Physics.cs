@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as world boxes, rays, triggers, rigidbodies).
+// Stand-in for the Unity engine (UnityEngine): plain physics (colliders as boxes, rays, triggers, rigidbodies).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -41,14 +41,18 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		// The box in the collider's own rotation, around its transform's position (casts test this).
+		internal virtual Bounds OwnBox { get { var b = bounds; b.center = Quaternion.Inverse(transform.rotation) * (b.center - transform.position); return b; } }
 
-		// World box around a local box (center, size) of this transform.
-		internal Bounds WorldBox(Vector3 center, Vector3 size)
+		// Box around a local box (center, size) of this transform: in world axes, or in its own rotation (own).
+		internal Bounds WorldBox(Vector3 center, Vector3 size, bool own = false)
 		{
-			var b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+			var q = own ? Quaternion.Inverse(transform.rotation) : Quaternion.identity;
+			var o = own ? transform.position : Vector3.zero;
+			var b = new Bounds(q * (transform.TransformPoint(center) - o), Vector3.zero);
 			var e = size * 0.5f;
 			for (int i = 0; i < 8; i++)
-				b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+				b.Encapsulate(q * (transform.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)) - o));
 			return b;
 		}
 	}
@@ -58,6 +62,7 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 		public override Bounds bounds { get { return WorldBox(center, size); } }
+		internal override Bounds OwnBox { get { return WorldBox(center, size, true); } }
 	}
 
 	public class SphereCollider : Collider
@@ -103,7 +108,7 @@ namespace UnityEngine
 			return l;
 		}
 
-		// Nearest collider whose world box (grown by the radius) the ray enters within distance.
+		// Nearest collider whose box in its own rotation (grown by the radius) the ray enters within distance.
 		// As in Unity, colliders that already hold the start point are not hit.
 		static bool Cast(Vector3 origin, Vector3 direction, float radius, float distance, int layerMask, out RaycastHit hit)
 		{
@@ -113,9 +118,11 @@ namespace UnityEngine
 			foreach (var c in Colliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				var b = c.bounds;
+				var b = c.OwnBox;
 				if (radius > 0f) b.Expand(radius * 2f);
-				if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > distance || d >= best) continue;
+				var q = Quaternion.Inverse(c.transform.rotation);
+				var own = new Ray(q * (origin - c.transform.position), q * ray.direction);
+				if (b.Contains(own.origin) || !b.IntersectRay(own, out float d) || d > distance || d >= best) continue;
 				best = d;
 				var p = ray.GetPoint(d);
 				hit = new RaycastHit { point = p, distance = d, collider = c };
