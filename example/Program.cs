@@ -12,9 +12,11 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		List<string> a = args.Where(s => s != "--new").ToList();
+		int seed = a.IndexOf("--seed");
+		if (seed >= 0 && seed + 1 < a.Count) { UnityEngine.Random.seed = int.Parse(a[seed + 1]); a.RemoveRange(seed, 2); }
 		if (a.Count == 0)
 		{
-			Console.WriteLine("usage: dotnet run --project example -- [--new] <scene> [Component.Method[=arg] | key=KeyCode[:frames] | frames=N] ...");
+			Console.WriteLine("usage: dotnet run --project example -- [--new] [--seed N] <scene> [Component.Method[=arg] | key=KeyCode[:frames] | frames=N] ...");
 			Console.WriteLine("scenes: shipyard (menu), sea, TreasureIsland, DailyReward");
 			return 1;
 		}
@@ -114,7 +116,7 @@ public static class Game
 		return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
-	// The text of each active TextMesh, then the player's gold, day, area and fleet.
+	// The text of each active TextMesh, then the player's gold, day, area and fleet; at sea the player's ship and each other.
 	public static void Print()
 	{
 		Console.WriteLine("== scene " + Application.loadedLevelName + ", texts:");
@@ -127,7 +129,20 @@ public static class Game
 		foreach (Manifest m in Player.manifest)
 			if (m != null && m.IsShip())
 				Console.WriteLine("  " + m.myName + " (" + ShipData.GetTypeName(m.typeID) + ") area " + m.area + ", crew " + m.crew + (m.activeShip ? ", sailing" : ""));
+		Ship me = ShipControl.GetShip();
+		if (!me) return;
+		Console.WriteLine(FormattableString.Invariant($"== ship: heading {me.transform.eulerAngles.y:0}, speed {me.GetSpeed():0.0}, {Hull(me)}"));
+		foreach (Ship s in ShipsManager.GetShips())
+		{
+			if (s == me) continue;
+			Vector3 d = s.transform.position - me.transform.position;
+			ShipAI ai = s.GetComponent<ShipAI>();
+			Flag flag = s.GetComponentInChildren<Flag>();
+			Console.WriteLine(FormattableString.Invariant($"  {s.manifest?.myName} ({s.name}) {s.party}, flag {(flag ? flag.renderer.sharedMaterial.name : "-")}, distance {d.magnitude:0}, bearing {(Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg + 360) % 360:0}, heading {s.transform.eulerAngles.y:0}, {Hull(s)}, crew {s.manifest?.crew}, {(ai ? ai.type.ToString() : "no AI")}"));
+		}
 	}
+
+	static string Hull(Ship s) => FormattableString.Invariant($"hull left {s.HullCondition(false):0.00} right {s.HullCondition(true):0.00}");
 
 	static string Path(Transform t) => t.parent ? Path(t.parent) + "/" + t.name : t.name;
 
