@@ -82,7 +82,7 @@ public class CannonBall_Fort : MonoBehaviour {
 			// The statics must be set before Hit so the receiver can read where and from which
 			// direction the hit came.
 			hitPos = transform.position;
-			hitDir = transform.forward;
+			hitDir = rigidbody.velocity.normalized;
 			sc.Hit(damage, type, party);
 			if(sc.type==hpType.sail) BumSail();
 				else Explode();

@@ -254,19 +254,22 @@ public class SeaTests
 		Assert.True(e.SailConditionFront() + e.SailConditionBack() < 2);
 		Assert.Equal(hull, e.HullCondition(false) + e.HullCondition(true));
 
-		// A fort's ball (the fort stands in here) holes the player's ship.
-		CannonBall_Fort.fireParty = eParty.spain;
+		// A fort's ball (the fort stands in here) holes the side of the other ship that faces the shot.
+		CannonBall_Fort.fireParty = eParty.pirate1;
 		GameObject fb = new GameObject("FortBall");
 		fb.AddComponent<Rigidbody>();
 		fb.AddComponent<SphereCollider>().isTrigger = true;
-		fb.transform.position = s.transform.TransformPoint(new Vector3(-150, 5, 0));
-		fb.transform.LookAt(s.transform.TransformPoint(new Vector3(0, 12, s.GetSpeed() * 1.5f)));
+		// The other ship far ahead, its left side facing the player's ship (and so the camera); the ball comes in from there.
+		e.transform.position = s.transform.TransformPoint(new Vector3(0, 0, 300));
+		e.transform.rotation = s.transform.rotation * Quaternion.Euler(0, -90, 0);
+		fb.transform.position = e.transform.TransformPoint(new Vector3(-130, 5, 0));
+		fb.transform.LookAt(e.transform.TransformPoint(new Vector3(0, 12, e.GetSpeed() * 1.5f)));
 		CannonBall_Fort f = fb.AddComponent<CannonBall_Fort>();
 		f.expl = f.sailExpl = (GameObject)Resources.Load("ExplCannon");
 		f.waterExpl = (GameObject)Resources.Load("ExplWater");
-		hull = s.HullCondition(false);
+		float left = e.HullCondition(false), right = e.HullCondition(true);
 		TestGame.Steps("frames=60");
-		Assert.True(s.HullCondition(false) < hull);
+		Assert.True(e.HullCondition(false) < left && e.HullCondition(true) == right, e.HullCondition(false) + " " + e.HullCondition(true));
 		Assert.False(fb);
 	}
 
