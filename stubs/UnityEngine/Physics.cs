@@ -41,14 +41,14 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		// The box in the collider's own rotation, around its transform's position (casts test this).
-		internal virtual Bounds OwnBox { get { var b = bounds; b.center = Quaternion.Inverse(transform.rotation) * (b.center - transform.position); return b; } }
+		// The box in the axes of that transform's rotation, around its position (casts and triggers test this).
+		internal virtual Bounds BoxIn(Transform frame) { var b = bounds; b.center = Quaternion.Inverse(frame.rotation) * (b.center - frame.position); return b; }
 
-		// Box around a local box (center, size) of this transform: in world axes, or in its own rotation (own).
-		internal Bounds WorldBox(Vector3 center, Vector3 size, bool own = false)
+		// Box around a local box (center, size) of this transform: in world axes, or in those of a frame.
+		internal Bounds WorldBox(Vector3 center, Vector3 size, Transform frame = null)
 		{
-			var q = own ? Quaternion.Inverse(transform.rotation) : Quaternion.identity;
-			var o = own ? transform.position : Vector3.zero;
+			var q = frame ? Quaternion.Inverse(frame.rotation) : Quaternion.identity;
+			var o = frame ? frame.position : Vector3.zero;
 			var b = new Bounds(q * (transform.TransformPoint(center) - o), Vector3.zero);
 			var e = size * 0.5f;
 			for (int i = 0; i < 8; i++)
@@ -62,7 +62,7 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 		public override Bounds bounds { get { return WorldBox(center, size); } }
-		internal override Bounds OwnBox { get { return WorldBox(center, size, true); } }
+		internal override Bounds BoxIn(Transform frame) { return WorldBox(center, size, frame); }
 	}
 
 	public class SphereCollider : Collider
@@ -118,7 +118,7 @@ namespace UnityEngine
 			foreach (var c in Colliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				var b = c.OwnBox;
+				var b = c.BoxIn(c.transform);
 				if (radius > 0f) b.Expand(radius * 2f);
 				var q = Quaternion.Inverse(c.transform.rotation);
 				var own = new Ray(q * (origin - c.transform.position), q * ray.direction);
@@ -132,7 +132,8 @@ namespace UnityEngine
 
 		internal static void Reset() { touching.Clear(); }
 
-		// Called once a frame: rigidbodies move, then trigger pairs that start to overlap get OnTriggerEnter.
+		// Called once a frame: rigidbodies move, then trigger pairs that start to overlap (each box tested in the other's
+		// rotation) get OnTriggerEnter.
 		internal static void Step(float dt)
 		{
 			foreach (var g in EngineHost.scene.ToArray())
@@ -157,7 +158,8 @@ namespace UnityEngine
 				{
 					if (a == b || a.gameObject == b.gameObject || (b.isTrigger && b.GetInstanceID() < a.GetInstanceID())) continue;
 					if (bodies[a] != null && ReferenceEquals(bodies[a], bodies[b])) continue; // parts of one body
-					if (boxes[a].Intersects(boxes[b])) now.Add((a, b));
+					if (boxes[a].Intersects(boxes[b]) && a.BoxIn(b.transform).Intersects(b.BoxIn(b.transform))
+						&& b.BoxIn(a.transform).Intersects(a.BoxIn(a.transform))) now.Add((a, b));
 				}
 			}
 			foreach (var p in now) if (!touching.Contains(p)) Notify(p, "OnTriggerEnter");
