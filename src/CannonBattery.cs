@@ -235,7 +235,7 @@ public class CannonBattery : MonoBehaviour {
 		if(delay>0 && cannonsCount>0)
 		{
 			float mul = 1;
-			if(doubleAmmo) mul = 0.7f;
+			if(IsDouble()) mul = 0.7f;
 			delay -= Time.deltaTime * ship.CrewLoadCannonSpeed() * mul;
 		}
 	}
@@ -364,7 +364,7 @@ public class CannonBattery : MonoBehaviour {
 		{
 			if(cannon[i] && cannon[i].HasAmmo())
 			{
-				StartCoroutine(cannon[i].Fire(angle[(int)ammoType] ,doubleAmmo, ship.party));
+				StartCoroutine(cannon[i].Fire(angle[(int)ammoType] ,IsDouble(), ship.party));
 				fire = true;
 				if(firedCannons!=null) firedCannons.Add(i);
 			}

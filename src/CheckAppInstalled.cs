@@ -31,12 +31,15 @@ public class CheckAppInstalled : MonoBehaviour
 			AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
 			AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 			launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleID);
+			packageManager.Dispose();
+			ca.Dispose();
+			up.Dispose();
 		}
 		catch (Exception)
 		{
 		}
 		
-		if (launchIntent != null) isInstalled = true;
+		if (launchIntent != null) { isInstalled = true; launchIntent.Dispose(); }
 		
 		// The callback gets this component as its only argument, and it runs whether or not the
 		// lookup succeeded.

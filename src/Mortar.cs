@@ -20,7 +20,7 @@ public class Mortar : MonoBehaviour
 	[NonSerialized]
 	public static int fired;
 
-	private int time;
+	private float time;
 
 	/// <summary>
 	/// The shell spawn point starts hidden; the ammo prefab is shared by every mortar and loaded
@@ -92,11 +92,9 @@ public class Mortar : MonoBehaviour
 
 	public virtual bool Fire()
 	{
-		// time holds whole seconds, so the next shot can come up to one second early: at 10.7 with
-		// a 2-second delay, it truncates to 12.
 		if ((float)time <= Time.time)
 		{
-			time = (int)(Time.time + shootDelay);
+			time = Time.time + shootDelay;
 			float sqrMagnitude = (CameraMovement.CameraRoot.position - base.transform.position).sqrMagnitude;
 			// These statics are set just before Instantiate so the new shell can read them.
 			CannonBall_Mortar.damageMul = damageMul;

@@ -39,8 +39,8 @@ public class Reputation : MonoBehaviour
 			reputation = Player.GetReputation(p);
                 progress[i].material.SetFloat("_progress", reputation);
                 // A pardon is offered only to factions rated below sailor while the player holds
-                // at least 1000 gold.
-                parole[i].SetActive((reputation<sailor && Player.GetGold()>=1000));
+                // its 2000 gold.
+                parole[i].SetActive((reputation<sailor && Player.GetGold()>=2000));
 
                 i_ = (i_+1);
 		}

@@ -119,20 +119,20 @@ public class ShipAI : MonoBehaviour
 				// starts outside this ship's own collider.
 				Vector3 dx = transform.right * (ship.sizeV.x * 0.6f + r);
 				RaycastHit hit = new RaycastHit();
-				float distR = 100;
-				// Both side probes start at 100 and hit.distance cannot exceed length, so a sum of
-				// 200 or more means neither probe hit anything.
-				float distL = 100;
 				// The probe range grows with speed; for example, sizeV.z 20 at speed 4 gives 30 +
 				// 20 = 50 units.
 				float length = ship.sizeV.z * 1.5f + ship.GetSpeed() * 5;
+				float distR = length;
+				// Both side probes start at length and hit.distance cannot exceed it, so a sum of
+				// twice the length means neither probe hit anything.
+				float distL = length;
 
 				if (Physics.SphereCast (pos + dx, r, transform.forward, out hit, length, layerMask))
 					distR = hit.distance;
 				if (Physics.SphereCast (pos - dx, r, transform.forward, out hit, length, layerMask))
 					distL = hit.distance;
 
-				if (distR + distL >= 200)
+				if (distR + distL >= 2 * length)
 					continue;
 
 				// Turn away from the nearer obstacle: emergencyTurn keeps its sign for the

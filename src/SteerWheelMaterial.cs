@@ -24,7 +24,7 @@ public class SteerWheelMaterial : MonoBehaviour
 			i = 0;
 		}
 
-		if( renderer.material != mat[ i ] )
+		if( renderer.sharedMaterial != mat[ i ] )
 		{
 			renderer.material = mat[ i ];
 		}

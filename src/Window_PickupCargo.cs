@@ -34,9 +34,7 @@ public class Window_PickupCargo : UnityEngine.MonoBehaviour
         instance.time = (int)(UnityEngine.Time.time + 3);
         if (MUI_data.Get(eCheck.sfx))
         {
-            // The volume is multiplied on every call, so with a slider below 1 it gets quieter
-            // with each notice.
-            instance.GetComponent<UnityEngine.AudioSource>().volume = instance.GetComponent<UnityEngine.AudioSource>().volume * MUI_data.GetFloat(eSlider.sfxVolume);
+            instance.GetComponent<UnityEngine.AudioSource>().volume = MUI_data.GetFloat(eSlider.sfxVolume);
             instance.GetComponent<UnityEngine.AudioSource>().Play();
         }
     }

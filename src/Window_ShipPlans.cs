@@ -116,6 +116,7 @@ public class Window_ShipPlans : MonoBehaviour
         // the two formulas match.
         float discount = 1.05f - manifest.b_level * 0.05f;
         int price = (int)(data.GetBuildPrice() * discount);
+        if (Player.GetGold() < price) return;
 
         Player.AddGold(-price);
         Player.CreateBoughtShip(id);

@@ -204,9 +204,9 @@ public class TownGenerator : MonoBehaviour {
 		
 		pos= transform.position;
 		
-		// The church never goes in the first or last block; RandomIndex(blocksAcross - 2) assumes
-		// at least 3 blocks.
-		int blocksFrontK = 1 +  RandomIndex( blocksAcross -2);
+		// The church never goes in the first or last block while there are at least 3; with
+		// fewer it takes the last.
+		int blocksFrontK = Mathf.Min( 1 +  RandomIndex( blocksAcross -2) , blocksAcross -1 );
 		
 		buildingRow= 0;
 		

@@ -58,8 +58,7 @@ public partial class Localization : MonoBehaviour
 			result = "EN";
 			break;
 		case SystemLanguage.Estonian:
-			// Estonian and Spanish share "ES".
-			result = "ES";
+			result = "ET";
 			break;
 		case SystemLanguage.Faroese:
 			result = "FA";

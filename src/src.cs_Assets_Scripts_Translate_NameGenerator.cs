@@ -108,8 +108,7 @@ public class NameGenerator : MonoBehaviour {
 		// At most 512 patterns fit; more overflow the array.
 		NameStructure[] all = new NameStructure[512];
 
-		// The last section's header is never read for patterns.
-		for (int i = 1; i < parts.Length - 1; i++)
+		for (int i = 1; i < parts.Length; i++)
 		{
 			string[] lines = parts [i].Split("\n" [0]);		
 			

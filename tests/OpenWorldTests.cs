@@ -87,7 +87,7 @@ public class OpenWorldTests
 	[Fact]
 	public void FloatingCrateIsTakenWholeAndThePickupShown()
 	{
-		At(100, true);
+		At(100, true, () => MUI_data.SetFloat(eSlider.sfxVolume, 0.5f));
 		OpenWorldGenerator g = TestGame.Get<OpenWorldGenerator>();
 		TestGame.Steps("TimeManager.ChangeTime", "frames=300");
 		// The crate drifts ahead of the ship; the ship comes up beside it and lies still.
@@ -118,6 +118,9 @@ public class OpenWorldTests
 		Assert.True(p.icon.gameObject.activeInHierarchy);
 		Assert.StartsWith(Cargo.GetIcon(last).name, p.icon.material.name);
 		Assert.Contains("x" + lastCount, TestGame.Texts());
+		// Each good's notice sounds at the slider's volume.
+		Assert.True(goods.Length > 1);
+		Assert.Equal(0.5f, p.GetComponent<AudioSource>().volume);
 		// Ending the boarding clears the empty crate away; the notice goes after its time.
 		TestGame.Steps("Ship_UI_Abordage.EndAbordage", "frames=30");
 		Assert.False(crate);
@@ -299,6 +302,12 @@ public class OpenWorldTests
 		At(100, false, () => MUI_data.SetFloat(eSlider.graphics, 0.2f));
 		Assert.Equal(3, Parts("bank"));
 		Assert.True(Houses().Length < houses.Length);
+		// Then one or two house blocks in front, one of them the church, for any seed.
+		for (int i = 0; i < 4; i++)
+		{
+			TestGame.Steps("TownGenerator.InitRandom");
+			Assert.Equal(1, Parts("church"));
+		}
 		// Kingston (area 104, the largest kind): 8 + 1 bank blocks, two wall rows.
 		At(104, false);
 		Assert.Equal(9, Parts("bank"));

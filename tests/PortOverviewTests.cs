@@ -69,7 +69,7 @@ public class PortOverviewTests
 	{
 		TestGame.Resume("sea", () =>
 		{
-			Player.AddGold(1000);
+			Player.AddGold(500);
 			Player.AddReputation(eParty.british, -0.4f);
 			Player.AddReputation(eParty.spain, 0.45f);
 			Player.AddReputationPassenger(10);
@@ -81,6 +81,10 @@ public class PortOverviewTests
 		Assert.Equal("France:  Sailor", r.text[2].text);
 		Assert.Equal("Smugglers' prices: 0%", r.text[5].text);
 		Assert.Equal("Ferry prices: 20%", r.text[6].text);
+		// The pardon is offered once its 2000 gold are there.
+		Assert.False(r.parole[0].activeSelf);
+		Player.AddGold(500);
+		TestGame.Steps("Reputation.PrintOverview");
 		Assert.True(r.parole[0].activeSelf);
 		Assert.False(r.parole[1].activeSelf);
 

@@ -58,6 +58,11 @@ public class PortTradeTests
 		Player.AddGold(-Player.GetGold());
 		TestGame.Steps("Window_ShipPlans.OnEnable");
 		Assert.StartsWith("100%", TestGame.Get<Window_ShipPlans>().shipsText.text);
+		// A build button left from before the gold went builds nothing.
+		int before = Player.TotalShipsCount();
+		TestGame.Steps("Window_ShipPlans.BuildShip=" + Player.GetShipPlans()[0]);
+		Assert.Equal(0, Player.GetGold());
+		Assert.Equal(before, Player.TotalShipsCount());
 		// No shipyard in this base: the list shows no button and a build does nothing.
 		TestGame.New("sea");
 		PlanAtFull();

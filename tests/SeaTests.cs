@@ -233,7 +233,8 @@ public class SeaTests
 		TestGame.Steps("ShipControl.Fire=right");
 		// The side facing the shot (its left) is holed.
 		Assert.True(e.HullCondition(false) < 1 && e.HullCondition(true) == 1 && e.SailConditionFront() == 1 && e.SailConditionBack() == 1);
-		int guns = s.GetComponentsInChildren<CannonBattery>().First(b => b.dir == batteryDirection.right).GetCannonsCount();
+		CannonBattery battery = s.GetComponentsInChildren<CannonBattery>().First(b => b.dir == batteryDirection.right);
+		int guns = battery.GetCannonsCount();
 		Assert.Equal(balls - guns, s.GetCargoCount((int)eCargo.ball));
 		// The mortar fired with it: its shell comes down on the farther ship.
 		Assert.Single(Object.FindObjectsOfType(typeof(CannonBall_Mortar)));
@@ -243,6 +244,8 @@ public class SeaTests
 		Assert.True(far.HullCondition(false) < 1 || far.HullCondition(true) < 1);
 
 		// Chain shot chosen: both batteries load it (their round shot goes back to the hold) and it tears the sails.
+		// The right one had double shot on (the HUD's button), which only round shot takes: one chain ball a gun.
+		battery.SetDouble(true);
 		TestGame.Steps("ShipControl.SetAmmoAll=Chainball", "frames=300");
 		Assert.Equal(balls - guns + 2 * guns, s.GetCargoCount((int)eCargo.ball));
 		Assert.Equal(chain - 2 * guns, s.GetCargoCount((int)eCargo.chainball));
@@ -250,7 +253,14 @@ public class SeaTests
 		float hull = e.HullCondition(false) + e.HullCondition(true);
 		e.transform.position = s.transform.TransformPoint(new Vector3(40, 0, 0));
 		e.transform.rotation = s.transform.rotation;
-		TestGame.Steps("ShipControl.Fire=right");
+		TestGame.Get<ShipControl>().Fire(batteryDirection.right);
+		var chainBalls = new System.Collections.Generic.HashSet<Object>();
+		for (int i = 0; i < 60; i++)
+		{
+			EngineHost.Frame();
+			chainBalls.UnionWith(Object.FindObjectsOfType(typeof(CannonBall)).Cast<CannonBall>().Where(b => b.ammo == eCargo.chainball));
+		}
+		Assert.Equal(guns, chainBalls.Count);
 		Assert.True(e.SailConditionFront() + e.SailConditionBack() < 2);
 		Assert.Equal(hull, e.HullCondition(false) + e.HullCondition(true));
 
