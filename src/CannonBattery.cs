@@ -444,7 +444,7 @@ public class CannonBattery : MonoBehaviour {
 			cannonsCopy[i].transform.parent = cannon[i].transform.parent;
 			cannonsCopy[i].gameObject.SetActive(false);
 		}
-		cannonsCount --;
+		if(cannon[i].HasAmmo()) cannonsCount --;
 		cannonsDest[i] = cannon[i].MakeDestroyed();
 		StartCoroutine( cannon[i].FlyAway() );
 		cannon[i] = null;

@@ -87,7 +87,11 @@ public class OpenWorldTests
 	[Fact]
 	public void FloatingCrateIsTakenWholeAndThePickupShown()
 	{
-		At(100, true, () => MUI_data.SetFloat(eSlider.sfxVolume, 0.5f));
+		At(100, true, () =>
+		{
+			MUI_data.SetFloat(eSlider.sfxVolume, 0.5f);
+			Player.manifest.First(m => m.IsShip()).hold.Add(eCargo.oil, 2);
+		});
 		OpenWorldGenerator g = TestGame.Get<OpenWorldGenerator>();
 		TestGame.Steps("TimeManager.ChangeTime", "frames=300");
 		// The crate drifts ahead of the ship; the ship comes up beside it and lies still.
@@ -107,17 +111,19 @@ public class OpenWorldTests
 		Assert.Contains("Floating cargo", t);
 		Assert.True(a.takeAllButton.activeSelf);
 		Assert.False(a.captureShipButton.activeSelf || a.noCaptureShipButton.activeSelf);
+		// The player's oil put into the crate comes back with the rest.
+		TestGame.Steps("Ship_UI_Abordage.PutCargo=" + (int)eCargo.oil, "MUI_data.OnSliderChanged=1", "CargoHelper.End");
+		Assert.Equal(2, crate.manifest.hold.GetCount(eCargo.oil));
 		eCargo[] goods = Enumerable.Range(5, 9).Select(i => (eCargo)i).Where(c => crate.manifest.hold.GetCount(c) > 0).ToArray();
 		int[] had = goods.Select(c => me.manifest.hold.GetCount(c) + crate.manifest.hold.GetCount(c)).ToArray();
-		eCargo last = goods.Last();
-		int lastCount = crate.manifest.hold.GetCount(last);
 		TestGame.Steps("Ship_UI_Abordage.AbordageTakeAll");
 		Assert.Equal(had, goods.Select(c => me.manifest.hold.GetCount(c)).ToArray());
 		Assert.Equal(0, crate.manifest.hold.GetTotalWeight());
+		Assert.Equal(2, me.manifest.hold.GetCount(eCargo.oil));
 		Window_PickupCargo p = TestGame.Get<Window_PickupCargo>();
 		Assert.True(p.icon.gameObject.activeInHierarchy);
-		Assert.StartsWith(Cargo.GetIcon(last).name, p.icon.material.name);
-		Assert.Contains("x" + lastCount, TestGame.Texts());
+		Assert.StartsWith(Cargo.GetIcon(eCargo.oil).name, p.icon.material.name);
+		Assert.Contains("x2", TestGame.Texts());
 		// Each good's notice sounds at the slider's volume.
 		Assert.True(goods.Length > 1);
 		Assert.Equal(0.5f, p.GetComponent<AudioSource>().volume);

@@ -281,6 +281,19 @@ public class SeaTests
 		TestGame.Steps("frames=60");
 		Assert.True(e.HullCondition(false) < left && e.HullCondition(true) == right, e.HullCondition(false) + " " + e.HullCondition(true));
 		Assert.False(fb);
+
+		// Short of shot: one ball (and no other shot) loads one gun; each gun shot away leaves the battery counting the ones still loaded.
+		s = At(100, true, 10, () =>
+		{
+			CargoHold h = Player.manifest.First(m => m.IsShip()).hold;
+			for (int i = 0; i < 4; i++) h.Add((eCargo)i, (i == 0 ? 1 : 0) - h.GetCount((eCargo)i));
+		});
+		CannonBattery one = s.GetComponentsInChildren<CannonBattery>().First(b => b.GetCannonsCount() == 1);
+		while (one.GetExistingCannons() > 1)
+		{
+			one.Hit();
+			Assert.Equal(one.cannon.Count(c => c && c.HasAmmo()), one.GetCannonsCount());
+		}
 	}
 
 	[Fact]
