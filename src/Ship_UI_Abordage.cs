@@ -68,8 +68,8 @@ public class Ship_UI_Abordage : MonoBehaviour
 	{
 	// Copies every cargo type by count, with no free-space check; Abordage only shows this
 	// button when the whole load fits.
-	for(int i = 0; i < 15; i++)myShip.manifest.hold.Add( (eCargo)i, aShip.manifest.hold.GetCount((eCargo)i));
-	for(int i = 0; i < 15; i++)if(aShip.manifest.hold.GetCount((eCargo)i) > 0)Window_PickupCargo.Show((eCargo)i, aShip.manifest.hold.GetCount((eCargo)i));
+	for(int i = 0; i < (int)eCargo.num; i++)myShip.manifest.hold.Add( (eCargo)i, aShip.manifest.hold.GetCount((eCargo)i));
+	for(int i = 0; i < (int)eCargo.num; i++)if(aShip.manifest.hold.GetCount((eCargo)i) > 0)Window_PickupCargo.Show((eCargo)i, aShip.manifest.hold.GetCount((eCargo)i));
 			aShip.manifest.hold.Clear();
 			aShip.manifest.hold.ResetButtons();
 			myShip.manifest.hold.ResetButtons();
