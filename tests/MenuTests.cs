@@ -7,7 +7,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// J01 translation, J02 ship names, J03 daily reward, J07 settings and time, J08 developer tools.
+// Translation, ship names, the daily reward, settings and time, developer tools.
 public class MenuTests
 {
 	// Localization keeps its language for the whole app run: a test that needs a new app run clears it.

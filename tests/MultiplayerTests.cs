@@ -6,7 +6,7 @@ using HomeNet;
 using UnityEngine;
 using Xunit;
 
-// J33 connection settings, J34 chat, J06 anti-cheat in a match.
+// Connection settings, chat, anti-cheat in a match.
 public class MultiplayerTests
 {
 	// The multiplayer window of the menu, opened: its session sets up NetConfig and joins the chat room.

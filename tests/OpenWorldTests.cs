@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J28-J32: boarding, crew fight, the open world, the harbour town and the treasure island.
+// Boarding, crew fight, the open world, the harbour town and the treasure island.
 public class OpenWorldTests
 {
 	// A saved game in that port, then the example goes on from it; for the open world the map window puts to sea.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J14-J18: the overview, reputation, passenger, skill point and ship book windows of the sea scene in a base.
+// The overview, reputation, passenger, skill point and ship book windows of the sea scene in a base.
 public class PortOverviewTests
 {
 	static string[] Lines(TextMesh t) { return t.text.Split('\n'); }

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J09-J13: the port windows of the sea scene in a base or town.
+// The port windows of the sea scene in a base or town.
 public class PortTests
 {
 	// A saved game in that port with that gold, gone on from as the example does without --new.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J19-J22 (in port).
+// Ship plans, home nation, trade prices and events (in port).
 public class PortTradeTests
 {
 	// The state set up saved, and the sea scene started again from the save.

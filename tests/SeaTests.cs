@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// At sea: the scene builder, sailing, the camera, firing and the enemy ships (J23-J27).
+// At sea: the scene builder, sailing, the camera, firing and the enemy ships.
 public class SeaTests
 {
 	// A saved game in that port at that hour; the example goes on from it into the sea scene, and for the open

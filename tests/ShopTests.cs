@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// J04 the in-app shop (GameIAPShop, _Callbacks, _Tooltip) and J05 the ads (GameAdsController, GameAdsBannerOff).
+// The in-app shop (GameIAPShop, _Callbacks, _Tooltip) and the ads (GameAdsController, GameAdsBannerOff).
 public class ShopTests
 {
 	// The shop's statics live as long as the app: a test that needs a new app run clears them.
