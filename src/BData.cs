@@ -58,86 +58,86 @@ public class BData : MonoBehaviour
     public static float CostMul()
     {
         // Each area step adds 25%: area 0 is 1.0, area 2 is 1.5.
-        return (float) (1.0 + (double) Player.area * 0.25);
+        return (float) (1.0 + Player.area * 0.25);
     }
 
     public static int BCost(eBuilding id)
     {
-        // Upgrade 14 replaces the area multiplier with a flat 0.8 discount, even when the area
+        // The builder skill replaces the area multiplier with a flat 0.8 discount, even when the area
         // multiplier would be cheaper.
-        return Player.upgrade.Has(14) ? (int) ((double) BData.bPrice[(int) id] * 0.800000011920929) : (int) ((double) BData.bPrice[(int) id] * (double) BData.CostMul());
+        return Player.upgrade.Has(eUpg.builder) ? (int) (bPrice[(int) id] * 0.8f) : (int) (bPrice[(int) id] * CostMul());
     }
 
     public static int UCost(eBuilding id, int l)
     {
         // Each level past the first adds 80% of the base price. E.g. base 100 at level 3 gives 260
         // before the discount or area multiplier.
-        int num = (int) ((double) BData.uPrice[(int) id] * (1.0 + ((double) l - 1.0) * 0.800000011920929));
-        return Player.upgrade.Has(14) ? (int) ((double) num * 0.800000011920929) : (int) ((double) num * (double) BData.CostMul());
+        int price = (int) (uPrice[(int) id] * (1.0 + (l - 1.0) * 0.8f));
+        return Player.upgrade.Has(eUpg.builder) ? (int) (price * 0.8f) : (int) (price * CostMul());
     }
 
     public static string GetName(eBuilding type)
     {
-        string str = string.Empty;
+        string name = string.Empty;
         switch (type)
         {
             case eBuilding.Warehouse:
-                str = Trl.Get("tWarehouse");
+                name = Trl.Get("tWarehouse");
                 break;
             case eBuilding.Lumbermill:
-                str = Trl.Get("tLumbermill");
+                name = Trl.Get("tLumbermill");
                 break;
             case eBuilding.Rummaker:
-                str = Trl.Get("tRummaker");
+                name = Trl.Get("tRummaker");
                 break;
             case eBuilding.Sailmaker:
-                str = Trl.Get("tSailmaker");
+                name = Trl.Get("tSailmaker");
                 break;
             case eBuilding.Farm:
-                str = Trl.Get("tFarm");
+                name = Trl.Get("tFarm");
                 break;
             case eBuilding.Tavern:
-                str = Trl.Get("tTavern");
+                name = Trl.Get("tTavern");
                 break;
             case eBuilding.Shipyard:
-                str = Trl.Get("tShipyard");
+                name = Trl.Get("tShipyard");
                 break;
             case eBuilding.Shop:
-                str = Trl.Get("tShop");
+                name = Trl.Get("tShop");
                 break;
             case eBuilding.Church:
-                str = Trl.Get("tChurch");
+                name = Trl.Get("tChurch");
                 break;
             case eBuilding.Brothel:
-                str = Trl.Get("tBrothel");
+                name = Trl.Get("tBrothel");
                 break;
             case eBuilding.Casino:
-                str = Trl.Get("tCasino");
+                name = Trl.Get("tCasino");
                 break;
             case eBuilding.Forge:
-                str = Trl.Get("tForge");
+                name = Trl.Get("tForge");
                 break;
         }
-        return str;
+        return name;
     }
 
     public static eBuilding PrevRequired(eBuilding id)
     {
         // IDs past the table, such as num itself, need nothing built first.
-        return (int) id >= BData.prevRequired.Length ? eBuilding.num : BData.prevRequired[(int) id];
+        return (int) id >= prevRequired.Length ? eBuilding.num : prevRequired[(int) id];
     }
 
     public static bool CanUpgrade(eBuilding id, int l)
     {
-        // Level cap is 3 by default, 5 with upgrade 23, 6 with upgrade 27, which overrides 23.
-        return !Player.upgrade.Has(27) ? (!Player.upgrade.Has(23) ? l < 3 : l < 5) : l < 6;
+        // Level cap is 3 by default, 5 with architect1, 6 with architect2, which overrides architect1.
+        return !Player.upgrade.Has(eUpg.architect2) ? (!Player.upgrade.Has(eUpg.architect1) ? l < 3 : l < 5) : l < 6;
     }
 
     public static void Upgrade(Manifest m)
     {
         ++m.b_level;
         // Only the warehouse (type 0) gains capacity, 1000 per level.
-        if (m.typeID != 0)
+        if (m.typeID != (int) eBuilding.Warehouse)
             return;
         m.hold.ExpandBy(1000);
     }
@@ -149,7 +149,7 @@ public class BData : MonoBehaviour
         m.b_level = 1;
         // The build day starts the weekly production clock.
         m.b_day = Player.day;
-        if (m.typeID == 0)
+        if (m.typeID == (int) eBuilding.Warehouse)
         {
             // A new warehouse starts at 2000 capacity and empty.
             m.hold.Init(2000);
@@ -160,59 +160,59 @@ public class BData : MonoBehaviour
 
     public static int Production(eBuilding type)
     {
-        int num = 1;
+        int amount = 1;
         switch (type)
         {
             case eBuilding.Warehouse:
                 break;
             case eBuilding.Lumbermill:
-                num = 2;
+                amount = 2;
                 break;
             case eBuilding.Rummaker:
-                num = 2;
+                amount = 2;
                 break;
             case eBuilding.Sailmaker:
-                num = 2;
+                amount = 2;
                 break;
             case eBuilding.Farm:
-                num = 2;
+                amount = 2;
                 break;
             case eBuilding.Tavern:
-                num = 10;
+                amount = 10;
                 break;
             case eBuilding.Shipyard:
                 break;
             case eBuilding.Shop:
-                num = 5;
+                amount = 5;
                 break;
             case eBuilding.Church:
-                num = 3;
+                amount = 3;
                 break;
             case eBuilding.Brothel:
-                num = 12;
+                amount = 12;
                 break;
             case eBuilding.Casino:
-                num = 15;
+                amount = 15;
                 break;
             case eBuilding.Forge:
-                num = 50;
+                amount = 50;
                 break;
         }
-        return num;
+        return amount;
     }
 
     public static int Production(Manifest m)
     {
         // Output grows by half the base per level: level 1 gives the base, level 3 gives double.
         // E.g. a tavern at level 2 yields floor(10 × 1.5) = 15.
-        return Mathf.FloorToInt((float) BData.Production((eBuilding) m.typeID) * (float) (0.5 + (double) m.b_level * 0.5));
+        return Mathf.FloorToInt(Production((eBuilding) m.typeID) * (0.5f + m.b_level * 0.5f));
     }
 
     public static int ProdAmountOfType(Manifest m, int type)
     {
         // Only one cargo slot per workshop counts: e.g. type 2 yields in slot 3, type 11 in slot
         // 5, gold earners in slot 0; any other pairing returns 0.
-        return m.typeID != 2 || type != 3 ? (m.typeID != 5 || type != 4 ? (m.typeID != 4 || type != 1 ? (m.typeID != 3 || type != 2 ? (m.typeID != 6 || type != 0 ? (m.typeID != 7 || type != 0 ? (m.typeID != 8 || type != 0 ? (m.typeID != 10 || type != 0 ? (m.typeID != 9 || type != 0 ? (m.typeID != 11 || type != 5 ? 0 : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m)) : BData.Production(m);
+        return m.typeID != 2 || type != 3 ? (m.typeID != 5 || type != 4 ? (m.typeID != 4 || type != 1 ? (m.typeID != 3 || type != 2 ? (m.typeID != 6 || type != 0 ? (m.typeID != 7 || type != 0 ? (m.typeID != 8 || type != 0 ? (m.typeID != 10 || type != 0 ? (m.typeID != 9 || type != 0 ? (m.typeID != 11 || type != 5 ? 0 : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m);
     }
 
     public static int Progress(Manifest m)
@@ -224,46 +224,46 @@ public class BData : MonoBehaviour
     public static Manifest Process(Manifest m)
     {
         // Types 0 and 1 produce nothing; returning null tells the caller no output was delivered.
-        if (m.typeID == 0 || m.typeID == 1)
-            return (Manifest) null;
-        int num1 = 7;
+        if (m.typeID == (int) eBuilding.Warehouse || m.typeID == (int) eBuilding.Shipyard)
+            return null;
+        int daysPerWeek = 7;
         // Whole weeks since the last payout; leftover days carry over because b_day advances only
         // by full weeks. E.g. 16 days gives 2 weeks, b_day moves 14 and 2 days remain.
-        int num2 = (Player.day - m.b_day) / num1;
-        if (num2 < 1)
-            return (Manifest) null;
-        m.b_day += num1 * num2;
-        int num3 = num2 * BData.Production(m);
-        Manifest manifestInThisBase = Player.GetWarehouseManifestInThisBase();
+        int weeks = (Player.day - m.b_day) / daysPerWeek;
+        if (weeks < 1)
+            return null;
+        m.b_day += daysPerWeek * weeks;
+        int amount = weeks * Production(m);
+        Manifest warehouse = Player.GetWarehouseManifestInThisBase();
         // With no warehouse here, the error is logged and returns before anything is paid out.
-        if (manifestInThisBase == null)
+        if (warehouse == null)
         {
-            Debug.LogError((object) RuntimeServices.op_Addition("Warehouse not found in area: ", (object) Player.area));
-            return (Manifest) null;
+            Debug.LogError(RuntimeServices.op_Addition("Warehouse not found in area: ", Player.area));
+            return null;
         }
         switch (m.typeID)
         {
-            case 2:
-                manifestInThisBase.hold.Add(eCargo.wood, num3);
+            case (int) eBuilding.Lumbermill:
+                warehouse.hold.Add(eCargo.wood, amount);
                 break;
-            case 3:
-                manifestInThisBase.hold.Add(eCargo.cotton, num3);
+            case (int) eBuilding.Farm:
+                warehouse.hold.Add(eCargo.cotton, amount);
                 break;
-            case 4:
-                manifestInThisBase.hold.Add(eCargo.sailCloth, num3);
+            case (int) eBuilding.Sailmaker:
+                warehouse.hold.Add(eCargo.sailCloth, amount);
                 break;
-            case 5:
-                manifestInThisBase.hold.Add(eCargo.rum, num3);
+            case (int) eBuilding.Rummaker:
+                warehouse.hold.Add(eCargo.rum, amount);
                 break;
-            case 6:
-            case 7:
-            case 8:
-            case 9:
-            case 10:
-                Player.AddGold(num3);
+            case (int) eBuilding.Tavern:
+            case (int) eBuilding.Shop:
+            case (int) eBuilding.Church:
+            case (int) eBuilding.Brothel:
+            case (int) eBuilding.Casino:
+                Player.AddGold(amount);
                 break;
-            case 11:
-                manifestInThisBase.hold.Add(eCargo.ball, num3);
+            case (int) eBuilding.Forge:
+                warehouse.hold.Add(eCargo.ball, amount);
                 break;
         }
         return m;
@@ -272,15 +272,15 @@ public class BData : MonoBehaviour
     public static int GetShipyardRecycleCargoCount(Manifest m, eCargo item, int count)
     {
         // Only shipyards at level 2 or above change the count.
-        if (m.type != eManifest.building || m.typeID != 1)
+        if (m.type != eManifest.building || m.typeID != (int) eBuilding.Shipyard)
             return count;
         if (m.b_level < 2)
             return count;
         // Bonus of (level - 1) tenths of count, rounded down, but at least level - 1. E.g. level
         // 3, count 20 gives 22, count 5 gives 7.
-        int num = count * (9 + m.b_level) / 10 - count;
-        if (num < m.b_level - 1)
-            num = m.b_level - 1;
-        return count + num;
+        int bonus = count * (9 + m.b_level) / 10 - count;
+        if (bonus < m.b_level - 1)
+            bonus = m.b_level - 1;
+        return count + bonus;
     }
 }
