@@ -16,31 +16,30 @@ public class BuildingsManager : MonoBehaviour
     {
         // Refreshes at most about once per second instead of every frame; `time` holds the next
         // whole second allowed.
-        if ((double) Time.time < (double) this.time)
+        if (Time.time < time)
             return;
-        this.time = (int) ((double) Time.time + 1.0);
-        int index = 0;
-        GameObject[] buildingArray = this.building;
-        int length = buildingArray.Length;
-        while (index < length)
+        time = (int) (Time.time + 1.0);
+        int i = 0;
+        GameObject[] buildings = building;
+        int buildingCount = buildings.Length;
+        while (i < buildingCount)
         {
-            GameObject gameObject = buildingArray[index];
+            GameObject buildingObject = buildings[i];
             // Everything is hidden first, so buildings no longer owned disappear on the next
             // refresh.
-            gameObject.SetActive(false);
-            ++index;
+            buildingObject.SetActive(false);
+            ++i;
         }
-        Manifest[] manifestArray1 = Player.GetBuildingsInThisBase();
-        int index1 = 0;
-        Manifest[] manifestArray2 = manifestArray1;
-        int length1 = manifestArray2.Length;
-        while (index1 < length1)
+        Manifest[] manifests = Player.GetBuildingsInThisBase();
+        int j = 0;
+        int manifestCount = manifests.Length;
+        while (j < manifestCount)
         {
-            Manifest manifest = manifestArray2[index1];
+            Manifest manifest = manifests[j];
             // Null slots are skipped; a type ID past the end of `building` would throw.
             if (manifest != null)
-                this.building[manifest.typeID].SetActive(true);
-            ++index1;
+                building[manifest.typeID].SetActive(true);
+            ++j;
         }
     }
 }
