@@ -53,10 +53,10 @@ public void DestroyItems ()
 
 public void InitAnchorItems()
 {
-	Vector3 x;
-	x = itemPrefab.transform.position - itemPrefabNext.transform.position;
+	Vector3 delta;
+	delta = itemPrefab.transform.position - itemPrefabNext.transform.position;
 	
-	 x.z = 0;
+	 delta.z = 0;
 	  posAnchorStart = anchorItems.transform.position;
 	posAnchorLocalStart = anchorItems.transform.localPosition;
 		
@@ -71,11 +71,11 @@ public void CreateBuildingItems()
 	Manifest[] m;
 m = Player.GetBuildingsInThisBase();
 // Buildings are processed before display so their values are current.
-foreach(Manifest ui in m)if(ui!=null) BData.Process(ui);
+foreach(Manifest building in m)if(building!=null) BData.Process(building);
 
 
 // The code below indexes m by eBuilding for 12 entries; a shorter array throws.
-if(m.Length != 12)Debug.LogError ("m.Length != eBuilding.num");
+if(m.Length != (int)eBuilding.num)Debug.LogError ("m.Length != eBuilding.num");
 
 if ( posAnchorStart == Vector3.zero ) InitAnchorItems();
 
@@ -95,7 +95,7 @@ if ( posAnchorStart == Vector3.zero ) InitAnchorItems();
 	eBuilding type;
 	// First existing buildings, then a second pass for buildable ones, so existing buildings are
 	// listed first.
-	for ( type = eBuilding.Warehouse; (int)type<12; type++) 
+	for ( type = eBuilding.Warehouse; (int)type<(int)eBuilding.num; type++) 
 {
 
 		if ( m[(int)type] == null ) continue;
@@ -116,7 +116,7 @@ if ( posAnchorStart == Vector3.zero ) InitAnchorItems();
 	}
 
 
-	for ( type=eBuilding.Warehouse; (int)type<12; type++) { 
+	for ( type=eBuilding.Warehouse; (int)type<(int)eBuilding.num; type++) { 
 		if ( m[(int)type] != null ) continue;
 		switch ( type ) {
 			case eBuilding.Church:
@@ -126,10 +126,10 @@ if ( posAnchorStart == Vector3.zero ) InitAnchorItems();
 			if(!Player.special.HasPremiumHouses())continue;
 			break;
 		}
-		eBuilding t = BData.PrevRequired( type );
+		eBuilding required = BData.PrevRequired( type );
 		// A building is offered only once its prerequisite exists; eBuilding.num means none is
 		// required.
-		if ( t != eBuilding.num && m[(int)t] == null ) continue;
+		if ( required != eBuilding.num && m[(int)required] == null ) continue;
 
 		BuildingItem item = new BuildingItem();
 		item.obj = (GameObject)Instantiate(	itemPrefab,	pos, itemPrefab.transform.rotation );
@@ -151,34 +151,33 @@ if ( posAnchorStart == Vector3.zero ) InitAnchorItems();
 
 public void UpdateBuildingItems()
 {
-	TextMesh name = null;
+	TextMesh label = null;
         GameObject button = null;
 	for ( int i = 0; i < items.Count; i++ ) {
 		BuildingItem item = items[i];
-		int inf = (int)item.type;
 		
 		// The button sends this enum value back to OnBuild.
-		item.obj.transform.Find("Button").SendMessage ("MUI_SetParam", inf);
+		item.obj.transform.Find("Button").SendMessage ("MUI_SetParam", (int)item.type);
 
 		
-		name = 	(item.obj.transform.Find ("Button").Find("Level").gameObject.GetComponent ( typeof(TextMesh) ) as TextMesh);
+		label = 	(item.obj.transform.Find ("Button").Find("Level").gameObject.GetComponent ( typeof(TextMesh) ) as TextMesh);
 
         Transform bkg =  item.obj.transform.Find ("Button").Find("Bkg");
         
 		if ( item.m != null )
-			name.text = "";
-		else	name.text = "";
+			label.text = "";
+		else	label.text = "";
 		
-		name = 	(item.obj.transform.Find ("Button").Find("Name").gameObject.GetComponent ( typeof(TextMesh) ) as TextMesh);
+		label = 	(item.obj.transform.Find ("Button").Find("Name").gameObject.GetComponent ( typeof(TextMesh) ) as TextMesh);
 
 		if ( item.m != null ) {	
-			name.text = item.m.myName;
-			name.text += "\n" + Trl.Get("tLevel") + "  " + item.m.b_level;
+			label.text = item.m.myName;
+			label.text += "\n" + Trl.Get("tLevel") + "  " + item.m.b_level;
 		} else {
-			name.text =	Trl.Get ("t" + item.type);
+			label.text =	Trl.Get ("t" + item.type);
 			
 			bkg.renderer.material.SetColor("_Color", new Color(0.8f, 0.77f, 0.70f, 1));
-			name.text += "\n" + BData.BCost( item.type ) + "  " + Trl.Get ("tcoins");
+			label.text += "\n" + BData.BCost( item.type ) + "  " + Trl.Get ("tcoins");
 		}
 	}
 }
