@@ -102,14 +102,14 @@ public void InitInt(eBuilding btype, Manifest bm )
 	
  public string BuildingDescription ( eBuilding type, Manifest m ) {
  	// The description key comes from the building enum name, e.g. "tTavern_Descr".
- 	string prod = Trl.Get( "t"+type + "_Descr" );
+ 	string descr = Trl.Get( "t"+type + "_Descr" );
  	
 
 switch(type)
 {
 case eBuilding.Warehouse:
-if(m != null)prod += " " + m.hold.GetTotalWeight() + "/"+ m.hold.GetSize();
-else prod += " 0";
+if(m != null)descr += " " + m.hold.GetTotalWeight() + "/"+ m.hold.GetSize();
+else descr += " 0";
 break;
 
 
@@ -122,16 +122,16 @@ case eBuilding.Shop:
 case eBuilding.Church:
 case eBuilding.Casino:
 case eBuilding.Brothel:
-if(m != null)prod += "\n" +Trl.Get("tGold")+": " +  BData.Production( m ) + Trl.Get("tPerWeek");
+if(m != null)descr += "\n" +Trl.Get("tGold")+": " +  BData.Production( m ) + Trl.Get("tPerWeek");
 break;
 
 
 default:
-if(m != null)prod += "\n" + Trl.Get("tProduction") +" " + BData.Production( m ) + Trl.Get("tPerWeek");
+if(m != null)descr += "\n" + Trl.Get("tProduction") +" " + BData.Production( m ) + Trl.Get("tPerWeek");
 break;
 }
 
  
-return prod; 
+return descr; 
 }
 }
