@@ -68,11 +68,11 @@ public class BData : MonoBehaviour
         return Player.upgrade.Has(eUpg.builder) ? (int) (bPrice[(int) id] * 0.8f) : (int) (bPrice[(int) id] * CostMul());
     }
 
-    public static int UCost(eBuilding id, int l)
+    public static int UCost(eBuilding id, int level)
     {
         // Each level past the first adds 80% of the base price. E.g. base 100 at level 3 gives 260
         // before the discount or area multiplier.
-        int price = (int) (uPrice[(int) id] * (1.0 + (l - 1.0) * 0.8f));
+        int price = (int) (uPrice[(int) id] * (1.0 + (level - 1.0) * 0.8f));
         return Player.upgrade.Has(eUpg.builder) ? (int) (price * 0.8f) : (int) (price * CostMul());
     }
 
@@ -127,10 +127,10 @@ public class BData : MonoBehaviour
         return (int) id >= prevRequired.Length ? eBuilding.num : prevRequired[(int) id];
     }
 
-    public static bool CanUpgrade(eBuilding id, int l)
+    public static bool CanUpgrade(eBuilding id, int level)
     {
         // Level cap is 3 by default, 5 with architect1, 6 with architect2, which overrides architect1.
-        return !Player.upgrade.Has(eUpg.architect2) ? (!Player.upgrade.Has(eUpg.architect1) ? l < 3 : l < 5) : l < 6;
+        return !Player.upgrade.Has(eUpg.architect2) ? (!Player.upgrade.Has(eUpg.architect1) ? level < 3 : level < 5) : level < 6;
     }
 
     public static void Upgrade(Manifest m)
@@ -208,11 +208,11 @@ public class BData : MonoBehaviour
         return Mathf.FloorToInt(Production((eBuilding) m.typeID) * (0.5f + m.b_level * 0.5f));
     }
 
-    public static int ProdAmountOfType(Manifest m, int type)
+    public static int ProdAmountOfType(Manifest m, int slot)
     {
         // Only one cargo slot per workshop counts: e.g. type 2 yields in slot 3, type 11 in slot
         // 5, gold earners in slot 0; any other pairing returns 0.
-        return m.typeID != 2 || type != 3 ? (m.typeID != 5 || type != 4 ? (m.typeID != 4 || type != 1 ? (m.typeID != 3 || type != 2 ? (m.typeID != 6 || type != 0 ? (m.typeID != 7 || type != 0 ? (m.typeID != 8 || type != 0 ? (m.typeID != 10 || type != 0 ? (m.typeID != 9 || type != 0 ? (m.typeID != 11 || type != 5 ? 0 : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m);
+        return m.typeID != 2 || slot != 3 ? (m.typeID != 5 || slot != 4 ? (m.typeID != 4 || slot != 1 ? (m.typeID != 3 || slot != 2 ? (m.typeID != 6 || slot != 0 ? (m.typeID != 7 || slot != 0 ? (m.typeID != 8 || slot != 0 ? (m.typeID != 10 || slot != 0 ? (m.typeID != 9 || slot != 0 ? (m.typeID != 11 || slot != 5 ? 0 : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m);
     }
 
     public static int Progress(Manifest m)
