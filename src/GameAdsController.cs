@@ -250,15 +250,15 @@ public class GameAdsController : MonoBehaviour
 		if(!instance.adsAreActive)
 			return false;
 
-		float t;
+		float waitSec;
 		if(instance.tripInterstitialShowCount > 0)
-			t = instance.GetTripNextInterstitialTimeInMin()*60;
+			waitSec = instance.GetTripNextInterstitialTimeInMin()*60;
 		else
-			t = instance.GetTripFirstInterstitialTimeInMin()*60;
+			waitSec = instance.GetTripFirstInterstitialTimeInMin()*60;
 
 		// Example: a first-trip setting of 5 means 300 s since the last cooldown start. Later
 		// trips use the next-trip setting.
-		if(Time.time < instance.lastInterstitialCheckTime+t)
+		if(Time.time < instance.lastInterstitialCheckTime+waitSec)
 			return false;
 
 		return IsFullScreenReady();
@@ -301,12 +301,12 @@ public class GameAdsController : MonoBehaviour
 
 		// The trip timing was already checked above, so the general cooldown check is skipped
 		// here.
-		bool r = ShowFullScreen(false, false, true, true, "Trip");
+		bool shown = ShowFullScreen(false, false, true, true, "Trip");
 
-		if(r && instance)
+		if(shown && instance)
 			instance.tripInterstitialShowCount++;
 
-		return r;
+		return shown;
 	}
 
 	public static bool ShowFullScreen (bool multiplayer)
@@ -650,11 +650,11 @@ public class GameAdsController : MonoBehaviour
 	{
 		string[] tokens = theEvent.Split( new[] {"|"}, StringSplitOptions.None);
 		if(tokens.Length >= 3) {
-			float val;
+			float amount;
 			// The event is expected as at least three "|"-separated fields, with the amount in the
 			// second. "X|25.5|Y" gives 25, since the fraction is truncated. Fewer fields or a
 			// non-number give -1, which the caller ignores.
-			return !float.TryParse(tokens[1], out val) ? -1 : (int)val;
+			return !float.TryParse(tokens[1], out amount) ? -1 : (int)amount;
 		}
 		return -1;
 	}
@@ -676,9 +676,9 @@ public class GameAdsController : MonoBehaviour
 			appLovinPreloadDelay = GetMinNextInterstitialTimeInMin()*60/2;
 			DevConsole.Log("  appLovinPreloadDelay="+appLovinPreloadDelay);
 		} else if(theEvent.Contains("REWARDINFOAPPROVED")) {
-			int r = ParseAppLovinRewardValue(theEvent);
-			if(r > 0)
-				GameIAPShop.OnReceivedAppLovinRewardInfoValue(r);
+			int reward = ParseAppLovinRewardValue(theEvent);
+			if(reward > 0)
+				GameIAPShop.OnReceivedAppLovinRewardInfoValue(reward);
 		} else if(theEvent.Contains("REWARDAPPROVED") && rewardedCallback != null) {
 			GameAnalytics.LogAnalyticsEvent("Ads", "RewardVideoApproved", "AppLovin", 1);
 			rewardedCallback.Call(new object[] {rewardedParam});
@@ -699,11 +699,11 @@ public class GameAdsController : MonoBehaviour
 
 	/* Reign banner */
 
-	Reign.Ad CreateReignBanner (int num)
+	Reign.Ad CreateReignBanner (int slot)
 	{
 		// Slot 2 is created only on Amazon builds with Amazon ads enabled and an application key.
 		// Otherwise null is returned.
-		if((Platform.amazon && (noAmazonAds || bannerConfigAmazon.applicationKey.Length <= 0) && num == 2) || (!Platform.amazon && num == 2))
+		if((Platform.amazon && (noAmazonAds || bannerConfigAmazon.applicationKey.Length <= 0) && slot == 2) || (!Platform.amazon && slot == 2))
 			return null;
 		
 		var desc = new Reign.AdDesc();
@@ -712,7 +712,7 @@ public class GameAdsController : MonoBehaviour
 		// Banners are created hidden. UpdateBannerVisibility decides when they show.
 		desc.Visible = false;
 		
-		if(num == 1)
+		if(slot == 1)
 			desc.EventCallback = ReignBanner1EventCallback;
 		else
 			desc.EventCallback = ReignBanner2EventCallback;
@@ -738,7 +738,7 @@ public class GameAdsController : MonoBehaviour
 		desc.WinRT_MicrosoftAdvertising_AdSize = bannerConfigWinRTMicrosoft.size;
 
 		// Slot 2 uses a different network from slot 1 on WP8 and on iOS.
-		if(num == 1)
+		if(slot == 1)
 			desc.WP8_AdAPI = Reign.AdAPIs.MicrosoftAdvertising_Banner;
 		else
 			desc.WP8_AdAPI = Reign.AdAPIs.GoogleAdMob_Banner;
@@ -755,14 +755,14 @@ public class GameAdsController : MonoBehaviour
 		desc.iOS_AdMob_AdGravity = bannerConfigIOSAdMob.position;
 		desc.iOS_AdMob_AdSize = bannerConfigIOSAdMob.size;
 		
-		if(num == 1)
+		if(slot == 1)
 			desc.iOS_AdAPI = Reign.AdAPIs.GoogleAdMob_Banner;
 		else
 			desc.iOS_AdAPI = Reign.AdAPIs.iAd_Banner;
 		
 		// On Android, slot 1 uses Amazon only under the same Amazon conditions. Everything else
 		// falls back to AdMob.
-		if(Platform.amazon && num == 1 && !noAmazonAds && bannerConfigAmazon.applicationKey.Length > 0)
+		if(Platform.amazon && slot == 1 && !noAmazonAds && bannerConfigAmazon.applicationKey.Length > 0)
 			desc.Android_AdAPI = Reign.AdAPIs.AmazonAds;
 		else
 			desc.Android_AdAPI = Reign.AdAPIs.GoogleAdMob_Banner;
@@ -776,9 +776,9 @@ public class GameAdsController : MonoBehaviour
 			desc.Android_AmazonAds_AdGravity = bannerConfigAmazon.position;
 		}
 		
-		DevConsole.Log("Ads: Creating banner "+num);
+		DevConsole.Log("Ads: Creating banner "+slot);
 
-		if(num == 1)
+		if(slot == 1)
 			return Reign.AdManager.CreateAd(desc, ReignBanner1CreatedCallback);
 		else
 			return Reign.AdManager.CreateAd(desc, ReignBanner2CreatedCallback);
@@ -827,16 +827,16 @@ public class GameAdsController : MonoBehaviour
 			reignBannerCreateError2 = false;
 	}
 
-	Reign.InterstitialAd CreateReignInterstitial (int num)
+	Reign.InterstitialAd CreateReignInterstitial (int slot)
 	{
-		if((Platform.amazon && (noAmazonAds || interstitialConfigAmazon.applicationKey.Length <= 0) && num == 2) || (!Platform.amazon && num == 2))
+		if((Platform.amazon && (noAmazonAds || interstitialConfigAmazon.applicationKey.Length <= 0) && slot == 2) || (!Platform.amazon && slot == 2))
 			return null;
 		
 		var desc = new Reign.InterstitialAdDesc();
 		
 		desc.Testing = testingAds;
 		
-		if(num == 1)
+		if(slot == 1)
 			desc.EventCallback = ReignInterstitial1EventCallback;
 		else
 			desc.EventCallback = ReignInterstitial2EventCallback;
@@ -855,7 +855,7 @@ public class GameAdsController : MonoBehaviour
 		
 		desc.iOS_AdMob_UnitID = interstitialConfigIOSAdMob.unitID;
 		
-		if(Platform.amazon && num == 1 && !noAmazonAds && interstitialConfigAmazon.applicationKey.Length > 0)
+		if(Platform.amazon && slot == 1 && !noAmazonAds && interstitialConfigAmazon.applicationKey.Length > 0)
 			desc.Android_AdAPI = Reign.InterstitialAdAPIs.AmazonAds;
 		else
 			desc.Android_AdAPI = Reign.InterstitialAdAPIs.GoogleAdMob_Interstitial;
@@ -864,9 +864,9 @@ public class GameAdsController : MonoBehaviour
 		if(!noAmazonAds)
 			desc.Android_Amazon_ApplicationKey = interstitialConfigAmazon.applicationKey;
 		
-		DevConsole.Log("Ads: Creating interstitial "+num);
+		DevConsole.Log("Ads: Creating interstitial "+slot);
 
-		if(num == 1)
+		if(slot == 1)
 			return Reign.InterstitialAdManager.CreateAd(desc, ReignInterstitial1CreatedCallback);
 		else
 			return Reign.InterstitialAdManager.CreateAd(desc, ReignInterstitial2CreatedCallback);
