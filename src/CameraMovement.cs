@@ -130,8 +130,8 @@ public class CameraMovement : MonoBehaviour
 			// The distance is 100 + 100 × the LOD slider (slider 0.5 gives 150). Squared distances
 			// are compared, so no square root is needed. The result is true only beyond that
 			// range, and never while the spyglass is up.
-			float num = 100 + 100 * MUI_data.GetFloat(eSlider.SettingsLOD);
-			result = ((pos - CameraRoot.position).sqrMagnitude <= num * num ? 0 : 1);
+			float range = 100 + 100 * MUI_data.GetFloat(eSlider.SettingsLOD);
+			result = ((pos - CameraRoot.position).sqrMagnitude <= range * range ? 0 : 1);
 		}
 		return result != 0;
 	}
@@ -146,8 +146,8 @@ public class CameraMovement : MonoBehaviour
 		else
 		{
 			// The default lodDist of 300 gives a range of 90 units.
-			float num = lodDist * 0.3f;
-			result = ((pos - CameraRoot.position).sqrMagnitude <= num * num ? 0 : 1);
+			float range = lodDist * 0.3f;
+			result = ((pos - CameraRoot.position).sqrMagnitude <= range * range ? 0 : 1);
 		}
 		return result != 0;
 	}
@@ -204,13 +204,10 @@ public class CameraMovement : MonoBehaviour
 		int cellZ = (int)(transform.position.z / 350);
 		if (cellX != 0 || cellZ != 0)
 		{
-			float x = -transform.position.x;
-			float y = 0;
-			Vector3 position = transform.position;
 			// Brings the camera back to x = z = 0 and leaves height alone. worldOffset keeps the
 			// running total.
-			Vector3 vector = new Vector3(x, y, -position.z);
-			worldOffset += vector;
+			Vector3 shift = new Vector3(-transform.position.x, 0, -transform.position.z);
+			worldOffset += shift;
 			Transform[] transforms = (Transform[])Object.FindObjectsOfType(typeof(Transform));
 			int i = 0;
 			for (int length = transforms.Length; i < length; i++)
@@ -218,10 +215,10 @@ public class CameraMovement : MonoBehaviour
 				// Only root objects are moved, because children follow their parents.
 				if (transforms[i].parent == null)
 				{
-					transforms[i].position = transforms[i].position + vector;
+					transforms[i].position = transforms[i].position + shift;
 				}
 			}
-			Player.OnOffsetPositions(vector);
+			Player.OnOffsetPositions(shift);
 		}
 	}
 	
@@ -229,9 +226,9 @@ public class CameraMovement : MonoBehaviour
 	/// Forward steps wrap from the last point to 0 and backward steps wrap from 0 to the last.
 	/// point must not be empty, or the modulo divides by zero.
 	/// </summary>
-	public virtual void NextCamera(int a)
+	public virtual void NextCamera(int step)
 	{
-		if (a > 0)
+		if (step > 0)
 		{
 			index = (index + 1) % point.Length;
 		}
@@ -252,7 +249,7 @@ public class CameraMovement : MonoBehaviour
 		bool shouldSlerpRotation = false;
 		// An observer follows a ship of the other team. shouldSlerpRotation then keeps the camera
 		// out of first person and spyglass.
-		if ((bool)MultiplayerGame.instance && MultiplayerGame.instance.IsLocalPlayerObserver())
+		if (MultiplayerGame.instance && MultiplayerGame.instance.IsLocalPlayerObserver())
 		{
 			ship = MultiplayerGame.instance.GetOtherTeamShipToFollow();
 			if (!ship)
@@ -271,7 +268,7 @@ public class CameraMovement : MonoBehaviour
 			}
 			target = ShipControl.GetShipCameraCenter();
 		}
-		if ((bool)town)
+		if (town)
 		{
 			TownCamera();
 		}
@@ -300,7 +297,7 @@ public class CameraMovement : MonoBehaviour
 			}
 			// Scales with ship length: sizeV.z 35 gives 0.45 and 70 gives 0.9. Any zoom below this
 			// is first person.
-			float minZoom = 0.45f * (float)ship.sizeV.z / 35;
+			float minZoom = 0.45f * ship.sizeV.z / 35;
 			cubemap.transform.position = base.transform.position;
 			if (follow != target)
 			{
@@ -336,7 +333,7 @@ public class CameraMovement : MonoBehaviour
 			}
 			// Makes drag independent of resolution: at a height of 1080, one drag unit is about
 			// 0.093 degrees.
-			float dragScale = 100f / (float)Screen.height;
+			float dragScale = 100f / Screen.height;
 			// Free-fly for screenshots. F10 toggles it, and leaving snaps the rig back to the
 			// ship. It uses unscaled time so it works while paused, and it returns before the
 			// normal camera placement.
@@ -432,7 +429,7 @@ public class CameraMovement : MonoBehaviour
 				}
 				// Pillarboxes the view. At 1920×1080, margin = 840 / 3840 × 0.8 = 0.175, leaving a
 				// width of 0.65.
-				float margin = (float)(Screen.width - Screen.height) / (2f * (float)Screen.width) * 0.8f;
+				float margin = (Screen.width - Screen.height) / (2f * Screen.width) * 0.8f;
 				myCamera.rect = new Rect(margin, 0.0f, 1 - margin * 2, 1f);
 			}
 			else if (!(zoom >= minZoom) && !shouldSlerpRotation)
@@ -448,7 +445,7 @@ public class CameraMovement : MonoBehaviour
 					Vector3 mousePosition = Input.mousePosition;
 					// Drags that start in the bottom-right corner (x ≥ 75% of the width and y ≤
 					// 25% of the height) are ignored.
-					if (mousePosition.x < (float)Screen.width * 0.75f || !(mousePosition.y <= (float)Screen.height * 0.25f))
+					if (mousePosition.x < Screen.width * 0.75f || !(mousePosition.y <= Screen.height * 0.25f))
 					{
 						base.transform.Rotate(0, vDrag.x * dragScale, 0, Space.Self);
 						base.transform.Rotate(-vDrag.y * dragScale, 0, 0);
@@ -469,7 +466,7 @@ public class CameraMovement : MonoBehaviour
 				if (drag && moveEnabled && !LockGameInput.IsLockedCamera())
 				{
 					Vector3 mousePosition = Input.mousePosition;
-					if (mousePosition.x < (float)Screen.width * 0.75f || !(mousePosition.y <= (float)Screen.height * 0.25f))
+					if (mousePosition.x < Screen.width * 0.75f || !(mousePosition.y <= Screen.height * 0.25f))
 					{
 						freeCameraRotator.Rotate(0, vDrag.x * dragScale, 0, Space.Self);
 						if (Player.IsInTown())
@@ -582,12 +579,12 @@ public class CameraMovement : MonoBehaviour
 			zoom = maxZoom;
 			freeCameraRotator.localScale = new Vector3(zoom, zoom, zoom);
 		}
-		float dragScale = 100f / (float)Screen.height;
+		float dragScale = 100f / Screen.height;
 		myCamera.fieldOfView = 60f;
 		myCamera.rect = new Rect(0.0f, 0.0f, 1f, 1f);
 		if (drag && moveEnabled && !LockGameInput.IsLockedCamera())
 		{
-			if (!(Input.mousePosition.x >= (float)Screen.width * 0.75f))
+			if (!(Input.mousePosition.x >= Screen.width * 0.75f))
 			{
 				freeCameraRotator.Rotate(0, vDrag.x * dragScale, 0, Space.Self);
 				view -= vDrag.y * dragScale;
@@ -599,7 +596,7 @@ public class CameraMovement : MonoBehaviour
 		}
 		if (MUI_Input.zoom && moveEnabled && !LockGameInput.IsLockedCamera())
 		{
-			zoom = Mathf.Clamp(zoom - MUI_Input.zoomVal * 0.2f, (float)minZoom, maxZoom);
+			zoom = Mathf.Clamp(zoom - MUI_Input.zoomVal * 0.2f, minZoom, maxZoom);
 			freeCameraRotator.localScale = new Vector3(zoom, zoom, zoom);
 		}
 		base.transform.position = freeCameraPos.position;
@@ -614,7 +611,7 @@ public class CameraMovement : MonoBehaviour
 		{
 			// Scaled by FOV so a narrow spyglass turns slower. At a height of 1080 and FOV 31.5, a
 			// 100-unit drag gives about 8.75 degrees.
-			Vector2 delta = MUI_Input.vDrag * 1f / (float)Screen.height;
+			Vector2 delta = MUI_Input.vDrag * 1f / Screen.height;
 			delta *= myCamera.fieldOfView * 3;
 			base.transform.Rotate(0.0f, delta.x, 0.0f);
 			base.transform.Rotate(-delta.y, 0.0f, 0.0f);
@@ -623,15 +620,15 @@ public class CameraMovement : MonoBehaviour
 			// to 20, which keeps pitch within ±20 degrees.
 			if (!(pitch <= 180) && !(pitch >= 340))
 			{
-				Vector3 localEulerAngles = base.transform.localEulerAngles;
-				localEulerAngles.x = 340;
-				base.transform.localEulerAngles = localEulerAngles;
+				Vector3 angles = base.transform.localEulerAngles;
+				angles.x = 340;
+				base.transform.localEulerAngles = angles;
 			}
 			if (!(pitch >= 180) && !(pitch <= 20))
 			{
-				Vector3 localEulerAngles2 = base.transform.localEulerAngles;
-				localEulerAngles2.x = 20;
-				base.transform.localEulerAngles = localEulerAngles2;
+				Vector3 angles = base.transform.localEulerAngles;
+				angles.x = 20;
+				base.transform.localEulerAngles = angles;
 			}
 			spyglassDir = base.transform.forward;
 			ShipControl.UpdateLunetaLooker(spyglassDir);
@@ -657,7 +654,7 @@ public class CameraMovement : MonoBehaviour
 						continue;
 					}
 					Touch touch = Input.GetTouch(i);
-					if (!(touch.position.x >= (float)Screen.width * 0.75f) && !(touch.position.y <= (float)Screen.height * 0.3f))
+					if (!(touch.position.x >= Screen.width * 0.75f) && !(touch.position.y <= Screen.height * 0.3f))
 					{
 						if (!(touch.deltaTime <= 0))
 						{
