@@ -168,12 +168,12 @@ public partial class Localization : MonoBehaviour
 		
 		if (PlayerPrefs.HasKey ("LastSystemLanguageID")) {
 			
-			string lastSyst = PlayerPrefs.GetString ("LastSystemLanguageID");
+			string lastSysLang = PlayerPrefs.GetString ("LastSystemLanguageID");
 			
-			if (lastSyst != sysLang) {
+			if (lastSysLang != sysLang) {
 				
 				PlayerPrefs.DeleteKey (GameConfig.languagePlayerProfileKey);
-				PlayerPrefs.DeleteKey (GameConfig.languageFilePrefix + lastSyst + "_syschecked");
+				PlayerPrefs.DeleteKey (GameConfig.languageFilePrefix + lastSysLang + "_syschecked");
 				PlayerPrefs.DeleteKey (GameConfig.languageFilePrefix + sysLang + "_syschecked");
 			}
 		}
@@ -188,7 +188,7 @@ public partial class Localization : MonoBehaviour
 	public static void Test (string lan)
 	{	
 		SetLanguage ("EN", true, false);		
-		Hashtable sl = data;		
+		Hashtable enData = data;		
 		data = null;
 		initialized = false;
 		current = string.Empty;
@@ -197,7 +197,7 @@ public partial class Localization : MonoBehaviour
 		int extras = 0;
 		string extraLog = string.Empty;
 		foreach (DictionaryEntry i in data) {
-			if (!sl.ContainsKey (i.Key)) {
+			if (!enData.ContainsKey (i.Key)) {
 				extraLog += i.Key + "\n"; 
 				extras++;
 			}
@@ -208,18 +208,18 @@ public partial class Localization : MonoBehaviour
 		
 		extraLog = string.Empty;
 		
-		string mLog = string.Empty;
+		string fullLog = string.Empty;
 		extras = 0;
-		foreach (DictionaryEntry i in sl) {
+		foreach (DictionaryEntry i in enData) {
 			if (!data.ContainsKey (i.Key)) {	
 				extraLog += i.Key + "\n";  
-				mLog += i.Key + "=" + (i.Value as string).Replace ("\n", "\n ") + "\n";
+				fullLog += i.Key + "=" + (i.Value as string).Replace ("\n", "\n ") + "\n";
 				extras++;
 			}
 		}
 		
 		if (extras > 0)
-			Debug.Log ("----------- loc " + lan + " - " + extras + " missing keys:\n" + extraLog + "\n\n----------- Full\n" + mLog);
+			Debug.Log ("----------- loc " + lan + " - " + extras + " missing keys:\n" + extraLog + "\n\n----------- Full\n" + fullLog);
 		
 		
 		data = null;
@@ -241,15 +241,15 @@ public partial class Localization : MonoBehaviour
 		
 		UpdateChangedSystemLanguageID ();
 		
-		string fLan = GetCurrentLanguageCode ();
+		string lang = GetCurrentLanguageCode ();
 		
 		// EN loads first so keys missing from the chosen language fall back to English text.
 		SetLanguage ("EN", true, false );
-		if (fLan != "EN")
-			SetLanguage (fLan, false, false);
+		if (lang != "EN")
+			SetLanguage (lang, false, false);
 			
 		// The chosen code is saved even when it came from the system language.
-		PlayerPrefs.SetString (GameConfig.languagePlayerProfileKey, fLan);
+		PlayerPrefs.SetString (GameConfig.languagePlayerProfileKey, lang);
 		PlayerPrefs.Save ();
 	}
 	
@@ -258,18 +258,18 @@ public partial class Localization : MonoBehaviour
 		if (current.Length > 0)
 			return current;
 		
-		string cl = null;
+		string code = null;
 		
 		if (PlayerPrefs.HasKey (GameConfig.languagePlayerProfileKey))
-			cl = PlayerPrefs.GetString (GameConfig.languagePlayerProfileKey);
+			code = PlayerPrefs.GetString (GameConfig.languagePlayerProfileKey);
 		else
-			cl = GetSystemLanguageID ();
+			code = GetSystemLanguageID ();
 		
 		// Codes without language data fall back to EN.
-		if (!GameConfig.HaveLanguageData (cl))
-			cl = "EN";		
+		if (!GameConfig.HaveLanguageData (code))
+			code = "EN";		
 		
-		return cl; 
+		return code; 
 	}
 	
 	public static void Reload ()
