@@ -59,15 +59,15 @@ public class NameGenerator : MonoBehaviour {
 		if (!initialized) Init();
 		
 		int n= Random.Range( 0 , data.Length );
-		string ss= string.Empty;
-		NameStructure nn= data[ n ];
+		string shipName= string.Empty;
+		NameStructure pattern= data[ n ];
 		
-		for( int i=0 ; i < nn.index.Length ; i ++ ){
-			ss+= names[nn.index[i]].Get();
-			if( i < nn.index.Length -1 )ss+= " ";
+		for( int i=0 ; i < pattern.index.Length ; i ++ ){
+			shipName+= names[pattern.index[i]].Get();
+			if( i < pattern.index.Length -1 )shipName+= " ";
 		}
 		
-		return ss;
+		return shipName;
 	}
 
 	/// <summary>
@@ -81,13 +81,13 @@ public class NameGenerator : MonoBehaviour {
 		string text = string.Empty;
 
 		string file = "Localization/ShipNames";
-		TextAsset ta = (TextAsset) Resources.Load( file , typeof( TextAsset ) );
+		TextAsset asset = (TextAsset) Resources.Load( file , typeof( TextAsset ) );
 
-		if( !ta )
+		if( !asset )
 		{
 			Debug.Log ( "Error cant load file :"+file );
 		}else{
-			text= ta.text;
+			text= asset.text;
 			SetNamesFromText (text);
 		}
 	}
