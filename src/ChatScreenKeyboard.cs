@@ -73,28 +73,28 @@ public class ChatScreenKeyboard : MUI_ScreenKeyboard
 	public static void PrepareWrappedChatLines(TextMesh textLB, int maxLines, List<string> chatLines, List<string> wrappedLines)
 	{
 		wrappedLines.Clear();
-		string text = textLB.text;
-		for (int num = chatLines.Count - 1; num >= 0 && wrappedLines.Count < maxLines; num--)
+		string savedText = textLB.text;
+		for (int line = chatLines.Count - 1; line >= 0 && wrappedLines.Count < maxLines; line--)
 		{
-			textLB.text = chatLines[num];
+			textLB.text = chatLines[line];
 			textLB.gameObject.SendMessage("TextChanged");
 			// Lines are taken from the end, so when the limit is hit the oldest wrapped lines are
 			// dropped. Continuation lines get a leading space as an indent.
-			string[] array = textLB.text.Split("\n"[0]);
-			for (int num2 = array.Length - 1; num2 >= 0 && wrappedLines.Count < maxLines; num2--)
+			string[] parts = textLB.text.Split("\n"[0]);
+			for (int part = parts.Length - 1; part >= 0 && wrappedLines.Count < maxLines; part--)
 			{
-				if (num2 > 0)
+				if (part > 0)
 				{
-					wrappedLines.Insert(0, " " + array[num2]);
+					wrappedLines.Insert(0, " " + parts[part]);
 				}
 				else
 				{
-					wrappedLines.Insert(0, array[num2]);
+					wrappedLines.Insert(0, parts[part]);
 				}
 			}
 		}
 		// Puts back textLB's own text after it was used to measure wrapping.
-		textLB.text = text;
+		textLB.text = savedText;
 		textLB.gameObject.SendMessage("TextChanged");
 	}
 
@@ -106,14 +106,14 @@ public class ChatScreenKeyboard : MUI_ScreenKeyboard
 			return;
 		}
 		List<string> lines = GetChatLines();
-		List<string> list = new List<string>();
+		List<string> wrapped = new List<string>();
 		int i = 0;
 		if (lines != null)
 		{
-			PrepareWrappedChatLines(chatLines[0], chatLines.Length, lines, list);
-			for (; i < list.Count && i < chatLines.Length; i++)
+			PrepareWrappedChatLines(chatLines[0], chatLines.Length, lines, wrapped);
+			for (; i < wrapped.Count && i < chatLines.Length; i++)
 			{
-				chatLines[i].text = list[i];
+				chatLines[i].text = wrapped[i];
 			}
 		}
 		// Clears the display lines left over, including all of them when there is no history.
