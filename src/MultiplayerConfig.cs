@@ -119,19 +119,19 @@ public class MultiplayerConfig : MonoBehaviour
 			NetAddress.GetIPPortFromString(configValues[0], ref NetConfig.masterIPReplyHost, ref NetConfig.masterIPReplyPort);
 			NetAddress.GetIPPortFromString(configValues[1], ref NetConfig.masterIPReplySecondHost, ref NetConfig.masterIPReplySecondPort);
 			NetAddress.GetIPPortFromString(configValues[2], ref NetConfig.masterSessionsHost, ref NetConfig.masterSessionsPort);
-			string[] array = configValues[3].Split(":"[0]);
-			if (array.Length == 2)
+			string[] chatHostAndRooms = configValues[3].Split(":"[0]);
+			if (chatHostAndRooms.Length == 2)
 			{
-				NetConfig.chatHost = array[0];
-				string[] array2 = array[1].Split(","[0]);
+				NetConfig.chatHost = chatHostAndRooms[0];
+				string[] rooms = chatHostAndRooms[1].Split(","[0]);
 				// Pairs are port,name; an odd trailing item is ignored. A port that fails to parse
 				// becomes 0.
-				NetConfig.chatRoomPorts = new int[array2.Length / 2];
-				NetConfig.chatRoomNames = new string[array2.Length / 2];
-				for (int i = 0; i + 1 < array2.Length; i += 2)
+				NetConfig.chatRoomPorts = new int[rooms.Length / 2];
+				NetConfig.chatRoomNames = new string[rooms.Length / 2];
+				for (int i = 0; i + 1 < rooms.Length; i += 2)
 				{
-					int.TryParse(array2[i], out NetConfig.chatRoomPorts[i / 2]);
-					NetConfig.chatRoomNames[i / 2] = array2[i + 1];
+					int.TryParse(rooms[i], out NetConfig.chatRoomPorts[i / 2]);
+					NetConfig.chatRoomNames[i / 2] = rooms[i + 1];
 				}
 			}
 		}
