@@ -64,8 +64,8 @@ public class TestingHelper : MonoBehaviour
 		adding = true;
 		yield return new WaitForSeconds (0.5f);
 
-		Manifest man = Player.AddShip (addShip [i].typeID);
-		Player.SpawnNewShip (man, false);
+		Manifest manifest = Player.AddShip (addShip [i].typeID);
+		Player.SpawnNewShip (manifest, false);
 		addShip[i].add = false;
 
 		adding = false;
@@ -77,8 +77,8 @@ public class TestingHelper : MonoBehaviour
 	{
 		// The extra frame and end-of-frame wait let the new resolution take effect before
 		// capturing. The last pass leaves resolution 6 set.
-		for (var num = 1; num <= 6; num++) {
-			ChangeResolution (num);
+		for (var resolution = 1; resolution <= 6; resolution++) {
+			ChangeResolution (resolution);
 			yield return null;
 			yield return new WaitForEndOfFrame ();
 			TakeScreenshot ();
@@ -94,11 +94,11 @@ public class TestingHelper : MonoBehaviour
 			currResolutionNum = 1;
 		ChangeResolution (currResolutionNum);
 	}
-	public virtual void ChangeResolution (int num)
+	public virtual void ChangeResolution (int resolutionNum)
 	{
 		var width = 0;
 		var height = 0;
-		currResolutionNum = num;
+		currResolutionNum = resolutionNum;
 
 		if (currResolutionNum == 1) {	//"iPhone-4"
 			width = 960;
@@ -119,7 +119,7 @@ public class TestingHelper : MonoBehaviour
 			width = 2732;
 			height = 2048;
 		}
-		// A num outside 1..6 leaves width and height at 0. Resolutions are always set windowed.
+		// A resolutionNum outside 1..6 leaves width and height at 0. Resolutions are always set windowed.
 		Screen.SetResolution (width, height, false);
 	}
 
@@ -154,18 +154,18 @@ public class TestingHelper : MonoBehaviour
 	}
 	public virtual void LoadNextLanguage ()
 	{
-		var arr = GameConfig.GetLocalizationsInfo ();
-		for (var i = 0; i < arr.Length; i++) {
-			var lang = arr [i].languageCode;
+		var localizations = GameConfig.GetLocalizationsInfo ();
+		for (var i = 0; i < localizations.Length; i++) {
+			var lang = localizations [i].languageCode;
 			if (Localization.GetLanguage () == lang) {
 				// The last language wraps to the first. If the current language is not in the
 				// list, nothing changes.
-				if (i + 1 < arr.Length)
+				if (i + 1 < localizations.Length)
 					i++;
 				else
 					i = 0; 
 
-				Localization.SetLanguage (arr [i].languageCode);
+				Localization.SetLanguage (localizations [i].languageCode);
 
 				//translate
 				var translateUIScripts 	= Resources.FindObjectsOfTypeAll(typeof(LocalizedText));
