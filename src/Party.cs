@@ -83,7 +83,7 @@ public class Party : MonoBehaviour
 	
 	public static bool IsNetPlayer(eParty p)
 	{
-		return ((int)p >= 16) && ((int)p < 16 + netPlayersNum);
+		return ((int)p >= (int)eParty.netPlayer1) && ((int)p < (int)eParty.netPlayer1 + netPlayersNum);
 	}
 
 	public static int PartyToFlagIndex(eParty p, int type)
@@ -135,7 +135,7 @@ public class Party : MonoBehaviour
 
 	public static eParty GetRandomParty()
 	{
-		int min = 1, max = 5;
+		int min = (int)eParty.british, max = (int)eParty.netherland;
 		// Random.Range with ints excludes the upper bound, hence the +1: yields 1 to 5.
 		return (eParty)Random.Range(min,max+1);
 	}
@@ -144,7 +144,7 @@ public class Party : MonoBehaviour
 	{
 		// Parties above 12 have no defeat condition; each listed clan dies once maxBaseArea
 		// reaches its threshold, pirate1 from 0 on.
-		if ((int)p > 12) return true;
+		if (p > eParty.pirate7) return true;
 		if (p == eParty.pirate1 && Player.maxBaseArea >= 0) return false;
 		if (p == eParty.pirate2 && Player.maxBaseArea >= 1) return false;
 		if (p == eParty.pirate3 && Player.maxBaseArea >= 5) return false;
@@ -157,12 +157,12 @@ public class Party : MonoBehaviour
 	
 	public static bool IsPirate(eParty p)
 	{
-		return (int)p >= 6 && (int)p <= 14;
+		return p >= eParty.pirate1 && p <= eParty.pirate9;
 	}
 
 	public static eParty GetRandomPirateParty()
 	{ 
-		int min = 6, max = 14;
+		int min = (int)eParty.pirate1, max = (int)eParty.pirate9;
 		int pirateParty = Random.Range(min,max+1);
 		// Loops forever if every party from 6 to 14 were dead; values 13 and 14 always count as
 		// alive, so it ends.
