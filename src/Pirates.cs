@@ -26,22 +26,22 @@ public class Pirates : MonoBehaviour
 
 	public virtual string GetText(int i)
 	{
-		string str = Trl.Get("tName_pirate" + (i+1).ToString()) + " - ";
+		string line = Trl.Get("tName_pirate" + (i+1).ToString()) + " - ";
 		
 		// GetText resets state, then GetPirateLocation may raise it; the order matters because
 		// PrintOverview reads state afterwards.
 		state = 0;
-		if (Party.IsPirateAlive((eParty)(6 + i)))
+		if (Party.IsPirateAlive(eParty.pirate1 + i))
 		{
-			str += Trl.Get("tOperatesFrom") + ": " + Map.GetLocationName(GetPirateLocation(i));
+			line += Trl.Get("tOperatesFrom") + ": " + Map.GetLocationName(GetPirateLocation(i));
 		}
 		else
 		{
-			str += Trl.Get("tDead");
+			line += Trl.Get("tDead");
 			state = 3;
 		}
 		
-		return str;				
+		return line;				
 	}
 
 	public virtual int GetPirateLocation(int i)
