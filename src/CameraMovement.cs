@@ -304,10 +304,10 @@ public class CameraMovement : MonoBehaviour
 				follow = target;
 			}
 			Vector3 desiredPosition = follow.position + Vector3.up * (zoom * 5);
-			float sqrMagnitude = (pointsGO.transform.position - desiredPosition).sqrMagnitude;
+			float sqrDistance = (pointsGO.transform.position - desiredPosition).sqrMagnitude;
 			// Closer rigs catch up faster. With dt 0.02 and sqr 100 the factor is 0.062, which is
 			// clamped to 0.1. A zero distance gives infinity, which is clamped to 1.
-			float lerpFactor = Mathf.Clamp(Time.deltaTime * (3f + 10f / sqrMagnitude), 0.1f, 1f);
+			float lerpFactor = Mathf.Clamp(Time.deltaTime * (3f + 10f / sqrDistance), 0.1f, 1f);
 			// Snaps when the game is paused or a reset is pending, because a lerp would crawl or
 			// lag.
 			if (Time.timeScale < 0.1f || resetLerp != 0)
