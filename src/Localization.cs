@@ -196,9 +196,9 @@ public partial class Localization : MonoBehaviour
 		
 		int extras = 0;
 		string extraLog = string.Empty;
-		foreach (DictionaryEntry i in data) {
-			if (!enData.ContainsKey (i.Key)) {
-				extraLog += i.Key + "\n"; 
+		foreach (DictionaryEntry entry in data) {
+			if (!enData.ContainsKey (entry.Key)) {
+				extraLog += entry.Key + "\n"; 
 				extras++;
 			}
 		}
@@ -210,10 +210,10 @@ public partial class Localization : MonoBehaviour
 		
 		string fullLog = string.Empty;
 		extras = 0;
-		foreach (DictionaryEntry i in enData) {
-			if (!data.ContainsKey (i.Key)) {	
-				extraLog += i.Key + "\n";  
-				fullLog += i.Key + "=" + (i.Value as string).Replace ("\n", "\n ") + "\n";
+		foreach (DictionaryEntry entry in enData) {
+			if (!data.ContainsKey (entry.Key)) {	
+				extraLog += entry.Key + "\n";  
+				fullLog += entry.Key + "=" + (entry.Value as string).Replace ("\n", "\n ") + "\n";
 				extras++;
 			}
 		}
@@ -315,8 +315,8 @@ public partial class Localization : MonoBehaviour
 		}
 		
 		SetLanguage (lan, false, true);
-		foreach (LocalizedText i in Resources.FindObjectsOfTypeAll(typeof(LocalizedText)))
-			i.Translate();
+		foreach (LocalizedText localizedText in Resources.FindObjectsOfTypeAll(typeof(LocalizedText)))
+			localizedText.Translate();
 	}
 	
 	
