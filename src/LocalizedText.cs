@@ -11,18 +11,18 @@ public class LocalizedText : MonoBehaviour
 	
 	public void Translate ()
 	{
-		TextMesh m = (TextMesh)GetComponent (typeof(TextMesh));
-		if (!m)
+		TextMesh textMesh = (TextMesh)GetComponent (typeof(TextMesh));
+		if (!textMesh)
 			return;
 		
 		// The first text seen is kept as the key, so translating again never uses translated text
 		// as the key.
 		if (oryginalText == string.Empty)
-			oryginalText = m.text;
+			oryginalText = textMesh.text;
 		
-		m.text = Localization.Get (oryginalText);
+		textMesh.text = Localization.Get (oryginalText);
 	
-		m.gameObject.SendMessage ("TextChanged", SendMessageOptions.DontRequireReceiver);
+		textMesh.gameObject.SendMessage ("TextChanged", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	/// <summary>
@@ -30,8 +30,8 @@ public class LocalizedText : MonoBehaviour
 	/// </summary>
 	public void TranslateFromStart ()
 	{
-		TextMesh m = (TextMesh)GetComponent (typeof(TextMesh));
-		oryginalText = m.text;
+		TextMesh textMesh = (TextMesh)GetComponent (typeof(TextMesh));
+		oryginalText = textMesh.text;
 		Translate ();
 	}
 }
