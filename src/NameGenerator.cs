@@ -46,7 +46,7 @@ public class NameStructure
 public class NameGenerator : MonoBehaviour {
 
 	private static NamesList[] names;
-	private static NameStructure[] data;
+	private static NameStructure[] patterns;
 	private static bool initialized = false;
 
 
@@ -58,9 +58,9 @@ public class NameGenerator : MonoBehaviour {
 	{
 		if (!initialized) Init();
 		
-		int n= Random.Range( 0 , data.Length );
+		int n= Random.Range( 0 , patterns.Length );
 		string shipName= string.Empty;
-		NameStructure pattern= data[ n ];
+		NameStructure pattern= patterns[ n ];
 		
 		for( int i=0 ; i < pattern.index.Length ; i ++ ){
 			shipName+= names[pattern.index[i]].Get();
@@ -71,7 +71,7 @@ public class NameGenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs once even if loading fails, leaving names and data null.
+	/// Runs once even if loading fails, leaving names and patterns null.
 	/// </summary>
 	public static void Init ()
 	{
@@ -130,9 +130,9 @@ public class NameGenerator : MonoBehaviour {
 			}
 		}
 		
-		data = new NameStructure[count];
+		patterns = new NameStructure[count];
 		for (int i = 0; i < count; i++)
-			data [i] = all [i];
+			patterns [i] = all [i];
 	}
 
 }
