@@ -46,7 +46,7 @@ public class NameStructure
 public class NameGenerator : MonoBehaviour {
 
 	private static NamesList[] names;
-	private static NameStructure[] data;
+	private static NameStructure[] patterns;
 	private static bool initialized = false;
 
 
@@ -58,20 +58,20 @@ public class NameGenerator : MonoBehaviour {
 	{
 		if (!initialized) Init();
 		
-		int n= Random.Range( 0 , data.Length );
-		string ss= string.Empty;
-		NameStructure nn= data[ n ];
+		int n= Random.Range( 0 , patterns.Length );
+		string shipName= string.Empty;
+		NameStructure pattern= patterns[ n ];
 		
-		for( int i=0 ; i < nn.index.Length ; i ++ ){
-			ss+= names[nn.index[i]].Get();
-			if( i < nn.index.Length -1 )ss+= " ";
+		for( int i=0 ; i < pattern.index.Length ; i ++ ){
+			shipName+= names[pattern.index[i]].Get();
+			if( i < pattern.index.Length -1 )shipName+= " ";
 		}
 		
-		return ss;
+		return shipName;
 	}
 
 	/// <summary>
-	/// Runs once even if loading fails, leaving names and data null.
+	/// Runs once even if loading fails, leaving names and patterns null.
 	/// </summary>
 	public static void Init ()
 	{
@@ -81,13 +81,13 @@ public class NameGenerator : MonoBehaviour {
 		string text = string.Empty;
 
 		string file = "Localization/ShipNames";
-		TextAsset ta = (TextAsset) Resources.Load( file , typeof( TextAsset ) );
+		TextAsset asset = (TextAsset) Resources.Load( file , typeof( TextAsset ) );
 
-		if( !ta )
+		if( !asset )
 		{
 			Debug.Log ( "Error cant load file :"+file );
 		}else{
-			text= ta.text;
+			text= asset.text;
 			SetNamesFromText (text);
 		}
 	}
@@ -130,9 +130,9 @@ public class NameGenerator : MonoBehaviour {
 			}
 		}
 		
-		data = new NameStructure[count];
+		patterns = new NameStructure[count];
 		for (int i = 0; i < count; i++)
-			data [i] = all [i];
+			patterns [i] = all [i];
 	}
 
 }
