@@ -449,8 +449,8 @@ public class ShipAI : MonoBehaviour
 						// Set first so that a pick with no upgrade or an empty hold still waits
 						// before trying again.
 						barrelTime = Time.time + 2;
-						int ind = Random.Range (0, 2);
-						if (ind < 1) {
+						int pick = Random.Range (0, 2);
+						if (pick < 1) {
 							if (Player.upgrade.Has (eUpgrade.Mines)) {
 								if (ship.manifest.hold.GetCount (eCargo.barrelTrap) > 0) {
 									ship.ThrowBarrel ();
@@ -554,10 +554,10 @@ public class ShipAI : MonoBehaviour
 		yield return new WaitForSeconds (Random.Range (10.0f, 22.0f));
 		for (;;) {
 			yield return new WaitForSeconds (5.0f);
-			// Only allied AI ships switch ammo, and only while the target's party value is below 6
+			// Only allied AI ships switch ammo, and only while the target's party is below pirate1
 			// and differs from theirs. They keep more than 10 crewballs in reserve before
 			// switching.
-			if (ship.party == eParty.player && !(ship == ShipControl.GetShip ()) && target && (int)target.party < 6 && target.party != ship.party && (int)target.party < 6) {
+			if (ship.party == eParty.player && !(ship == ShipControl.GetShip ()) && target && target.party < eParty.pirate1 && target.party != ship.party && target.party < eParty.pirate1) {
 				if (target.HullCondition (true) < 0.3f || target.HullCondition (false) < 0.3f) {
 					if (ship.manifest.hold.GetCount (eCargo.crewball) > 10) {
 						
