@@ -86,14 +86,14 @@ public class CannonBattery : MonoBehaviour {
 			cannon[i] = null;
 		}
 		
-		float dm = 1;
-		if(ship.manifest.upgrade!=null) if(ship.manifest.upgrade.Has(16)) dm = 1.2f; else
-			if(ship.manifest.upgrade.Has(15)) dm = 1.1f;
-		if(ship.party == eParty.player && Player.upgrade.Has(6)) dm *= 1.2f;
+		float damageMul = 1;
+		if(ship.manifest.upgrade!=null) if(ship.manifest.upgrade.Has(eUpgrade.cannons2)) damageMul = 1.2f; else
+			if(ship.manifest.upgrade.Has(eUpgrade.cannons1)) damageMul = 1.1f;
+		if(ship.party == eParty.player && Player.upgrade.Has(eUpg.gunnery)) damageMul *= 1.2f;
 		
 		// At rank 2 this gives 1.4 times the multiplier.
-		if(ship.party != eParty.player) dm *= 1 + 0.2f*ship.rank;
-		if(ship.party>eParty.team0 && ship.party <=eParty.orderRed) dm *=1.5f;
+		if(ship.party != eParty.player) damageMul *= 1 + 0.2f*ship.rank;
+		if(ship.party>eParty.team0 && ship.party <=eParty.orderRed) damageMul *=1.5f;
 		
 		// Both bounds start at 0, so x = 0 is always inside. Cannons at x 2..8 give size 9 and
 		// center 4.
@@ -110,24 +110,24 @@ public class CannonBattery : MonoBehaviour {
 		foreach(Cannon ca in cannon)
 		{
 			if( ! ca) continue;
-			float cf = ca.transform.localPosition.x - center;
+			float fromCenter = ca.transform.localPosition.x - center;
 			// Each unit away from the center adds -0.4 degrees, so an offset of 5 gives -2.
-			ca.addAngle = (-cf) * 0.4f;
+			ca.addAngle = (-fromCenter) * 0.4f;
 			
 			int div = (size< 10) ? 25 : 20;
 			// This staggers the volley from one end: 10 units at div 20 is a 0.5 s delay, plus up
 			// to 0.15 s jitter.
 			if(dir == batteryDirection.left) ca.SetDelay((max- ca.transform.localPosition.x)/div + Random.Range(0,0.15f) );
 				else ca.SetDelay((ca.transform.localPosition.x-min)/div + Random.Range(0,0.15f) );
-			ca.SetDamgeMul(dm);
+			ca.SetDamgeMul(damageMul);
 		}
 		
 		// Picks the first ammo type with at least one round per slot, destroyed slots included;
 		// otherwise ammoType stays as it was.
 		for(int i =0; i<=3; i++)
 		{
-			int val = ship.manifest.hold.GetCount( (eCargo) i);
-			if( val >= cannon.Length)
+			int held = ship.manifest.hold.GetCount( (eCargo) i);
+			if( held >= cannon.Length)
 			{
 				ammoType = (eCargo) i;
 				break;
@@ -249,9 +249,9 @@ public class CannonBattery : MonoBehaviour {
 	}
 	
 	public virtual int  GetExistingCannons (){
-		int num =0;
-		foreach(Cannon ca in cannon) if(ca) num++;
-		return num;
+		int count =0;
+		foreach(Cannon ca in cannon) if(ca) count++;
+		return count;
 	}
 	
 	public virtual int  GetCannonsCount (){
@@ -381,21 +381,21 @@ public class CannonBattery : MonoBehaviour {
 	public virtual IEnumerator  CreateFireSmokes (){
 		if(!bigSmoke) bigSmoke = (GameObject) Resources.Load("Shoot_BigSmoke");
 		
-		// Puffs go at odd fractions of the width: size 30 gives num 6, with puffs at 1/6, 3/6 and
+		// Puffs go at odd fractions of the width: size 30 gives slices 6, with puffs at 1/6, 3/6 and
 		// 5/6.
-		int num = (int) (size/12 +1);
-		num *= 2;
-		float div = 1.0f/num;
+		int slices = (int) (size/12 +1);
+		slices *= 2;
+		float div = 1.0f/slices;
 		Vector3 pos;
 		
 		Quaternion q = Quaternion.LookRotation(Vector3.up);
-		for(int i=1; i<=num; i+=2)
+		for(int i=1; i<=slices; i+=2)
 		{
 			yield return new WaitForSeconds(0.4f);
 			pos = transform.position + transform.forward*10 + transform.right*(center - size/2 + size*i*div);
 			pos.y = 5;
-			GameObject sm = (GameObject) Instantiate(bigSmoke, pos ,q);
-			Destroy(sm, 9.5f);
+			GameObject smoke = (GameObject) Instantiate(bigSmoke, pos ,q);
+			Destroy(smoke, 9.5f);
 		}
 	}
 	
@@ -406,7 +406,7 @@ public class CannonBattery : MonoBehaviour {
 		Unload();
 		ammoType = (eCargo) ammoT;
 		doubleAmmo = doubleA;
-		bool ff = false;
+		bool fired = false;
 		for(int i=0; i<firedCannons.Count; i++)
 		if(firedCannons[i]>=0 && firedCannons[i] < cannon.Length)
 		if(cannon[firedCannons[i]])
@@ -421,9 +421,9 @@ public class CannonBattery : MonoBehaviour {
 			ship.AddAmmo((int)ammoType, -ammoCount);
 			
 			StartCoroutine(ca.Fire(angle[(int)ammoType], doubleAmmo, ship.party));
-			ff = true;
+			fired = true;
 		}
-		if(ff)
+		if(fired)
 		{
 			StartCoroutine( CreateFireSmokes() );
 		}
@@ -500,18 +500,18 @@ public class CannonBattery : MonoBehaviour {
 	}
 	
 	public virtual float  GetRange (){
-		float f = 100;
+		float range = 100;
 		switch(ammoType)
 		{
-			case eCargo.chainball: f = 130; break;
-			case eCargo.crewball: f = 50; break;
-			case eCargo.explball: f = 70; break;
+			case eCargo.chainball: range = 130; break;
+			case eCargo.crewball: range = 50; break;
+			case eCargo.explball: range = 70; break;
 			case eCargo.ball:
-				if(doubleAmmo) f = 40;
-				else f = 120;
+				if(doubleAmmo) range = 40;
+				else range = 120;
 			break;
 		}
-		return f;
+		return range;
 	}
 	
 
