@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -51,16 +50,16 @@ public class Cannon : MonoBehaviour
 		pos.gameObject.SetActive(false);
 		if (!shoot || !shootLow || !shootDistant)
 		{
-			Debug.LogError(RuntimeServices.op_Addition("Cannon has no shoot particle ", gameObject.name));
+			Debug.LogError("Cannon has no shoot particle " + gameObject.name);
 		}
 		// In base or town the cannon borrows the mesh of a temporary destroyed instance, which is
 		// then removed.
 		if (destroyed && Player.IsInBaseOrTown())
 		{
-			GameObject obj = (GameObject)Object.Instantiate(destroyed, transform.position, transform.rotation);
-			Mesh mesh = ((MeshFilter)((Component)obj.renderer).GetComponent(typeof(MeshFilter))).mesh;
-			((MeshFilter)((Component)renderer).GetComponent(typeof(MeshFilter))).mesh = mesh;
-			Object.Destroy(obj);
+			GameObject copy = (GameObject)Object.Instantiate(destroyed, transform.position, transform.rotation);
+			Mesh mesh = ((MeshFilter)copy.renderer.GetComponent(typeof(MeshFilter))).mesh;
+			((MeshFilter)renderer.GetComponent(typeof(MeshFilter))).mesh = mesh;
+			Object.Destroy(copy);
 		}
 	}
 	
@@ -137,11 +136,11 @@ public class Cannon : MonoBehaviour
 				prefab = shoot;
 			}
 		}
-		int num = 1;
+		int balls = 1;
 		// A double shot fires two balls and forces the angle to -1.
 		if (ammoDouble)
 		{
-			num = 2;
+			balls = 2;
 			angle = -1;
 		}
 		// These statics are shared by all cannons and are written just before this cannon's balls
@@ -149,48 +148,48 @@ public class Cannon : MonoBehaviour
 		CannonBall.damageMul = damageMul;
 		CannonBall.fireParty = party;
 		int j = 0;
-		while (j < num)
+		while (j < balls)
 		{
 			// The second pass clones the first ball, but the rotation always comes from the
 			// parent, so addAngle is applied once per ball.
 			ball = (GameObject)Object.Instantiate(ball, pos.position + transform.forward * 5, transform.parent.rotation);
 			float pitch = -angle + Random.Range(-0.5f, 0.5f) + transform.position.y;
-			Vector3 vector = ball.transform.localEulerAngles;
-			vector.x = pitch;
-			ball.transform.localEulerAngles = vector;
+			Vector3 pitched = ball.transform.localEulerAngles;
+			pitched.x = pitch;
+			ball.transform.localEulerAngles = pitched;
 			float yaw = ball.transform.localEulerAngles.y + addAngle;
-			Vector3 vector2 = ball.transform.localEulerAngles;
-			vector2.y = yaw;
-			ball.transform.localEulerAngles = vector2;
+			Vector3 turned = ball.transform.localEulerAngles;
+			turned.y = yaw;
+			ball.transform.localEulerAngles = turned;
 			j++;
 		}
 		// The muzzle effect takes the last ball's rotation, is parented only while the cannon is
 		// active, and is removed after 11 s.
-		GameObject gameObject = (GameObject)Object.Instantiate(prefab, pos.position, ball.transform.rotation);
-		if (((Component)this).gameObject.activeInHierarchy)
+		GameObject effect = (GameObject)Object.Instantiate(prefab, pos.position, ball.transform.rotation);
+		if (gameObject.activeInHierarchy)
 		{
-			gameObject.transform.parent = transform;
+			effect.transform.parent = transform;
 		}
-		Object.Destroy(gameObject, 11);
+		Object.Destroy(effect, 11);
 	}
 	
 	public virtual void DestroyNow()
 	{
 		// Clearing exist stops any Fire still waiting on its delay.
 		exist = false;
-		((Component)this).gameObject.SetActive(false);
-		Object.Destroy(((Component)this).gameObject);
+		gameObject.SetActive(false);
+		Object.Destroy(gameObject);
 	}
 	
 	public virtual GameObject MakeDestroyed()
 	{
 		GameObject result;
-		if ((bool)destroyed)
+		if (destroyed)
 		{
-			GameObject gameObject = (GameObject)Object.Instantiate(destroyed, transform.position, transform.rotation);
-			gameObject.transform.parent = transform.parent;
-			gameObject.transform.localScale = transform.localScale;
-			result = gameObject;
+			GameObject debris = (GameObject)Object.Instantiate(destroyed, transform.position, transform.rotation);
+			debris.transform.parent = transform.parent;
+			debris.transform.localScale = transform.localScale;
+			result = debris;
 		}
 		else
 		{
@@ -203,7 +202,7 @@ public class Cannon : MonoBehaviour
 	{
 		// Clearing exist stops any pending Fire.
 		exist = false;
-		((Component)this).renderer.enabled = true;
+		renderer.enabled = true;
 		// The effect prefabs are loaded once and cached in statics.
 		if (!cannonExpl)
 		{
@@ -215,18 +214,18 @@ public class Cannon : MonoBehaviour
 		}
 		Object.Destroy((GameObject)Object.Instantiate(cannonExpl, transform.position + Vector3.up, transform.rotation), 5);
 		// With a destroyed model present, the cannon simply disappears.
-		if ((bool)destroyed)
+		if (destroyed)
 		{
-			((Component)this).gameObject.SetActive(false);
-			Object.Destroy(((Component)this).gameObject);
+			gameObject.SetActive(false);
+			Object.Destroy(gameObject);
 			yield break;
 		}
 		transform.parent = null;
 		transform.localScale = transform.localScale * 1.2f;
 		// Integer Random.Range excludes the max: spin is 100–199 degrees per second, and speed is
 		// -10..9 sideways and 15..19 upward.
-		Vector3 rot = new Vector3((float)Random.Range(100, 200), (float)Random.Range(100, 200), (float)Random.Range(100, 200));
-		Vector3 speed = new Vector3((float)Random.Range(-10, 10), (float)Random.Range(15, 20), (float)Random.Range(-10, 10));
+		Vector3 rot = new Vector3(Random.Range(100, 200), Random.Range(100, 200), Random.Range(100, 200));
+		Vector3 speed = new Vector3(Random.Range(-10, 10), Random.Range(15, 20), Random.Range(-10, 10));
 		while (transform.position.y > 0)
 		{
 			transform.position = transform.position + speed * Time.deltaTime;
@@ -240,7 +239,7 @@ public class Cannon : MonoBehaviour
 		position.y = 0.3f;
 		transform.position = position;
 		Object.Destroy((GameObject)Object.Instantiate(waterExpl, transform.position, Quaternion.identity), 3);
-		Object.Destroy(((Component)this).gameObject);
+		Object.Destroy(gameObject);
 		yield break;
 	}
 }
