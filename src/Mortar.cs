@@ -37,17 +37,17 @@ public class Mortar : MonoBehaviour
 
 	public virtual void Start()
 	{
-		for (Transform transform = base.transform.parent; transform != null; transform = transform.parent)
+		for (Transform parent = base.transform.parent; parent != null; parent = parent.parent)
 		{
-			ship = (Ship)transform.gameObject.GetComponent(typeof(Ship));
-			if ((bool)ship)
+			ship = (Ship)parent.gameObject.GetComponent(typeof(Ship));
+			if (ship)
 			{
 				break;
 			}
 		}
-		// Upgrade 25 sets the base values; the player bonuses below then scale them, e.g. 1.5 *
+		// Upgrade mortar2 sets the base values; the player bonuses below then scale them, e.g. 1.5 *
 		// 1.2 = 1.8 damage.
-		if ((bool)ship && ship.manifest.upgrade.Has(25))
+		if (ship && ship.manifest.upgrade.Has(eUpgrade.mortar2))
 		{
 			shootDelay = 1.5f;
 			damageMul = 1.5f;
@@ -56,21 +56,21 @@ public class Mortar : MonoBehaviour
 		// Ship.
 		if (ship.party == eParty.player)
 		{
-			if (Player.upgrade.Has(8))
+			if (Player.upgrade.Has(eUpg.mortarDamage))
 			{
 				damageMul *= 1.2f;
 			}
-			else if (Player.upgrade.Has(7))
+			else if (Player.upgrade.Has(eUpg.mortarReload))
 			{
 				shootDelay *= 0.8f;
 			}
 		}
-		// A mortar survives only on ships with upgrade 24; otherwise it removes itself.
-		if ((bool)ship && ship.manifest.upgrade.Has(24))
+		// A mortar survives only on ships with upgrade mortar; otherwise it removes itself.
+		if (ship && ship.manifest.upgrade.Has(eUpgrade.mortar))
 		{
 			ship.RegisterMortar(this);
 		}
-		else if ((bool)ship)
+		else if (ship)
 		{
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
@@ -92,7 +92,7 @@ public class Mortar : MonoBehaviour
 
 	public virtual bool Fire()
 	{
-		if ((float)time <= Time.time)
+		if (time <= Time.time)
 		{
 			time = Time.time + shootDelay;
 			float sqrMagnitude = (CameraMovement.CameraRoot.position - base.transform.position).sqrMagnitude;
