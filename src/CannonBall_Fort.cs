@@ -16,7 +16,7 @@ public class CannonBall_Fort : MonoBehaviour {
 	public GameObject expl;
 	public GameObject sailExpl;
 
-	private SphereCollider sc;
+	private SphereCollider sphereCollider;
 	private float rot;
 	private eParty party;
 	static public Vector3 hitPos;
@@ -28,8 +28,8 @@ public class CannonBall_Fort : MonoBehaviour {
 		// Scaling happens once at spawn, so changing damageMul later affects only balls created
 		// afterwards.
 		damage *= damageMul;
-		sc = (SphereCollider) GetComponent(typeof(SphereCollider));
-		sc.enabled = false;
+		sphereCollider = (SphereCollider) GetComponent(typeof(SphereCollider));
+		sphereCollider.enabled = false;
 		party = fireParty;
 	}
 	
@@ -40,7 +40,7 @@ public class CannonBall_Fort : MonoBehaviour {
 		transform.LookAt(CameraMovement.CameraRoot);
 		// The trigger stays off for the first second, so nothing near the muzzle can be hit.
 		yield return new WaitForSeconds(1);
-		sc.enabled = true;
+		sphereCollider.enabled = true;
 	}
 	
 	public virtual void  Update (){
@@ -52,39 +52,39 @@ public class CannonBall_Fort : MonoBehaviour {
 	public virtual void  BumWater (){
 		Vector3 pos = transform.position;
 		pos.y=0.3f;
-		GameObject sm = (GameObject) Instantiate(waterExpl, pos, Quaternion.identity);
-		Destroy(sm, 2.9f);
+		GameObject splash = (GameObject) Instantiate(waterExpl, pos, Quaternion.identity);
+		Destroy(splash, 2.9f);
 		Destroy(gameObject);
 	}
 	
 	public virtual void  Explode (){
-		GameObject sm = (GameObject) Instantiate(expl, transform.position, Quaternion.identity);
-		Destroy(sm, 3);
+		GameObject explosion = (GameObject) Instantiate(expl, transform.position, Quaternion.identity);
+		Destroy(explosion, 3);
 		Destroy(gameObject);
 	}
 	
 	public virtual void  BumSail (){
-		GameObject sm = (GameObject) Instantiate(sailExpl, transform.position, Quaternion.identity);
-		Destroy(sm, 3);
+		GameObject explosion = (GameObject) Instantiate(sailExpl, transform.position, Quaternion.identity);
+		Destroy(explosion, 3);
 		Destroy(gameObject);
 	}
 	
-	bool  exit ;
+	bool  triggered ;
 	
 	public virtual void  OnTriggerEnter ( Collider  other  ){
 		// Only the first trigger counts, because Destroy takes effect after the frame and a second
 		// contact could apply damage again.
-		if(exit) return;
-		exit = true;
-		Ship_Collision sc = (Ship_Collision) other.gameObject.GetComponent(typeof(Ship_Collision));
-		if(sc)
+		if(triggered) return;
+		triggered = true;
+		Ship_Collision zone = (Ship_Collision) other.gameObject.GetComponent(typeof(Ship_Collision));
+		if(zone)
 		{
 			// The statics must be set before Hit so the receiver can read where and from which
 			// direction the hit came.
 			hitPos = transform.position;
 			hitDir = rigidbody.velocity.normalized;
-			sc.Hit(damage, type, party);
-			if(sc.type==hpType.sail) BumSail();
+			zone.Hit(damage, type, party);
+			if(zone.type==hpType.sail) BumSail();
 				else Explode();
 		}
 		else
