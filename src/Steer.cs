@@ -36,9 +36,8 @@ public void Update() {
 	// Steer toward the 'stern' (desired direction).
 	float targetSteerY = -ship.stern;
 	
-	Vector3 aux;
 	// Only local Y changes; X and Z are kept.
-	transform.localEulerAngles = aux = new Vector3(transform.localEulerAngles.x,
+	transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,
 		targetSteerY, transform.localEulerAngles.z);
 		}
 }
