@@ -18,8 +18,8 @@ public class RandomIsland : MonoBehaviour
 		transform.Rotate (0,UnityEngine.Random.Range(0,300),0);
 		// Sinks the island by up to 50 units, so its visible height above the water also varies.
 		var ypos = transform.position.y- UnityEngine.Random.Range(0,50);
-		Vector3 vec = (transform.position);
-		vec.y = ypos;
-		transform.position = vec;
+		Vector3 pos = (transform.position);
+		pos.y = ypos;
+		transform.position = pos;
 	}
 }

@@ -31,12 +31,12 @@ public class Yard : MonoBehaviour
 		// Random spread in speed and limit keeps yards from moving in step; turning is held at
 		// zero for the first 0.5 s.
 		speed *= Random.Range( 0.8f, 1.2f );
-		float t = speed;
+		float fullSpeed = speed;
 		speed = 0;
 		maxAngle *= Random.Range( 0.95f, 1.05f );
 
 		yield return new WaitForSeconds( 0.5f );
-		speed = t;
+		speed = fullSpeed;
 	}
 
 	public virtual void Update()

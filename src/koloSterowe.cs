@@ -101,8 +101,8 @@ public class koloSterowe : MonoBehaviour
 					{
 						Vector3 v1 = startPoint - transform.position;
 						Vector3 v2 = point - transform.position;
-						float natura = Vector3.Cross( v1, v2 ).z;
-						if (natura>0)
+						float turn = Vector3.Cross( v1, v2 ).z;
+						if (turn>0)
 							angle = Mathf.Min(angle + Vector3.Angle(v1, v2), maxAngle);
 						else angle = Mathf.Max(angle - Vector3.Angle(v1, v2), -maxAngle);
 						startPoint = point;
