@@ -168,55 +168,55 @@ public class SceneBuilder : MonoBehaviour
     {
         GameObject scene = new GameObject();
         Destroy(scene, 0.01f);
-        // A float count means the loop runs ceil(num) times, for example 12.3 gives 13 groups.
-        float num = Random.Range(cloudsGroups.x, cloudsGroups.y);
-        GameObject t1 = null;
-        for (int c = 0; c < num; c++)
+        // A float count means the loop runs ceil(groups) times, for example 12.3 gives 13 groups.
+        float groups = Random.Range(cloudsGroups.x, cloudsGroups.y);
+        GameObject group = null;
+        for (int c = 0; c < groups; c++)
         {
-            Vector3 g = new Vector3(Random.Range(-cloudsGroupPos.x, cloudsGroupPos.x), Random.Range(cloudsGroupPos.y, cloudsGroupPos.y), Random.Range(-cloudsGroupPos.z, cloudsGroupPos.z));
-            t1 = new GameObject();
-            t1.transform.position = cubemap.transform.position + g;
-            t1.transform.parent = scene.transform;
-            float n = Random.Range(cloudsNum.x, cloudsNum.y);
-            for (int j = 0; j < n; j++)
+            Vector3 groupPos = new Vector3(Random.Range(-cloudsGroupPos.x, cloudsGroupPos.x), Random.Range(cloudsGroupPos.y, cloudsGroupPos.y), Random.Range(-cloudsGroupPos.z, cloudsGroupPos.z));
+            group = new GameObject();
+            group.transform.position = cubemap.transform.position + groupPos;
+            group.transform.parent = scene.transform;
+            float clouds = Random.Range(cloudsNum.x, cloudsNum.y);
+            for (int j = 0; j < clouds; j++)
             {
-                GameObject c2 = (GameObject)Instantiate(cloudsPrefab, t1.transform.position + new Vector3(Random.Range(-cloudsGroupSize.x, cloudsGroupSize.x), Random.Range(-cloudsGroupSize.y, cloudsGroupSize.y), Random.Range(-cloudsGroupSize.z, cloudsGroupSize.z)), Quaternion.identity);
-                c2.transform.LookAt(cubemap.transform);
-                c2.transform.Rotate(0, 0, Random.Range(0, 360));
-                c2.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0.25f * Random.Range(0, 4), 0.25f * Random.Range(1, 4)));
-                // yy is the cloud's height within its group, from 0 at the bottom to 1 at the top,
+                GameObject cloud = (GameObject)Instantiate(cloudsPrefab, group.transform.position + new Vector3(Random.Range(-cloudsGroupSize.x, cloudsGroupSize.x), Random.Range(-cloudsGroupSize.y, cloudsGroupSize.y), Random.Range(-cloudsGroupSize.z, cloudsGroupSize.z)), Quaternion.identity);
+                cloud.transform.LookAt(cubemap.transform);
+                cloud.transform.Rotate(0, 0, Random.Range(0, 360));
+                cloud.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0.25f * Random.Range(0, 4), 0.25f * Random.Range(1, 4)));
+                // brightness is first the cloud's height within its group, from 0 at the bottom to 1 at the top,
                 // then mapped into 0.9..1.0 so higher clouds are brighter.
-                float yy = (c2.transform.position.y + cloudsGroupSize.y - t1.transform.position.y) / (cloudsGroupSize.y * 2);
-                yy = 0.9f + Mathf.Sqrt(yy) / 10;
+                float brightness = (cloud.transform.position.y + cloudsGroupSize.y - group.transform.position.y) / (cloudsGroupSize.y * 2);
+                brightness = 0.9f + Mathf.Sqrt(brightness) / 10;
                 // Alpha is 0 unless the cloud faces within 60 degrees of the sun direction; a dot
                 // of 0.75 gives (0.5)^2 = 0.25.
-                float r = Mathf.Max(0, (Vector3.Dot(sunLight.forward, c2.transform.forward) - 0.5f) * 2);
-                r *= r;
-                c2.GetComponent<Renderer>().material.color = ambient[ambientType].colorClouds * yy;
-                Color cc = c2.GetComponent<Renderer>().material.color;
-                cc.a = r;
-                c2.GetComponent<Renderer>().material.color = cc;
-                float s = Random.Range(cloudsSize.x, cloudsSize.y);
-                c2.transform.localScale = new Vector3(s * Random.Range(0.8f, 1.3f), s * Random.Range(0.8f, 1.3f), 0.5f * s);
-                c2.transform.parent = t1.transform;
+                float alpha = Mathf.Max(0, (Vector3.Dot(sunLight.forward, cloud.transform.forward) - 0.5f) * 2);
+                alpha *= alpha;
+                cloud.GetComponent<Renderer>().material.color = ambient[ambientType].colorClouds * brightness;
+                Color color = cloud.GetComponent<Renderer>().material.color;
+                color.a = alpha;
+                cloud.GetComponent<Renderer>().material.color = color;
+                float scale = Random.Range(cloudsSize.x, cloudsSize.y);
+                cloud.transform.localScale = new Vector3(scale * Random.Range(0.8f, 1.3f), scale * Random.Range(0.8f, 1.3f), 0.5f * scale);
+                cloud.transform.parent = group.transform;
             }
         }
-        int ss = 700;
-        // Integer Random.Range excludes the maximum, so rot is 0..359 and num2 is 2..6 cirrus
+        int spread = 700;
+        // Integer Random.Range excludes the maximum, so rot is 0..359 and strips is 2..6 cirrus
         // strips.
         int rot = Random.Range(0, 360);
-        int num2 = Random.Range(2, 7);
-        for (int i = 0; i < num2; i++)
+        int strips = Random.Range(2, 7);
+        for (int i = 0; i < strips; i++)
         {
-            Vector3 t = new Vector3((float)Random.Range(-ss, ss), 350, (float)Random.Range(-ss, ss));
-            GameObject c2 = (GameObject)Instantiate(cirrusPrefab, t, Quaternion.identity);
-            c2.transform.Rotate(-90, 0, 0);
-            c2.transform.Rotate(0, 0, rot + Random.Range(0, 20f));
-            c2.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, 0.25f * Random.Range(1, 4)));
-            float s = Random.Range(190, 550);
-            c2.transform.localScale = new Vector3(s * 4, s, s);
+            Vector3 pos = new Vector3(Random.Range(-spread, spread), 350, Random.Range(-spread, spread));
+            GameObject cirrus = (GameObject)Instantiate(cirrusPrefab, pos, Quaternion.identity);
+            cirrus.transform.Rotate(-90, 0, 0);
+            cirrus.transform.Rotate(0, 0, rot + Random.Range(0, 20f));
+            cirrus.GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, 0.25f * Random.Range(1, 4)));
+            float scale = Random.Range(190, 550);
+            cirrus.transform.localScale = new Vector3(scale * 4, scale, scale);
             // Parents the cirrus to the last cloud group, which needs at least one group to exist.
-            c2.transform.parent = t1.transform;
+            cirrus.transform.parent = group.transform;
         }
 
         // Destroys the prefab references once the clouds are built, so a second call has nothing
