@@ -47,17 +47,17 @@ public class TownGenerator : MonoBehaviour {
 	/// Avoids returning the previous pick when there are two or more choices, so neighbours differ;
 	/// lastR is shared by every caller.
 	/// </summary>
-	public int RandomIndex( int i){
+	public int RandomIndex( int count){
 		// For 0 or 1 choices this returns 0, with no repeat check.
-		if( i < 2) return Random.Range( 0 , i );
+		if( count < 2) return Random.Range( 0 , count );
 		
-		int n = lastR;
-		while (n == lastR) n = Random.Range( 0 , i);
-		lastR = n;
-		return n;
+		int pick = lastR;
+		while (pick == lastR) pick = Random.Range( 0 , count);
+		lastR = pick;
+		return pick;
 	}
-	public float RandomFloat( float i){
-		return Random.Range( 0 , i);
+	public float RandomFloat( float max){
+		return Random.Range( 0 , max);
 	}
 	
 	public float RandomRange( float a , float b){
@@ -137,12 +137,12 @@ public class TownGenerator : MonoBehaviour {
 		if (MUI_data.GetFloat( eSlider.graphics) > 0.9f) blocksAlong++;
 		float[] height= new float[4];
 		height[0]= 6.5f;
-		float bl= RandomRange( 20 , 35);
+		float blockLength= RandomRange( 20 , 35);
 		// Number of house blocks that fit the bank row, e.g. 5 banks: 150 / (25 + 25) = 3 blocks.
-		int blocksAcross= (int)( blocksAlong * bankSize * 1f / ( bl+streetWidth ));
+		int blocksAcross= (int)( blocksAlong * bankSize * 1f / ( blockLength+streetWidth ));
 		// Block length is then stretched so the blocks fill the row exactly, less 1.2 street
 		// widths.
-		bl= blocksAlong * bankSize * 1f / blocksAcross  - streetWidth*1.2f;
+		blockLength= blocksAlong * bankSize * 1f / blocksAcross  - streetWidth*1.2f;
 		Vector3 pos= transform.position;
 		
 		pos.x-= (bankSize/2);
@@ -150,9 +150,9 @@ public class TownGenerator : MonoBehaviour {
 		pos.z= posZ[0];
 		int maxBank= bank.Length;
 		int maxSide= side.Length;
-		GameObject a = ( GameObject ) Instantiate( side[0] , pos , Quaternion.identity );
-		a.SetActive( true );
-		a.transform.parent= rootW.transform;
+		GameObject piece = ( GameObject ) Instantiate( side[0] , pos , Quaternion.identity );
+		piece.SetActive( true );
+		piece.transform.parent= rootW.transform;
 		pos.x+= (bankSize/2);
 		
 		for( int i=0 ; i < blocksAlong ; i ++){
@@ -160,19 +160,19 @@ public class TownGenerator : MonoBehaviour {
 			// The four middle positions use only the first three bank prefabs, so bank must hold
 			// at least three.
 			if( i == blocksAlong/2 || i == blocksAlong/2 + 1 || i == blocksAlong/2 + 2 || i== blocksAlong/2-1)
-				a = ( GameObject ) Instantiate( bank[RandomIndex(3)] , pos , Quaternion.identity );
+				piece = ( GameObject ) Instantiate( bank[RandomIndex(3)] , pos , Quaternion.identity );
 			else
-				a = ( GameObject ) Instantiate( bank[RandomIndex(maxBank)] , pos , Quaternion.identity );
+				piece = ( GameObject ) Instantiate( bank[RandomIndex(maxBank)] , pos , Quaternion.identity );
 			
-			a.SetActive( true );
-			a.transform.parent= rootW.transform;
+			piece.SetActive( true );
+			piece.transform.parent= rootW.transform;
 			pos.x+= bankSize;
 		}
 		
 		pos.x-= (bankSize/2);
-		a = ( GameObject ) Instantiate( side[1] , pos , Quaternion.identity );
-		a.SetActive( true );
-		a.transform.parent= rootW.transform;
+		piece = ( GameObject ) Instantiate( side[1] , pos , Quaternion.identity );
+		piece.SetActive( true );
+		piece.transform.parent= rootW.transform;
 		
 		for( int h = 1 ; h < rows ; h++){
 			
@@ -192,9 +192,9 @@ public class TownGenerator : MonoBehaviour {
 			
 			for( int i=0 ; i < blocksAlong ; i ++){
 				
-				a = ( GameObject ) Instantiate( wall[RandomIndex(max)] , pos , Quaternion.identity );
-				a.SetActive( true );
-				a.transform.parent= rootW.transform;
+				piece = ( GameObject ) Instantiate( wall[RandomIndex(max)] , pos , Quaternion.identity );
+				piece.SetActive( true );
+				piece.transform.parent= rootW.transform;
 				pos.x+= bankSize;
 			}
 			
@@ -212,14 +212,14 @@ public class TownGenerator : MonoBehaviour {
 		
 		for( int k= 0 ; k < blocksAcross ; k ++){
 			
-			pos.x= transform.position.x + k * ( bl + streetWidth );
+			pos.x= transform.position.x + k * ( blockLength + streetWidth );
 			pos.y= height[0];
 			pos.z= posZh[0];
 			
 			if( k == blocksFrontK ){
-				pos= CreateChurch( pos , bl );
+				pos= CreateChurch( pos , blockLength );
 			}else{
-				pos= CreateBlock( pos , bl, true );
+				pos= CreateBlock( pos , blockLength, true );
 			}
 		}
 		
@@ -228,15 +228,15 @@ public class TownGenerator : MonoBehaviour {
 		if (blocksAcross > 1)
 			blocksAcross--;
 
-		bl= blocksAlong * bankSize *1f / blocksAcross  - streetWidth;
+		blockLength= blocksAlong * bankSize *1f / blocksAcross  - streetWidth;
 		pos= transform.position;
 		pos.z= posZh[1];
 		pos.y= height[1];
 		
 		buildingRow= 1;
 		for( int k= 0 ; k < blocksAcross ; k ++){
-			pos.x= transform.position.x + k * ( bl + streetWidth );
-			pos= CreateBlock( pos , bl , false );
+			pos.x= transform.position.x + k * ( blockLength + streetWidth );
+			pos= CreateBlock( pos , blockLength , false );
 		}
 		
 		buildingRow= 2;
@@ -249,16 +249,16 @@ public class TownGenerator : MonoBehaviour {
 			floorMin++;
 			pos.y= height[2];
 			
-			int hg= 0;
+			int shift= 0;
 
 			if (blocksAcross > 1) {
 				blocksAcross--;
 				// The third row is shifted by half a block so its blocks sit behind the streets.
-				hg= (int)(bl/2);
+				shift= (int)(blockLength/2);
 			}
 			for( int i= 0 ; i < blocksAcross ; i ++){
-				pos.x= hg + transform.position.x + i * ( bl + streetWidth );
-				pos= CreateBlock( pos , bl , false);
+				pos.x= shift + transform.position.x + i * ( blockLength + streetWidth );
+				pos= CreateBlock( pos , blockLength , false);
 			}
 		}
 		
@@ -269,15 +269,15 @@ public class TownGenerator : MonoBehaviour {
 			g.transform.parent= null;
 
 		// Both roots are moved left by half the bank width so the town is centred on this object.
-		float xx= rootW.transform.position.x - (blocksAlong*bankSize)/2f;
-		Vector3 v = rootW.transform.position;
-		v.x = xx;
-		rootW.transform.position = v;
+		float x= rootW.transform.position.x - (blocksAlong*bankSize)/2f;
+		Vector3 rootPos = rootW.transform.position;
+		rootPos.x = x;
+		rootW.transform.position = rootPos;
 
-		xx= rootB.transform.position.x - (blocksAlong*bankSize)/2f;			
-		v = rootB.transform.position;
-		v.x = xx;				
-		rootB.transform.position = v;
+		x= rootB.transform.position.x - (blocksAlong*bankSize)/2f;			
+		rootPos = rootB.transform.position;
+		rootPos.x = x;				
+		rootB.transform.position = rootPos;
 
 		// The merge must come after every piece is parented and placed.
 		rootW.SendMessage ("MergeMeshNow");
@@ -289,16 +289,16 @@ public class TownGenerator : MonoBehaviour {
 		
 		Quaternion q= new Quaternion();
 		
-		int t= RandomIndex(3);
-		if( t == 0)q= Quaternion.LookRotation( transform.forward );
-		else if( t == 1)q= Quaternion.LookRotation( transform.right );
+		int facing= RandomIndex(3);
+		if( facing == 0)q= Quaternion.LookRotation( transform.forward );
+		else if( facing == 1)q= Quaternion.LookRotation( transform.right );
 		else q= Quaternion.LookRotation( -transform.right );
 		
 		pos.x+= length/2;
 		
-		GameObject g = ( GameObject) Instantiate( church[RandomIndex(church.Length)] , pos , q);
-		g.SetActive( true );
-		g.transform.parent= rootB.transform;
+		GameObject building = ( GameObject) Instantiate( church[RandomIndex(church.Length)] , pos , q);
+		building.SetActive( true );
+		building.transform.parent= rootB.transform;
 		pos.x+= length/2;
 		
 		return pos;
@@ -332,7 +332,7 @@ public class TownGenerator : MonoBehaviour {
 		pos.x+= scale*5;
 		pos.x+= 0.5f;
 		
-		int doma= 0;
+		int lastWide= 0;
 		
 		// Fills the length with single houses (7 per unit of scale) or wide ones (10 per unit of
 		// scale) until 6 or less is left.
@@ -360,7 +360,7 @@ public class TownGenerator : MonoBehaviour {
 				pos.x+= 3.5f * scale;
 				
 				
-				doma= 0;
+				lastWide= 0;
 				
 			}else{
 				
@@ -377,14 +377,14 @@ public class TownGenerator : MonoBehaviour {
 				pos.x+= 5 * scale;
 			
 				
-				doma= 1;
+				lastWide= 1;
 				
 			}
 			
 		}
 		
 		// Steps back by the depth of the last house placed.
-		if( doma > 0)pos.z-=scale*3.5f;
+		if( lastWide > 0)pos.z-=scale*3.5f;
 		else pos.z-=scale*5;
 		
 		scale= RandomScale();
@@ -406,35 +406,35 @@ public class TownGenerator : MonoBehaviour {
 	public void CreateHouse( Vector3 pos , Quaternion rot , float scale , int side){
 		
 		
-		GameObject bl= ( GameObject ) Instantiate( block , pos  , Quaternion.identity );
-		bl.SetActive( true );
+		GameObject house= ( GameObject ) Instantiate( block , pos  , Quaternion.identity );
+		house.SetActive( true );
 		
 
-		HouseGenerator h= (HouseGenerator) bl.GetComponent( typeof (HouseGenerator)  );
-		h.floorMin= Mathf.Min( floorMin , 2 );
-		h.floorMax= Mathf.Min( floorMax , 4 );
-		h.side= side;
-		h.scale= scale;
+		HouseGenerator generator= (HouseGenerator) house.GetComponent( typeof (HouseGenerator)  );
+		generator.floorMin= Mathf.Min( floorMin , 2 );
+		generator.floorMax= Mathf.Min( floorMax , 4 );
+		generator.side= side;
+		generator.scale= scale;
 		if( buildingRow == 0){
-			h.balcony= true;
-			h.doors= true;
+			generator.balcony= true;
+			generator.doors= true;
 		}
 		
 		if( buildingRow == 1){
-			h.balcony= false;
-			h.doors= true;
+			generator.balcony= false;
+			generator.doors= true;
 		}
 		
 		if( buildingRow == 2){
-			h.balcony= false;
-			h.doors= false;
+			generator.balcony= false;
+			generator.doors= false;
 		}
 		
-		h.Init();
+		generator.Init();
 		
 		
-		bl.transform.rotation= rot;
-		bl.transform.parent= rootB.transform;
+		house.transform.rotation= rot;
+		house.transform.parent= rootB.transform;
 	}
 	
 	/// <summary>
@@ -445,11 +445,11 @@ public class TownGenerator : MonoBehaviour {
 		
 		pos.y= 200;
 		
-		RaycastHit h;
+		RaycastHit hit;
 		
-		if (Physics.Raycast( pos , -Vector3.up , out h , 355))
+		if (Physics.Raycast( pos , -Vector3.up , out hit , 355))
 		{
-			return h.point.y;
+			return hit.point.y;
 		}
 		return 0;
 	}
@@ -462,11 +462,11 @@ public class TownGenerator : MonoBehaviour {
 		Vector3 pos= new Vector3( 0 , 6.5f , 70 );
 		pos.z= 70;
 		
-		RaycastHit h;
+		RaycastHit hit;
 		
-		if (Physics.Raycast( pos , new Vector3( 0 , 0 , -1 ) , out h , 355))
+		if (Physics.Raycast( pos , new Vector3( 0 , 0 , -1 ) , out hit , 355))
 		{
-			return h.point.z;
+			return hit.point.z;
 		}
 		
 		return 0;
