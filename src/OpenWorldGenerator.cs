@@ -76,7 +76,7 @@ public class OpenWorldGenerator : MonoBehaviour {
 		// 
 		Generate();
 		// - - - - - - - - - - - -
-		startPlayer.position = GetFreeRandomPointAround(Vector3.zero, 1300*1.0f, 100*1.0f);
+		startPlayer.position = GetFreeRandomPointAround(Vector3.zero, 1300, 100);
 		// - - - - - - - - - - - - - - - - -
 		otherShipArr = new Ship[3];
 		// Staggered first timers: castaway after 50 to 300 seconds, other ships after 20 to 150,
@@ -108,12 +108,12 @@ public class OpenWorldGenerator : MonoBehaviour {
 			// посчитаем положение начала координат для мира локации Прибежище 
 			// координаты начала - это координаты левого нижнего угла старта игры. А у нас в преобразованной карте сравнение с правым верхним углом.
 			// поэтому нам надо вычислить разницу угловых координат
-			float oldLeftAngleCorner = 660*1.0f/2048; // где координата по X-оси, которая была обычной координатой для углов игры. правда, мы её в преобразовнную 
+			float oldLeftAngleCorner = 660f/2048; // где координата по X-оси, которая была обычной координатой для углов игры. правда, мы её в преобразовнную 
 			// карту перенесли в соотвествии с потклонением
-			float oldUpAngleCorner = 1364*1.0f/2048; // где координата по Y-оси, которая була обычной координатой для углов игры
+			float oldUpAngleCorner = 1364f/2048; // где координата по Y-оси, которая була обычной координатой для углов игры
 			// правый верхний угол 
-			float newLeftAngleCorner = 1994*1.0f/2048; // где координата по X-оси, которая была обычнйо координатой для углов игры
-			float newUpAngleCorner = 418*1.0f/2048f; //, где координата по Y-оси, которая была обычнйо координатой для углов игры
+			float newLeftAngleCorner = 1994f/2048; // где координата по X-оси, которая была обычнйо координатой для углов игры
+			float newUpAngleCorner = 418f/2048f; //, где координата по Y-оси, которая была обычнйо координатой для углов игры
 			// теперь надо сравнить в игровых единицах координаты старых углов (которые раньше были равны разнице координат, сarea, которая равнялась началу координат, стоящие на них объекты
 			// то есть сдвинуть работающую карту так, чтобы соответствующие старым углам координат, координаты были на одном месте
 			// оба угла стоят на своих местах у нас. координаты изменилась только.
@@ -176,9 +176,9 @@ public class OpenWorldGenerator : MonoBehaviour {
            sTime = Time.time + 99.3f;
 
            OtherShip(0);
-           if (UnityEngine.Random.Range(0, 100) < 40.0)
+           if (UnityEngine.Random.Range(0, 100) < 40)
            	OtherShip(1);
-           if (UnityEngine.Random.Range(0, 100) < 15.0)
+           if (UnityEngine.Random.Range(0, 100) < 15)
            	OtherShip(2);
 	    }
 		////////////////////////////////////////// летающий ящик
@@ -515,33 +515,33 @@ public class OpenWorldGenerator : MonoBehaviour {
          		Destroy(wreck);
         }
         if(wreck || !ship) return;
-        float angle, angle2;
+        float angle, radians;
         // Tries angles 22.5 degrees apart on alternating sides of the heading, 7 steps each way,
         // until a sideways cast hits something.
         for (angle = 22.5f; angle < 180; angle = angle + 22.5f) {
             // 0.0174532925 converts degrees to radians.
-            angle2 = (ship.transform.eulerAngles.y + angle) * 0.0174532925f;
+            radians = (ship.transform.eulerAngles.y + angle) * 0.0174532925f;
                     
-            if(TryCreateAtAngle(angle2))return;
-            angle2 = (ship.transform.eulerAngles.y - angle) * 0.0174532925f;
-            if(TryCreateAtAngle(angle2))return;
+            if(TryCreateAtAngle(radians))return;
+            radians = (ship.transform.eulerAngles.y - angle) * 0.0174532925f;
+            if(TryCreateAtAngle(radians))return;
         }
     }
     //
-    public virtual bool TryCreateAtAngle(float angle2)
+    public virtual bool TryCreateAtAngle(float radians)
     {
-	    Vector3 v1 = new Vector3(Mathf.Sin(angle2), 0, Mathf.Cos(angle2));
-        Vector3 v2 = new Vector3(-v1.z, 0, v1.x);
-        Vector3 v0 = ship.transform.position + 1400 * v1;
-        v0.y = -3;            
+	    Vector3 dir = new Vector3(Mathf.Sin(radians), 0, Mathf.Cos(radians));
+        Vector3 side = new Vector3(-dir.z, 0, dir.x);
+        Vector3 origin = ship.transform.position + 1400 * dir;
+        origin.y = -3;            
         RaycastHit hit;
         // Casts along the perpendicular at depth -3 from a point 1400 units out; the first
         // collider hit, typically the shore, becomes the wreck site.
-        if (Physics.SphereCast(v0, 0.5f, v2, out hit, 555)) {
+        if (Physics.SphereCast(origin, 0.5f, side, out hit, 555)) {
             CreateWreck(hit.point);
             return true;
         }
-        if (Physics.SphereCast(v0, 0.5f, -v2, out hit, 555)) {
+        if (Physics.SphereCast(origin, 0.5f, -side, out hit, 555)) {
             CreateWreck(hit.point);
             return true;
         }
