@@ -10,9 +10,9 @@ public class SetCameraPivot : MonoBehaviour
         // Town pivot stays unchanged when no TownCenter exists.
         if (town)
         {
-            GameObject g = GameObject.Find("TownCenter");
-            if (g)
-                CameraMovement.town = g.transform;
+            GameObject townCenter = GameObject.Find("TownCenter");
+            if (townCenter)
+                CameraMovement.town = townCenter.transform;
         }
         // Ship wins over town: it clears the pivot even when town also set it.
         if (ship)

@@ -12,7 +12,7 @@ public class Weather : MonoBehaviour
 	public static Vector3 sunDir = new Vector3(1,0,0);
 	[System.NonSerialized]
 	private static Weather instance;
-	private float vol0 = 1;
+	private float baseVolume = 1;
 	private float change = 10;
 
 	public void Awake ()
@@ -22,7 +22,7 @@ public class Weather : MonoBehaviour
 		windAngle = 0;
 		change = 2;
 		// Keep the inspector volume as a base for the options slider to scale.
-		vol0 = this.audio.volume;
+		baseVolume = this.audio.volume;
 		windDir = windDir.normalized;
 		// Get wind params from rotation
 		windDir = this.transform.forward;
@@ -75,8 +75,8 @@ public class Weather : MonoBehaviour
 			while(true) {
 				Ship ship = ShipControl.GetShip();
 				if (ship) {
-					float sAngle = ship.transform.eulerAngles.y;
-					change = sAngle-windAngle;
+					float shipAngle = ship.transform.eulerAngles.y;
+					change = shipAngle-windAngle;
 					// Keep the difference within -180 to 180 so the wind turns the short way.
 					if (change > 180) change -= 360;
 					if (change < -180) change += 360;
@@ -97,7 +97,7 @@ public class Weather : MonoBehaviour
 		// Sound effects
 		if (MUI_data.Get(eCheck.windSound)) {
 			float vol = MUI_data.GetFloat(eSlider.windSound);
-			if ( this.audio.volume != vol*vol0 ) { this.audio.volume = vol*vol0; }
+			if ( this.audio.volume != vol*baseVolume ) { this.audio.volume = vol*baseVolume; }
 			if ( !this.audio.isPlaying ) { this.audio.Play(); }
 		} else if ( this.audio.isPlaying ) {
 			this.audio.Stop();
