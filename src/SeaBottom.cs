@@ -5,11 +5,11 @@ public class SeaBottom : MonoBehaviour
     /// <summary>
     /// The last SeaBottom to wake becomes the target of UpdateY.
     /// </summary>
-    static public Transform t;
+    static public Transform seabed;
 
     public virtual void Awake()
     {
-        t = transform;
+        seabed = transform;
     }
 
     public virtual void Update()
@@ -25,6 +25,6 @@ public class SeaBottom : MonoBehaviour
 
     static public void UpdateY(float y)
     {
-        t.position = new Vector3(t.position.x, y, t.position.z);
+        seabed.position = new Vector3(seabed.position.x, y, seabed.position.z);
     }
 }
