@@ -81,19 +81,19 @@ public class Ship_UI_Fight : MonoBehaviour
                 time = Time.time + UnityEngine.Random.Range(1f, 2f);
                 if (enemyTurn)
                 {
-                    if (aShip.manifest.upgrade.Has(20)) d++;
-                    if (aShip.manifest.upgrade.Has(21)) d++;
+                    if (aShip.manifest.upgrade.Has(eUpgrade.crew1)) d++;
+                    if (aShip.manifest.upgrade.Has(eUpgrade.crew2)) d++;
                     state.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tEnemyFire"), " "), d);
                     myShip.HitCrewDirect(d, myShip.party);
                 }
                 else
                 {
-                    if (myShip.manifest.upgrade.Has(20)) d++;
-                    if (myShip.manifest.upgrade.Has(21)) d++;
+                    if (myShip.manifest.upgrade.Has(eUpgrade.crew1)) d++;
+                    if (myShip.manifest.upgrade.Has(eUpgrade.crew2)) d++;
                     // Only one of the two player upgrades adds damage; holding both still gives
                     // +1.
-                    if (Player.upgrade.Has(10)) d++;
-                    else if (Player.upgrade.Has(9)) d++;
+                    if (Player.upgrade.Has(eUpg.boarding2)) d++;
+                    else if (Player.upgrade.Has(eUpg.boarding1)) d++;
                     state.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tWeFire"), " "), d);
                     aShip.HitCrewDirect(d, myShip.party);
                 }
@@ -105,17 +105,17 @@ public class Ship_UI_Fight : MonoBehaviour
             if (aShip.party == eParty.whiteFlag || myShip.party == eParty.whiteFlag) EndFightNow();
         }
         // When not fighting, a suitable target is looked for every half second; the button stays
-        // hidden in base or town, and without upgrade 24 it keeps its last state.
+        // hidden in base or town, and without boardingFight it keeps its last state.
         if (!fight && !(time >= Time.time))
         {
             time = Time.time + 0.5f;
             if (Player.IsInBaseOrTown()) return;
-            Ship e = ShipControl.GetShip();
-            if (!Player.upgrade.Has(24)) return;
+            Ship ship = ShipControl.GetShip();
+            if (!Player.upgrade.Has(eUpg.boardingFight)) return;
             fightButton.SetActive(false);
-            if (e && e.IsAlive())
+            if (ship && ship.IsAlive())
             {
-                aShip = ShipsManager.FindShipToFight(e);
+                aShip = ShipsManager.FindShipToFight(ship);
                 if (aShip) fightButton.SetActive(true);
             }
         }
@@ -141,11 +141,11 @@ public class Ship_UI_Fight : MonoBehaviour
         state.text = Trl.Get("tAbordage");
         fight = true;
         falconet = 0;
-        if (myShip.manifest.upgrade.Has(22)) falconet++;
-        if (myShip.manifest.upgrade.Has(23)) falconet++;
+        if (myShip.manifest.upgrade.Has(eUpgrade.falconet1)) falconet++;
+        if (myShip.manifest.upgrade.Has(eUpgrade.falconet2)) falconet++;
         falconetEnemy = 0;
-        if (aShip.manifest.upgrade.Has(22)) falconetEnemy++;
-        if (aShip.manifest.upgrade.Has(23)) falconetEnemy++;
+        if (aShip.manifest.upgrade.Has(eUpgrade.falconet1)) falconetEnemy++;
+        if (aShip.manifest.upgrade.Has(eUpgrade.falconet2)) falconetEnemy++;
         UpdateText();
     }
 
@@ -163,15 +163,15 @@ public class Ship_UI_Fight : MonoBehaviour
 
     public virtual string CrewText(Manifest m)
     {
-        int d = ShipData.GetMinCrew(m.typeID);
+        int minCrew = ShipData.GetMinCrew(m.typeID);
         // Shows only crew above the ship type's minimum.
-        return RuntimeServices.op_Addition(string.Empty, m.crew - d);
+        return RuntimeServices.op_Addition(string.Empty, m.crew - minCrew);
     }
 
     public virtual string CrewTextEnemy(Manifest m)
     {
-        int d = ShipData.GetMinCrew(m.typeID);
-        return RuntimeServices.op_Addition(string.Empty, m.crew - d);
+        int minCrew = ShipData.GetMinCrew(m.typeID);
+        return RuntimeServices.op_Addition(string.Empty, m.crew - minCrew);
     }
 
     public virtual string StatusText(Manifest m)
@@ -186,8 +186,8 @@ public class Ship_UI_Fight : MonoBehaviour
         if (aShip && myShip)
         {
             // Ending always costs the player crew: crews 40 and 70 lose 1 + 40/10 = 5.
-            int h = 1 + Mathf.Min(myShip.manifest.crew, aShip.manifest.crew) / 10;
-            myShip.HitCrewDirect(h, myShip.party);
+            int loss = 1 + Mathf.Min(myShip.manifest.crew, aShip.manifest.crew) / 10;
+            myShip.HitCrewDirect(loss, myShip.party);
         }
         fightButton.SetActive(false);
         fightScreen.SetActive(false);
