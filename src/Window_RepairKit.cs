@@ -25,17 +25,17 @@ public class Window_RepairKit : UnityEngine.MonoBehaviour
         // In multiplayer the use limit is checked before the upgrade, so its message wins.
         if (MultiplayerGame.instance && ship.usedWoodCraft >= MultiplayerConfig.maxUsedRepairWoodCraft)
             text[1].text = Trl.GetFormat("tRepairsWoodUsedLimitInMultiplayerGame", MultiplayerConfig.maxUsedRepairWoodCraft.ToString());
-        else if (Player.upgrade.Has(19))
+        else if (Player.upgrade.Has(eUpg.repairHull))
             text[1].text = Trl.Get("tRepairsWood");
         else
             text[1].text = Trl.Get("tRepairsWoodNo");
         if (MultiplayerGame.instance && ship.usedSailCraft >= MultiplayerConfig.maxUsedRepairSailCraft)
             text[3].text = Trl.GetFormat("tRepairsSailUsedLimitInMultiplayerGame", MultiplayerConfig.maxUsedRepairSailCraft.ToString());
-        else if (Player.upgrade.Has(20))
+        else if (Player.upgrade.Has(eUpg.repairSail))
             text[3].text = Trl.Get("tRepairsSail");
         else
             text[3].text = Trl.Get("tRepairsSailNo");
-        if (Player.upgrade.Has(21))
+        if (Player.upgrade.Has(eUpg.mountCannon))
             text[5].text = Trl.Get("tRepairsCannon");
         else
             text[5].text = Trl.Get("tRepairsCannonNo");
@@ -54,12 +54,12 @@ public class Window_RepairKit : UnityEngine.MonoBehaviour
         if (MultiplayerGame.instance && ship.usedRepairKits >= MultiplayerConfig.maxUsedRepairKits)
             return;
         // Four conditions that each top out at 1, so a full ship sums to 4.
-        float f1 = ship.HullCondition(true) +
+        float condition = ship.HullCondition(true) +
         ship.HullCondition(false) +
         ship.SailConditionFront() +
         ship.SailConditionBack();
         // A kit is only spent if the total loss is more than 0.05; smaller damage keeps the kit.
-        if (f1 < 3.95f)
+        if (condition < 3.95f)
         {
             Player.special.AddRepairKit(-1);
             // The use count goes up before the repair, so the multiplayer report sees the new
@@ -77,8 +77,8 @@ public class Window_RepairKit : UnityEngine.MonoBehaviour
     }
     public virtual void RepairHull()
     {
-        // Needs the ship cached by ShowText, upgrade 19 and at least one wood.
-        if (!ship || !Player.upgrade.Has(19) || m.hold.GetCount(eCargo.wood) < 1)
+        // Needs the ship cached by ShowText, repairHull and at least one wood.
+        if (!ship || !Player.upgrade.Has(eUpg.repairHull) || m.hold.GetCount(eCargo.wood) < 1)
             return;
         if (MultiplayerGame.instance && ship.usedWoodCraft >= MultiplayerConfig.maxUsedRepairWoodCraft)
             return;
@@ -108,7 +108,7 @@ public class Window_RepairKit : UnityEngine.MonoBehaviour
     }
     public virtual void RepairSail()
     {
-        if (!ship || !Player.upgrade.Has(20) || m.hold.GetCount(eCargo.sailCloth) < 1)
+        if (!ship || !Player.upgrade.Has(eUpg.repairSail) || m.hold.GetCount(eCargo.sailCloth) < 1)
             return;
         if (MultiplayerGame.instance && ship.usedSailCraft >= MultiplayerConfig.maxUsedRepairSailCraft)
             return;
@@ -136,14 +136,14 @@ public class Window_RepairKit : UnityEngine.MonoBehaviour
     public virtual void MountCannon()
     {
         // Cannons have no use limit, even in multiplayer.
-        if (!ship || !Player.upgrade.Has(21) || m.hold.GetCount(eCargo.cannon) < 1)
+        if (!ship || !Player.upgrade.Has(eUpg.mountCannon) || m.hold.GetCount(eCargo.cannon) < 1)
             return;
         var sd = ShipData.Get(m.typeID);
-        bool upg1 = m.upgrade.Has(26);
-        bool upg2 = m.upgrade.Has(27);
+        bool front = m.upgrade.Has(eUpgrade.cannonFront);
+        bool back = m.upgrade.Has(eUpgrade.cannonBack);
         int guns = m.GetTotalGunsCount();
-        // The full gun count depends on the ship type and hull upgrades 26 and 27.
-        int fullLoad = sd.GetTotalGunsCount(upg1, upg2);
+        // The full gun count depends on the ship type and the cannonFront and cannonBack upgrades.
+        int fullLoad = sd.GetTotalGunsCount(front, back);
         if (guns < fullLoad)
         {
             ship.RepairCannons(1);
