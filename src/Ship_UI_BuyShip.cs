@@ -53,52 +53,52 @@ public class Ship_UI_BuyShip : MonoBehaviour
         // same area keeps the same three ships, including ones already bought.
         if (m != null && lastArea == Player.area) return;
         lastArea = Player.area;
-        int a;
-        int b;
-        int c;
-        int d;
-        int e = 0;
-        GameObject[] f = shipSlot;
-        for (int g = ((Array)f).Length; e < g; e++)
+        int count;
+        int idx;
+        int typeID;
+        int rerolls;
+        int slot = 0;
+        GameObject[] slots = shipSlot;
+        for (int slotCount = slots.Length; slot < slotCount; slot++)
         {
-            f[e].SetActive(false);
+            slots[slot].SetActive(false);
         }
         // Exactly three offers; shipSlot and every text and button array must have at least three
         // entries.
-        a = 3;
-        m = new Manifest[a];
-        for (b = 0; b < a; b++)
+        count = 3;
+        m = new Manifest[count];
+        for (idx = 0; idx < count; idx++)
         {
-            shipSlot[b].SetActive(true);
-            m[b] = new Manifest();
+            shipSlot[idx].SetActive(true);
+            m[idx] = new Manifest();
             // Slots 0 and 1 offer civil ships, slot 2 a military one; the reroll below keeps to
             // the same kind.
-            if (b < 2)
-                c = ShipData.GetCivilShipForShop(Player.maxMap, Player.area, b);
+            if (idx < 2)
+                typeID = ShipData.GetCivilShipForShop(Player.maxMap, Player.area, idx);
             else
-                c = ShipData.GetMilitaryShipForShop(Player.maxMap, Player.area, b);
-            if (b > 0)
+                typeID = ShipData.GetMilitaryShipForShop(Player.maxMap, Player.area, idx);
+            if (idx > 0)
             {
                 // At most five rerolls to avoid repeating the previous slot's type; after that a
                 // duplicate is accepted rather than looping forever.
-                d = 5;
-                while (c == m[b - 1].typeID && d > 0)
+                rerolls = 5;
+                while (typeID == m[idx - 1].typeID && rerolls > 0)
                 {
-                    if (b < 2)
+                    if (idx < 2)
                     {
-                        c = ShipData.GetCivilShip(Player.maxMap);
+                        typeID = ShipData.GetCivilShip(Player.maxMap);
                     }
                     else
                     {
-                        c = ShipData.GetMilitaryShip(Player.maxMap);
+                        typeID = ShipData.GetMilitaryShip(Player.maxMap);
                     }
-                    d -= 1;
+                    rerolls -= 1;
                 }
             }
 
-            m[b].Init(eManifest.ship, c);
+            m[idx].Init(eManifest.ship, typeID);
             // Clears the hold so a bought ship arrives with no cargo.
-            m[b].hold.Clear();
+            m[idx].hold.Clear();
         }
     }
 
@@ -141,10 +141,10 @@ public class Ship_UI_BuyShip : MonoBehaviour
         shipSlot[idx].SetActive(false);
         int qty = 0;
         int i = 0;
-        GameObject[] arr = shipSlot;
-        for(int ln = ((Array)arr).Length; i < ln; i++)
+        GameObject[] slots = shipSlot;
+        for(int slotCount = slots.Length; i < slotCount; i++)
         {
-            if(arr[i].activeSelf)
+            if(slots[i].activeSelf)
             {
                 qty++;
             }
