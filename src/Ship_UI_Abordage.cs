@@ -133,16 +133,16 @@ public class Ship_UI_Abordage : MonoBehaviour
 		   // Boarding range is 1.2 times the longer hull. Example: lengths 40 and 25 give range
 		   // 48, so the circle scale is 48/30 = 1.6.
 		   float maxSize = Mathf.Max( aShip.sizeV.z, ship.sizeV.z ) * 1.2f;
-		   float posSize = Vector3.Magnitude( aShip.transform.position - ship.transform.position );
+		   float distance = Vector3.Magnitude( aShip.transform.position - ship.transform.position );
 		 
 		   
 		    circle.gameObject.SetActive(true);
-		    float cs = maxSize/30.0f;
+		    float scale = maxSize/30.0f;
 		    circle.position = aShip.transform.position;
-		    circle.localScale = new Vector3(cs,1, cs);
+		    circle.localScale = new Vector3(scale,1, scale);
 		   
 		   // The button is offered only when in range and moving slower than 3.
-		   if(posSize < maxSize && ship.GetSpeed() < 3)
+		   if(distance < maxSize && ship.GetSpeed() < 3)
 		   {
 		    buttonVisible = true;
 		     floatingCargoButton.SetActive(true);
@@ -215,8 +215,8 @@ public class Ship_UI_Abordage : MonoBehaviour
 		
 		if(Player.FoundNextTreasureMap_FromCapturedPirateShip())
 		{
-		string w = Trl.Get("tFoundTreasureMapInPirateShip");
-		Mission_UI.MessageBoxNoTranslate(w,false, null, false, false);
+		string message = Trl.Get("tFoundTreasureMapInPirateShip");
+		Mission_UI.MessageBoxNoTranslate(message,false, null, false, false);
 		}
 		}
 	   }
@@ -316,10 +316,10 @@ public string StatusText ( Manifest m ) {
 	cargoType = -1;
 	  // Limited by the crew available and by free berths on the target; the helper gets the
 	  // maximum minus one.
-	  int m = Mathf.Min ( from.crew, ShipData.GetCrew(to) - to.crew ) - 1;
+	  int max = Mathf.Min ( from.crew, ShipData.GetCrew(to) - to.crew ) - 1;
 
 	helper.StartHelper(
-		m, 0,
+		max, 0,
 		Trl.Get("tCrew"), (Material)Resources.Load("cargo/crew"),gameObject
 	);
 }
@@ -388,10 +388,10 @@ m1.activeShip = false;
       {
 	 cargoType = -2;
 	  // Cannons go into the target's hold as cargo, so the limit is its free space for cannons.
-	  int m = Mathf.Min ( from.ship.GetGunsTotalCount(), to.hold.GetFreeSpaceFor( eCargo.cannon ) ) - 1;
+	  int max = Mathf.Min ( from.ship.GetGunsTotalCount(), to.hold.GetFreeSpaceFor( eCargo.cannon ) ) - 1;
 
 	 helper.StartHelper(
-		m,  Cargo.GetWeight( eCargo.cannon, 1 ),
+		max,  Cargo.GetWeight( eCargo.cannon, 1 ),
 		Trl.Get("tCannon"), (Material)Resources.Load("cargo/cannon"),gameObject
 	);
 	
@@ -472,13 +472,13 @@ cargoType = i;
 if(to.hold.GetFreeSpaceFor((eCargo)cargoType) < 1)noSpaceWondow.SetActive(true);
 else
 {
-			int m = Mathf.Min (	
+			int max = Mathf.Min (	
 									to.hold.GetFreeSpaceFor((eCargo)cargoType),
 									from.hold.GetCount((eCargo)cargoType)
 								) - 1;
 
 			helper.StartHelper(
-				m, Cargo.GetWeight( (eCargo)i, 1 ),
+				max, Cargo.GetWeight( (eCargo)i, 1 ),
 				Cargo.GetName((eCargo)i), Cargo.GetIcon((eCargo)i),gameObject
 			);
 }
