@@ -32,9 +32,9 @@ public class ShipDataElement : MonoBehaviour
 		if (this.name[this.name.Length-1] != ')')
 		{
 			prefab = gameObject;
-		string[] ss = this.gameObject.name.Split('_');
+		string[] parts = this.gameObject.name.Split('_');
 		// The name must end in "_<number>", or int.Parse throws.
-		id = int.Parse(ss[ss.Length-1]);
+		id = int.Parse(parts[parts.Length-1]);
 		
 			if (type == eShipType.cargo) purpose = eShipPurpose.cargo;
 			else if (id < 50) purpose = eShipPurpose.civil;
@@ -49,11 +49,11 @@ public class ShipDataElement : MonoBehaviour
 		
 	}
 	
-	public virtual bool HasUpgrade(eUpgrade type)
+	public virtual bool HasUpgrade(eUpgrade upg)
 	{
 		if (upgrade != null)
 		foreach(eUpgrade u in upgrade)
-			if (u == type)
+			if (u == upg)
 				return true;
 		
 		return false;
@@ -94,25 +94,24 @@ public class ShipDataElement : MonoBehaviour
 	}
 	
 	
-	public virtual void SetGuns(int dir, int i)
+	public virtual void SetGuns(int dir, int count)
 	{
 		// Indexes 0 and 1 are the always-counted sides, 2 is front and 3 is back; nothing is set
 		// until SetGuns runs.
 		if (guns == null)
 			guns = new int[4];
 	
-		guns[dir] = i;
+		guns[dir] = count;
 	}
 	
-	public virtual int GetGunsCount(int i)
+	public virtual int GetGunsCount(int dir)
 	{
-		return guns[i];
+		return guns[dir];
 	}	
 	
-	public virtual int GetGuns(int i)
+	public virtual int GetGuns(int dir)
 	{
-		int count = guns[i];
-		return count;
+		return guns[dir];
 	}
 	
 	public virtual int GetTotalGunsCount(bool front, bool back)
