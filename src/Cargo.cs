@@ -59,9 +59,9 @@ public class Cargo
     public static eCargo GetRandomCivilCargo()
     {
 		// 0-2 tin bar, 3-5 copper bar, 6-20 metal tool, 21-35 crossbow, otherwise a uniform pick
-		// of types 5 to crossbow inclusive.
+		// of types barrelTrap to crossbow inclusive.
 		int rnd = UnityEngine.Random.Range(0, 100); 
-        return (rnd < 3 ? eCargo.tinBar : (rnd < 6 ? eCargo.copperBar : (rnd < 21 ? eCargo.metalTool : (rnd < 36 ? eCargo.crossbow : (eCargo)UnityEngine.Random.Range(5, ((int)eCargo.crossbow) + 1) ))));
+        return (rnd < 3 ? eCargo.tinBar : (rnd < 6 ? eCargo.copperBar : (rnd < 21 ? eCargo.metalTool : (rnd < 36 ? eCargo.crossbow : (eCargo)UnityEngine.Random.Range((int)eCargo.barrelTrap, ((int)eCargo.crossbow) + 1) ))));
     }
 
 	public static int BuyPrice(eCargo type)
@@ -148,7 +148,7 @@ public class Cargo
 	{
 		// The area number picks the smuggler's good, repeating every 8 areas; 0-1 tin, 2-3 copper,
 		// the rest fixed types.
-		int rnd = area % 8;
-		return (rnd < 2 ? eCargo.tinBar : (rnd < 4 ? eCargo.copperBar : (eCargo)(rnd == 4 ? 9 : (rnd == 5 ? 8 : (rnd == 6 ? 4 : 7)))));
+		int pick = area % 8;
+		return (pick < 2 ? eCargo.tinBar : (pick < 4 ? eCargo.copperBar : (pick == 4 ? eCargo.sailCloth : (pick == 5 ? eCargo.rum : (pick == 6 ? eCargo.cannon : eCargo.cotton)))));
 	}
 }
