@@ -92,10 +92,10 @@ public class CargoHold
 	{
 		// Format is "size,c0,c1,...," with a trailing comma; LoadFromStringTable reads it back
 		// from index i.
-		string str = "" + size + ",";
-		foreach (ObscuredInt ui in hold)
-			str += ui + ",";
-		return str;
+		string save = "" + size + ",";
+		foreach (ObscuredInt count in hold)
+			save += count + ",";
+		return save;
 	}
 
     public virtual void LoadFromStringTable(string[] s, int i)
@@ -147,7 +147,7 @@ public class CargoHold
 			return 0;
         
         // Integer division of the free weight, e.g. 95 free over weight 30 gives 3 units.
-        return (int) ((GetSize() - GetTotalWeight()) / Cargo.weight[(int)type]);
+        return (GetSize() - GetTotalWeight()) / Cargo.weight[(int)type];
 	}
 
 	public virtual int GetFreeSpace()
