@@ -124,15 +124,15 @@ public class TreasureIsland : MonoBehaviour
             {
                 dir = R(4);
                 int len = R(4,8);
-                int c = 20;
+                int tries = 20;
                 while (!IsValidPath(v, aDir[dir], len))
                 {
                     dir = R(4);
                     len = R(3,7);
-                    c--;
+                    tries--;
                     // After 20 failed tries to place a leg the whole map is rebuilt by recursion;
                     // the random stream has moved on, so the retry gets a different layout.
-                    if (c < 0) { Initialize(); return; }
+                    if (tries < 0) { Initialize(); return; }
                 }
                 FillPath(v, aDir[dir], len);
                 v += aDir[dir] * len;
@@ -166,16 +166,16 @@ public class TreasureIsland : MonoBehaviour
             if (IsValid(v) && map[(int)Index(v)] == (int)eObstacle.free )  SetMap(v, (eObstacle)R(7) );
         }
         
-        string tmp = "Map\n";
-        int tmpI = 0;
+        string dump = "Map\n";
+        int cells = 0;
         // Debug legend, indexed by cell value; the console dump is only for checking the layout.
-        string[] tmpD = {"s","p","P","r","Y","p","p","b","c","m","p","o","S","E","x", ". "};
+        string[] legend = {"s","p","P","r","Y","p","p","b","c","m","p","o","S","E","x", ". "};
         foreach(int i in map){
-            tmpI++;
-            tmp += tmpD[i];
-            if (tmpI % size == 0) tmp += "\n";
+            cells++;
+            dump += legend[i];
+            if (cells % size == 0) dump += "\n";
         }
-        print(tmp);
+        print(dump);
 
 
         for(int i = 0; i < size; i++) {
@@ -261,11 +261,11 @@ public class TreasureIsland : MonoBehaviour
         // Ship plans are offered about half the time; an empty string means no plans were given.
         if (Random.Range(0,100) > 50)
         {
-            string s = Player.FoundShipPlans();
-            if (s.Length > 0)
+            string plans = Player.FoundShipPlans();
+            if (plans.Length > 0)
             {
                 text += ",\n";
-                text += s;
+                text += plans;
             }
         }
         
