@@ -16,7 +16,7 @@ public class Window_ShipPlans : MonoBehaviour
     public GameObject scroller;
     public float spaceY = 0.9f;
     
-    GameObject []tmpB;
+    GameObject []buildButtons;
     
     public virtual void OnEnable()
     {
@@ -28,10 +28,10 @@ public class Window_ShipPlans : MonoBehaviour
         cannonText.text = string.Empty;
         cargoText.text = string.Empty;
         
-        int [] p = Player.GetShipPlans();
+        int [] plans = Player.GetShipPlans();
         // Plans are stored as pairs of ship id and percent complete, so fewer than two entries
         // means no plans.
-        if (p == null || p.Length < 2) { button.SetActive(false); return; }
+        if (plans == null || plans.Length < 2) { button.SetActive(false); return; }
               
         Manifest manifest = Player.GetShipyardManifestInThisBase();
 
@@ -57,11 +57,11 @@ public class Window_ShipPlans : MonoBehaviour
         float dy = -1 * spaceY * MUI_data.scale;
         button.SetActive(true);
         // Indexed by the same i as the plan list, so only even slots ever hold a button.
-        tmpB = new GameObject[p.Length];
+        buildButtons = new GameObject[plans.Length];
         
-        for(int i = 0; i < p.Length; i+= 2)
+        for(int i = 0; i < plans.Length; i+= 2)
         {
-            ShipDataElement data = ShipData.Get(p[i]);
+            ShipDataElement data = ShipData.Get(plans[i]);
             // Unknown ship ids still take up a row gap but add no text, so the text columns can
             // drift from the buttons.
             if (!data) { pos.y += dy; continue; }
@@ -72,15 +72,15 @@ public class Window_ShipPlans : MonoBehaviour
 
             // A build button appears only at a shipyard, with enough gold and a plan at 100% or
             // more; otherwise the percent is shown.
-            if (makeShip && Player.GetGold() >= price && p[i+1] >= 100) 
+            if (makeShip && Player.GetGold() >= price && plans[i+1] >= 100) 
             {
-                tmpB[i] = Instantiate(button, pos, button.transform.rotation) as GameObject;
-                tmpB[i].SendMessage("MUI_SetParam", p[i]);
-                tmpB[i].transform.localScale *= MUI_data.scale;
-                tmpB[i].transform.parent = scroller.transform;
+                buildButtons[i] = Instantiate(button, pos, button.transform.rotation) as GameObject;
+                buildButtons[i].SendMessage("MUI_SetParam", plans[i]);
+                buildButtons[i].transform.localScale *= MUI_data.scale;
+                buildButtons[i].transform.parent = scroller.transform;
                 shipsText.text = shipsText.text + "\n";
             }
-            else shipsText.text = shipsText.text + p[i+1] + "%\n";
+            else shipsText.text = shipsText.text + plans[i+1] + "%\n";
 
             pos.y += dy;
             
@@ -99,8 +99,8 @@ public class Window_ShipPlans : MonoBehaviour
     
     public virtual void OnDisable()
     {
-        if (tmpB != null)
-        foreach(GameObject ui in tmpB) if (ui) Destroy(ui);
+        if (buildButtons != null)
+        foreach(GameObject buildButton in buildButtons) if (buildButton) Destroy(buildButton);
     }
     
     public virtual void BuildShip(int id)
