@@ -15,7 +15,7 @@ public class Window_Overview : UnityEngine.MonoBehaviour
     }
     public virtual void PrintOverview()
     {
-        Manifest[] m = Player.manifest;
+        Manifest[] manifests = Player.manifest;
         // Three blank lines leave room for the headers so all columns line up row by row.
         text.text = Trl.Get("tBaseName") + "\n\n\n";
         text2.text = Trl.Get("tProductionPerWeek") + "\n\n\n";
@@ -31,25 +31,25 @@ public class Window_Overview : UnityEngine.MonoBehaviour
         for (i = 0; i < 6; i++)
             allProd[i] = 0;
         // Inclusive bound: areas 0 through maxBaseArea each get one row in every column.
-        for (int a = 0; a <= Player.maxBaseArea; a++)
+        for (int area = 0; area <= Player.maxBaseArea; area++)
         {
-            var l = Map.GetLocation(a);
+            var location = Map.GetLocation(area);
             // The area the player is in right now is marked with an asterisk.
-            if (Player.area == a)
-                text.text = text.text + "* " + l.lName + "\n";
+            if (Player.area == area)
+                text.text = text.text + "* " + location.lName + "\n";
             else
-                text.text = text.text + "" + l.lName + "\n";
+                text.text = text.text + "" + location.lName + "\n";
             int lands = 0;
             int ships = 0;
             for (i = 0; i < 6; i++)
                 areaProd[i] = 0;
-            for (int j = 0; j < m.Length; j++)
+            for (int j = 0; j < manifests.Length; j++)
             {
-                if (m[j].area == a)
+                if (manifests[j].area == area)
                 {
                     // Ships only add to the count; only land manifests add production and
                     // buildings.
-                    if (m[j].IsShip())
+                    if (manifests[j].IsShip())
                     {
                         ships++;
                     }
@@ -58,7 +58,7 @@ public class Window_Overview : UnityEngine.MonoBehaviour
                         lands++;
                         allLands++;
                         for (i = 0; i < 6; i++)
-                            areaProd[i] = areaProd[i] + BData.ProdAmountOfType(m[j], i);
+                            areaProd[i] = areaProd[i] + BData.ProdAmountOfType(manifests[j], i);
                     }
                 }
             }
