@@ -28,15 +28,15 @@ public class Reputation : MonoBehaviour
 
 	public virtual void PrintOverview(){
 		float reputation;
-		eParty p;
+		eParty party;
 		var i_ = 0;
 		while (i_<5){
 			var i = i_;
 			// Party values start at one, so slot i shows party i+1.
-			p = (eParty)(i+1);
-			text[i].text = Trl.Get("tReputation_"+p+"")+":  "+GetText(p);
+			party = (eParty)(i+1);
+			text[i].text = Trl.Get("tReputation_"+party+"")+":  "+GetText(party);
 			text[i].gameObject.SendMessage("TextChanged");
-			reputation = Player.GetReputation(p);
+			reputation = Player.GetReputation(party);
                 progress[i].material.SetFloat("_progress", reputation);
                 // A pardon is offered only to factions rated below sailor while the player holds
                 // its 2000 gold.
@@ -47,14 +47,14 @@ public class Reputation : MonoBehaviour
 
 		reputation = Player.GetReputationSmuggler();
 		// Price multiplier shown as a percent above normal, e.g. 1.25 gives 25 and 0.9 gives -10.
-		int v = (int)((Player.SmugglerPriceMul()-1)*100);
-		text[5].text = Trl.GetFormat("tReputationSmugglers",""+v+"");
+		int percent = (int)((Player.SmugglerPriceMul()-1)*100);
+		text[5].text = Trl.GetFormat("tReputationSmugglers",""+percent+"");
 		text[5].gameObject.SendMessage("TextChanged");
             progress[5].material.SetFloat("_progress", reputation);
 
             reputation = Player.GetReputationFerry();
-		v = (int)((Player.FerryPriceMul()-1)*100);
-		text[6].text = Trl.GetFormat("tReputationFerry",""+v+"");
+		percent = (int)((Player.FerryPriceMul()-1)*100);
+		text[6].text = Trl.GetFormat("tReputationFerry",""+percent+"");
 		text[6].gameObject.SendMessage("TextChanged");
             progress[6].material.SetFloat("_progress", reputation);
             }
@@ -64,18 +64,18 @@ public class Reputation : MonoBehaviour
 	/// </summary>
 	public static string GetText(eParty p){
 		float reputation = Player.GetReputation(p);
-		var g = string.Empty;
+		var label = string.Empty;
 		if (reputation>nobleMerchant)
-			g = g+Trl.Get("tReputationNobleMerchant");
+			label = label+Trl.Get("tReputationNobleMerchant");
 		else  if (reputation>merchant)
-			g = g+Trl.Get("tReputationMerchant");
+			label = label+Trl.Get("tReputationMerchant");
 		else  if (reputation>sailor)
-			g = g+Trl.Get("tReputationSailor");
+			label = label+Trl.Get("tReputationSailor");
 		else  if (reputation>smuggler)
-			g = g+Trl.Get("tReputationSmuggler");
+			label = label+Trl.Get("tReputationSmuggler");
 		else 
-			g = g+Trl.Get("tReputationPirate");
-		return g;
+			label = label+Trl.Get("tReputationPirate");
+		return label;
 	}
 
 	/// <summary>
