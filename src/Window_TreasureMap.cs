@@ -22,14 +22,14 @@ public class Window_TreasureMap : MonoBehaviour
     	Vector3 v = ti - loct;
     	
     	float dir = GetDir(v.y, v.x);
-    	string[] sd = {"N","NW","W","SW","S","SE","E","NE"};
+    	string[] labels = {"N","NW","W","SW","S","SE","E","NE"};
     	for(int i = 0; i < 8; i++)
     	{
     		// Each label covers 45 degrees centred on its direction; angles past 337.5 fall back
     		// to north.
-    		if (dir <= 45 * i + 22.5f) return Trl.Get("tDirection"+ sd[i]);
+    		if (dir <= 45 * i + 22.5f) return Trl.Get("tDirection"+ labels[i]);
     	}
-    	return Trl.Get("tDirection"+ sd[0]);
+    	return Trl.Get("tDirection"+ labels[0]);
     	
     }
     public virtual void OnEnable()
@@ -44,10 +44,10 @@ public class Window_TreasureMap : MonoBehaviour
                 // Distance is held in tenths of a mile, so under one mile shows one decimal and
                 // longer trips are rounded to whole miles.
                 int dist = (int)(Map.GetDistanceInMilesFlt(loct, ti) * 10);
-                string s = null;
-                if (dist < 10) s = (dist/10f).ToString(); else s = Mathf.RoundToInt(dist/10f).ToString();
+                string miles = null;
+                if (dist < 10) miles = (dist/10f).ToString(); else miles = Mathf.RoundToInt(dist/10f).ToString();
             
-                mapText.text = Trl.GetFormat("tCurrentTreasureMap_Info",s, GetDirString(loct.Pos(), ti.Pos()), loct.GetName());
+                mapText.text = Trl.GetFormat("tCurrentTreasureMap_Info",miles, GetDirString(loct.Pos(), ti.Pos()), loct.GetName());
                 buttonShowOnMap.SetActive(true);
             } else
             {
