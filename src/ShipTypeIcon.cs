@@ -24,13 +24,13 @@ public class ShipTypeIcon : MonoBehaviour
 	{
 		text.text = ShipData.GetClassName( type );
 
-		int nr = Player.CountShipOfType( type );
+		int count = Player.CountShipOfType( type );
 
 		// Owned ships add a count, e.g. " x2", to the class name.
-		if( nr > 0 )
+		if( count > 0 )
 		{
 			renderer.material = materialOK;
-			text.text += " x" + nr;
+			text.text += " x" + count;
 		}
 		else
 		{

@@ -15,27 +15,27 @@ public class Window_BaseUnderSiege : MonoBehaviour
         if (!Player.IsInBaseOrTown()) yield break;
         while(!IngameUI.IsVisible()) yield return null;
         
-        int location = Player.special.GetBaseUnderSiege();
+        int area = Player.special.GetBaseUnderSiege();
         
         // With no siege stored, a random one can start only from task 42 on and only every 25th
         // day.
-        if (location < 0)
+        if (area < 0)
         {
             if (Player.task < 42) yield break;
             if (Player.day % 25 != 0) yield break;
-            location = Random.Range(0, 12);
+            area = Random.Range(0, 12);
         }
         
         // The town the player is in is never reported as besieged.
-        if (location == Player.area) yield break;
+        if (area == Player.area) yield break;
 
         
-        Location loc = Map.GetLocation(location);
+        Location location = Map.GetLocation(area);
         // An unknown location clears the stored siege so it is not retried each visit.
-        if (!loc) { Player.special.ClearBaseUnderSiege(); yield break; }
-        Player.special.SetBaseUnderSiege(location);
+        if (!location) { Player.special.ClearBaseUnderSiege(); yield break; }
+        Player.special.SetBaseUnderSiege(area);
                 
-        string text = Trl.GetFormat("tBaseUnderSiege", loc.GetName());
+        string text = Trl.GetFormat("tBaseUnderSiege", location.GetName());
         Mission_UI.MessageBox(text, false, null);        
     }
 }

@@ -18,18 +18,18 @@ public class Window_TownLost : MonoBehaviour
         // in.
         if (Player.day % 10 != 0) yield break;
         
-        int loc = Player.GetRandomConqueredTown();
+        int area = Player.GetRandomConqueredTown();
         
-        if (loc < 0 || loc == Player.area) yield break;
+        if (area < 0 || area == Player.area) yield break;
         
-        Location l = Map.GetLocation(loc);
-        if (!l) yield break;
+        Location town = Map.GetLocation(area);
+        if (!town) yield break;
         
         // The original owners come back before the town is taken from the player.
-        l.RestoreOriginalParty();
-        Player.RemoveTown(loc);
+        town.RestoreOriginalParty();
+        Player.RemoveTown(area);
         
-        string text = Trl.GetFormat("tTownLost", l.GetName());
+        string text = Trl.GetFormat("tTownLost", town.GetName());
         Mission_UI.MessageBox(text, false, null);        
     }
     
