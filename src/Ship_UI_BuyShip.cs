@@ -108,16 +108,16 @@ public class Ship_UI_BuyShip : MonoBehaviour
         {
             if (shipSlot[idx].activeSelf)
             {
-                ShipDataElement d = ShipData.Get(m[idx].typeID);
+                ShipDataElement data = ShipData.Get(m[idx].typeID);
                 textName[idx].text = m[idx].myName;
                 textType[idx].text = ShipData.GetTypeName(m[idx].typeID);
                 textHull[idx].text = Ship_Info.HullTextNum(m[idx]);
                 textSails[idx].text = Ship_Info.SailTextNum(m[idx]);
                 textCrew[idx].text = Ship_Info.CrewTextNum(m[idx]);
                 textCargo[idx].text = Ship_Info.CargoTextNum(m[idx], false);
-                textSpeed[idx].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, d.speed.x), " kn");
-                textSpeed2[idx].text = RuntimeServices.op_Addition(string.Empty, d.speed.y);
-                textDeadAngle[idx].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, d.deadAngle * 2), "°");
+                textSpeed[idx].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, data.speed.x), " kn");
+                textSpeed2[idx].text = RuntimeServices.op_Addition(string.Empty, data.speed.y);
+                textDeadAngle[idx].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, data.deadAngle * 2), "°");
                 textCannons[idx].text = Ship_Info.GunsTextNum(m[idx]);
                 textPrice[idx].text = RuntimeServices.op_Addition(string.Empty, m[idx].GetBuyPrice());
                 // The buy button is enabled only while the price does not exceed current gold,
