@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -238,7 +237,7 @@ public class BData : MonoBehaviour
         // With no warehouse here, the error is logged and returns before anything is paid out.
         if (warehouse == null)
         {
-            Debug.LogError(RuntimeServices.op_Addition("Warehouse not found in area: ", Player.area));
+            Debug.LogError("Warehouse not found in area: " + Player.area);
             return null;
         }
         switch (m.typeID)

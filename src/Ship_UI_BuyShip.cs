@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -115,11 +114,11 @@ public class Ship_UI_BuyShip : MonoBehaviour
                 textSails[idx].text = Ship_Info.SailTextNum(m[idx]);
                 textCrew[idx].text = Ship_Info.CrewTextNum(m[idx]);
                 textCargo[idx].text = Ship_Info.CargoTextNum(m[idx], false);
-                textSpeed[idx].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, data.speed.x), " kn");
-                textSpeed2[idx].text = RuntimeServices.op_Addition(string.Empty, data.speed.y);
-                textDeadAngle[idx].text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, data.deadAngle * 2), "°");
+                textSpeed[idx].text = data.speed.x + " kn";
+                textSpeed2[idx].text = data.speed.y.ToString();
+                textDeadAngle[idx].text = data.deadAngle * 2 + "°";
                 textCannons[idx].text = Ship_Info.GunsTextNum(m[idx]);
-                textPrice[idx].text = RuntimeServices.op_Addition(string.Empty, m[idx].GetBuyPrice());
+                textPrice[idx].text = m[idx].GetBuyPrice().ToString();
                 // The buy button is enabled only while the price does not exceed current gold,
                 // e.g. price 900 with 850 gold disables it.
                 buttonBuy[idx].SendMessage("SetEnabled", m[idx].GetBuyPrice() <= Player.GetGold());

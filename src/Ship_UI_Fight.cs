@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [Serializable]
@@ -66,7 +65,7 @@ public class Ship_UI_Fight : MonoBehaviour
                 time = Time.time + 2f;
                 falconet--;
                 aShip.HitCrewDirect(d, myShip.party);
-                state.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tFireFalconet"), " "), d);
+                state.text = Trl.Get("tFireFalconet") + " " + d;
             }
             else if (falconetEnemy > 0)
             {
@@ -74,7 +73,7 @@ public class Ship_UI_Fight : MonoBehaviour
                 falconetEnemy--;
                 // The party passed is always the player's, on both sides.
                 myShip.HitCrewDirect(d, myShip.party);
-                state.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tEnemyFireFalconet"), " "), d);
+                state.text = Trl.Get("tEnemyFireFalconet") + " " + d;
             }
             else
             {
@@ -83,7 +82,7 @@ public class Ship_UI_Fight : MonoBehaviour
                 {
                     if (aShip.manifest.upgrade.Has(eUpgrade.crew1)) d++;
                     if (aShip.manifest.upgrade.Has(eUpgrade.crew2)) d++;
-                    state.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tEnemyFire"), " "), d);
+                    state.text = Trl.Get("tEnemyFire") + " " + d;
                     myShip.HitCrewDirect(d, myShip.party);
                 }
                 else
@@ -94,7 +93,7 @@ public class Ship_UI_Fight : MonoBehaviour
                     // +1.
                     if (Player.upgrade.Has(eUpg.boarding2)) d++;
                     else if (Player.upgrade.Has(eUpg.boarding1)) d++;
-                    state.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tWeFire"), " "), d);
+                    state.text = Trl.Get("tWeFire") + " " + d;
                     aShip.HitCrewDirect(d, myShip.party);
                 }
                 // Turns alternate only in the normal exchange, not during falconet shots.
@@ -152,26 +151,26 @@ public class Ship_UI_Fight : MonoBehaviour
     public virtual void UpdateText()
     {
         Manifest m = myShip.manifest;
-        name1.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tYourShip"), "\n"), StatusText(m));
+        name1.text = Trl.Get("tYourShip") + "\n" + StatusText(m);
         crew1.gameObject.SetActive(true);
         crew1.text = CrewText(m);
         m = aShip.manifest;
         crew2.gameObject.SetActive(true);
         crew2.text = CrewText(m);
-        name2.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(Trl.Get("tEnemyShip"), "\n"), StatusText(m));
+        name2.text = Trl.Get("tEnemyShip") + "\n" + StatusText(m);
     }
 
     public virtual string CrewText(Manifest m)
     {
         int minCrew = ShipData.GetMinCrew(m.typeID);
         // Shows only crew above the ship type's minimum.
-        return RuntimeServices.op_Addition(string.Empty, m.crew - minCrew);
+        return (m.crew - minCrew).ToString();
     }
 
     public virtual string CrewTextEnemy(Manifest m)
     {
         int minCrew = ShipData.GetMinCrew(m.typeID);
-        return RuntimeServices.op_Addition(string.Empty, m.crew - minCrew);
+        return (m.crew - minCrew).ToString();
     }
 
     public virtual string StatusText(Manifest m)
