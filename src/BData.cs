@@ -209,9 +209,9 @@ public class BData : MonoBehaviour
 
     public static int ProdAmountOfType(Manifest m, int slot)
     {
-        // Only one cargo slot per workshop counts: e.g. type 2 yields in slot 3, type 11 in slot
+        // Only one cargo slot per workshop counts: e.g. a lumbermill yields in slot 3, a forge in slot
         // 5, gold earners in slot 0; any other pairing returns 0.
-        return m.typeID != 2 || slot != 3 ? (m.typeID != 5 || slot != 4 ? (m.typeID != 4 || slot != 1 ? (m.typeID != 3 || slot != 2 ? (m.typeID != 6 || slot != 0 ? (m.typeID != 7 || slot != 0 ? (m.typeID != 8 || slot != 0 ? (m.typeID != 10 || slot != 0 ? (m.typeID != 9 || slot != 0 ? (m.typeID != 11 || slot != 5 ? 0 : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m);
+        return m.typeID != (int) eBuilding.Lumbermill || slot != 3 ? (m.typeID != (int) eBuilding.Rummaker || slot != 4 ? (m.typeID != (int) eBuilding.Sailmaker || slot != 1 ? (m.typeID != (int) eBuilding.Farm || slot != 2 ? (m.typeID != (int) eBuilding.Tavern || slot != 0 ? (m.typeID != (int) eBuilding.Shop || slot != 0 ? (m.typeID != (int) eBuilding.Church || slot != 0 ? (m.typeID != (int) eBuilding.Casino || slot != 0 ? (m.typeID != (int) eBuilding.Brothel || slot != 0 ? (m.typeID != (int) eBuilding.Forge || slot != 5 ? 0 : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m)) : Production(m);
     }
 
     public static int Progress(Manifest m)

@@ -521,7 +521,7 @@ public class Player
 	public static void AddReputationFromShopTransaction(int v)
 	{
 		Location l = Map.GetLocation(area);
-		if (l && (int)l.party >= 1 && (int)l.party <= 5) AddReputation(l.party, v / 10000f);
+		if (l && l.party >= eParty.british && l.party <= eParty.netherland) AddReputation(l.party, v / 10000f);
 	}
 
 	public static bool IsNobleMerchant()
